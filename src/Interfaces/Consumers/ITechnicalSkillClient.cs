@@ -1,0 +1,22 @@
+/*
+ * Technical skills: a list filtered by GetAllRecordInput, create-or-edit from a
+ * CreateOrEditTechnicalSkillDto, and load-for-edit and delete by int id.
+ */
+using Taltelor.Application.Shared.Common;
+using Taltelor.Application.Shared.TechnicalSkill;
+using Taltelor.EnterpriseBlazor.Models;
+using System.Threading.Tasks;
+
+namespace Taltelor.EnterpriseBlazor.Interfaces.Consumers
+{
+    public interface ITechnicalSkillClient
+    {
+        Task<HttpResponseWrapper<object>> GetAll(GetAllRecordInput input);
+
+        Task<HttpResponseWrapper<object>> CreateOrEdit(CreateOrEditTechnicalSkillDto input);
+
+        Task<HttpResponseWrapper<object>> GetForEdit(int Id);
+
+        Task<HttpResponseWrapper<object>> Delete(int Id);
+    }
+}

@@ -1,0 +1,78 @@
+using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Queries.GetUser;
+using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
+using Taltelor.EnterpriseBlazor.Models;
+using Taltelor.EnterpriseBlazor.Pages.Account.Manage;
+using Taltelor.EnterpriseBlazor.Services;
+using Taltelor.EnterpriseBlazor.Shared;
+using Taltelor.FrontendResources;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using MudBlazor;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
+{
+    [Layout(typeof(Shared.CustomerLayout))]
+    [Route("/cs/settings/securitysettings")]
+    public class CustomerSecuritySettings : ComponentBase
+    {
+        [Inject] private IBreadcrumbService BreadcrumbService { get; set; }
+        [Inject] private IManageClient ManageClient { get; set; }
+        private ServerSideValidator ServerSideValidator { get; set; }
+        private CurrentUserForEdit UserForEdit { get; set; }
+        private Helpers.EditContextServerSideValidator EditContextServerSideValidator { get; set; }
+
+        protected async override Task OnInitializedAsync()
+        {
+            BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem> {
+                       new BreadcrumbItem(Resource.Home, href: $"/", disabled: false),
+                       new BreadcrumbItem("Settings", href: $"/cs/settings", disabled: false),
+                       new BreadcrumbItem("Security Setting", href: "#", disabled: true),
+
+            });
+
+            HttpResponseWrapper<object> response = await ManageClient.GetUser();
+            if (response.Success)
+            {
+                var response2 = response.Response as SuccessResult<CurrentUserForEdit>;
+                UserForEdit = response2.Result;
+            }
+            else
+            {
+                var errors = response.Response as ExceptionResult;
+                ServerSideValidator.Validate(errors);
+            }
+        }
+
+        public bool IsPasswordFilled { get; set; } = true;
+        public bool SubmittedSecurityDetail { get; set; } = false;
+        public bool IsEmailFilled { get; set; } = true;
+        public bool IsTwoFactorFilled { get; set; } = true;
+
+        public async Task EditPassword()
+        {
+            IsPasswordFilled = false;
+            SubmittedSecurityDetail = false;
+        }
+        public async Task EditEmail()
+        {
+            IsEmailFilled = false;
+            SubmittedSecurityDetail = false;
+        }
+        public async Task EditTwoFactor()
+        {
+            IsTwoFactorFilled = false;
+            SubmittedSecurityDetail = false;
+        }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            if (UserForEdit != null)
+            {
+                builder.OpenComponent<ChangePassword>(0);
+                builder.CloseComponent();
+            }
+        }
+    }
+}
