@@ -86,7 +86,7 @@ public partial class Index
             // Waiting for the dialog to close keeps _processing true, so the search button stays
             // disabled while the result is on screen.
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
             }
             _processing = false;

@@ -15,11 +15,7 @@ namespace Taltelor.EnterpriseBlazor.Shared
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Rendering;
     using MudBlazor;
-    using Taltelor.Application.Shared.AssetForm;
-    using Taltelor.Application.Shared.StructureType;
-    using Taltelor.Application.Shared.RiskType;
     using Taltelor.Application.Shared.Certificate;
-    using Taltelor.Application.Shared.IdentityAdmin.CompanyAdmin;
 
     public class CertificateModal : ComponentBase
     {
@@ -157,7 +153,7 @@ namespace Taltelor.EnterpriseBlazor.Shared
                 // does any status other than 3 or 5.
                 if (Data.CompanyDto != null && Data.Status == 3)
                 {
-                    builder.OpenComponent<MudChip>(34);
+                    builder.OpenComponent<MudChip<string>>(34);
                     builder.AddAttribute(35, "Variant", Variant.Filled);
                     builder.AddAttribute(36, "Size", Size.Small);
                     builder.AddAttribute(37, "Class", "mb-2");
@@ -174,7 +170,7 @@ namespace Taltelor.EnterpriseBlazor.Shared
                     // Same chip settings as the Active case but with the error colour and no icon;
                     // its sequence numbers are distinct from the Active chip's so the diff treats
                     // them as different frames.
-                    builder.OpenComponent<MudChip>(42);
+                    builder.OpenComponent<MudChip<string>>(42);
                     builder.AddAttribute(43, "Variant", Variant.Filled);
                     builder.AddAttribute(44, "Size", Size.Small);
                     builder.AddAttribute(45, "Class", "mb-2");

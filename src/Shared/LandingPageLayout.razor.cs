@@ -81,7 +81,7 @@ public class LandingPageLayout : LayoutComponentBase
         // close button is reported as cancelled.
         var result = await dialog.Result;
 
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             Console.WriteLine("Dialog closed with success");
         }
@@ -97,6 +97,8 @@ public class LandingPageLayout : LayoutComponentBase
         // them.
         __builder.OpenComponent<global::MudBlazor.MudThemeProvider>(0);
         __builder.AddAttribute(1, "Theme", _currentTheme);
+        __builder.CloseComponent();
+        __builder.OpenComponent<global::MudBlazor.MudPopoverProvider>(45);
         __builder.CloseComponent();
         __builder.AddMarkupContent(2, "\r\n");
         __builder.OpenComponent<global::MudBlazor.MudDialogProvider>(3);

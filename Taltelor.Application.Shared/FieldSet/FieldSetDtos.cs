@@ -1,0 +1,9 @@
+/*
+ * Data shared by the portal and its API: FieldSet.
+ */
+namespace Taltelor.Application.Shared.FieldSet
+{
+    public class FieldSetDto
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Data shared by the portal and its API: ReportingDashboard.
+ */
+namespace Taltelor.Application.Shared.ReportingDashboard
+{
+    public class ReportsViewDto
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Data shared by the portal and its API: Response.
+ */
+namespace Taltelor.Application.Shared.Response
+{
+    public class ResponseHelper
+    {
+    }
+}

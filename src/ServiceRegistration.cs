@@ -1,0 +1,60 @@
+/*
+ * Every service the portal's pages and components inject, in one place, so the app and its tests
+ * register exactly the same classes. The HttpClient is shared: the sign-in sets its bearer header.
+ */
+using Append.Blazor.Printing;
+using Blazored.LocalStorage;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
+using Taltelor.EnterpriseBlazor.Consumers;
+using Taltelor.EnterpriseBlazor.Interfaces;
+using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
+using Taltelor.EnterpriseBlazor.Interfaces.Providers;
+using Taltelor.EnterpriseBlazor.Interfaces.Services;
+using Taltelor.EnterpriseBlazor.Providers;
+using Taltelor.EnterpriseBlazor.Services;
+
+namespace Taltelor.EnterpriseBlazor
+{
+    public static class ServiceRegistration
+    {
+        public static IServiceCollection AddPortalServices(this IServiceCollection services, Uri apiBaseAddress)
+        {
+            services.AddScoped(_ => new HttpClient { BaseAddress = apiBaseAddress });
+            services.AddMudServices();
+            services.AddBlazoredLocalStorage();
+            services.AddAuthorizationCore();
+
+            services.AddScoped<IHttpService, HttpService>();
+            services.AddScoped<IAdminClient, AdminClient>();
+            services.AddScoped<IAnnouncementClient, AnnouncementClient>();
+            services.AddScoped<IAppNotificationClient, AppNotificationClient>();
+            services.AddScoped<ICertificateClient, CertificateClient>();
+            services.AddScoped<ICommonClient, CommonClient>();
+            services.AddScoped<ICompanyClient, CompanyClient>();
+            services.AddScoped<ICountryClient, CountryClient>();
+            services.AddScoped<IDashboardClient, DashboardClient>();
+            services.AddScoped<IDesignationClient, DesignationClient>();
+            services.AddScoped<IFieldValueClient, FieldValueClient>();
+            services.AddScoped<IFpiClient, FpiClient>();
+            services.AddScoped<IHomeClient, HomeClient>();
+            services.AddScoped<IPermissionsClient, PermissionsClient>();
+            services.AddScoped<IRemarksClient, RemarksClient>();
+            services.AddScoped<IStateClient, StateClient>();
+            services.AddScoped<ITechnicalSkillClient, TechnicalSkillClient>();
+
+            services.AddScoped<IBreadcrumbService, BreadcrumbService>();
+            services.AddScoped<IAppStateManager, AppStateManager>();
+            services.AddScoped<ISessionStorageService, SessionStorageService>();
+            services.AddScoped<IAccessTokenProvider, AccessTokenProvider>();
+            services.AddScoped<AuthStateProvider>();
+            services.AddScoped<AuthenticationStateProvider>(sp => sp.GetRequiredService<AuthStateProvider>());
+            services.AddScoped<IApiUrlProvider, ApiUrlProvider>();
+            services.AddScoped<ILocalizationService, LocalizationService>();
+            services.AddScoped<INavigationService, NavigationService>();
+            services.AddScoped<IPrintingService, PrintingService>();
+            return services;
+        }
+    }
+}

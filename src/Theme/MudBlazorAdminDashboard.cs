@@ -1,0 +1,20 @@
+/*
+ * The portal's MudBlazor theme: its palette on MudBlazor's defaults.
+ */
+using MudBlazor;
+
+namespace Taltelor.EnterpriseBlazor.Theme
+{
+    public class MudBlazorAdminDashboard : MudTheme
+    {
+        public MudBlazorAdminDashboard()
+        {
+            PaletteLight = new PaletteLight
+            {
+                Primary = "#2A4055",
+                Secondary = "#38B549",
+                AppbarBackground = "#2A4055",
+            };
+        }
+    }
+}

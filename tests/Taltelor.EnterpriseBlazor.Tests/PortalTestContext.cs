@@ -1,0 +1,66 @@
+/*
+ * Renders the portal's pages with the services the program itself registers (AddPortalServices),
+ * their HttpClient sent to the stand-in API running in process, and the dialog and popover
+ * providers that the layouts hold.
+ */
+using Bunit;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using Taltelor.Api.Data;
+
+namespace Taltelor.EnterpriseBlazor.Tests;
+
+public class ApiFactory : WebApplicationFactory<Store>
+{
+    public Store Store => Services.GetRequiredService<Store>();
+
+    public HttpClient CreateApiClient()
+    {
+        var client = CreateDefaultClient();
+        client.BaseAddress = new Uri(client.BaseAddress!, "api/");
+        return client;
+    }
+}
+
+public abstract class PortalTestContext : BunitContext, IClassFixture<ApiFactory>
+{
+    protected ApiFactory Api { get; }
+
+    protected PortalTestContext(ApiFactory api)
+    {
+        Api = api;
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddSingleton<IConfiguration>(new ConfigurationBuilder()
+            .AddInMemoryCollection(new Dictionary<string, string> { ["BaseHubUrl"] = "http://localhost" }).Build());
+        Services.AddPortalServices(new Uri("http://localhost/api/"));
+        Services.AddScoped(_ => api.CreateApiClient());
+        Services.AddTransient<IAuthorizationService, DefaultAuthorizationService>();
+        Render<MudPopoverProvider>();
+        Dialogs = Render<MudDialogProvider>();
+    }
+
+    protected IRenderedComponent<MudDialogProvider> Dialogs { get; }
+
+    /// <summary>
+    /// Fires an event on the element that the selector finds in the latest render: the landing page
+    /// re-renders when its first-render loading ends, which retires the handlers of earlier renders.
+    /// </summary>
+    protected static void Fire<T>(IRenderedComponent<T> page, string selector, Action<AngleSharp.Dom.IElement> fire)
+        where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        page.WaitForAssertion(() => fire(page.Find(selector)));
+    }
+
+    // MudBlazor's services dispose only asynchronously, and xunit disposes test classes synchronously.
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+            DisposeAsync().AsTask().GetAwaiter().GetResult();
+        else
+            base.Dispose(false);
+    }
+}
