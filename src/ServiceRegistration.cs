@@ -24,9 +24,18 @@ namespace Taltelor.EnterpriseBlazor
             services.AddScoped(_ => new HttpClient { BaseAddress = apiBaseAddress });
             services.AddMudServices();
             services.AddBlazoredLocalStorage();
-            services.AddAuthorizationCore();
+            services.AddAuthorizationCore(options =>
+            {
+                // The application lists by status, for the roles whose menu links to them.
+                options.AddPolicy("AwaitingPolicy", policy => policy.RequireRole("Super-Admin", "Admin"));
+                options.AddPolicy("ConfirmedPolicy", policy => policy.RequireRole("Super-Admin", "Admin", "Approver"));
+                options.AddPolicy("ApprovedPolicy", policy => policy.RequireRole("Super-Admin", "Admin", "Approver", "Validator"));
+                options.AddPolicy("RejectedPolicy", policy => policy.RequireRole("Super-Admin", "Admin", "Approver"));
+                options.AddPolicy("CertifiedPolicy", policy => policy.RequireRole("Super-Admin", "Admin", "Approver", "Validator"));
+            });
 
             services.AddScoped<IHttpService, HttpService>();
+            services.AddScoped<IAccountsClient, AccountsClient>();
             services.AddScoped<IAdminClient, AdminClient>();
             services.AddScoped<IAnnouncementClient, AnnouncementClient>();
             services.AddScoped<IAppNotificationClient, AppNotificationClient>();
@@ -50,6 +59,7 @@ namespace Taltelor.EnterpriseBlazor
             services.AddScoped<IAccessTokenProvider, AccessTokenProvider>();
             services.AddScoped<AuthStateProvider>();
             services.AddScoped<AuthenticationStateProvider>(sp => sp.GetRequiredService<AuthStateProvider>());
+            services.AddScoped<IAuthenticationService, AuthenticationService>();
             services.AddScoped<IApiUrlProvider, ApiUrlProvider>();
             services.AddScoped<ILocalizationService, LocalizationService>();
             services.AddScoped<INavigationService, NavigationService>();

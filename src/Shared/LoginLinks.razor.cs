@@ -23,8 +23,6 @@ public class LoginLinks : ComponentBase
             __builder2.OpenComponent<global::MudBlazor.MudMenu>(2);
             // The menu opens to the left of the avatar, is offset horizontally and is anchored at
             // the avatar's bottom centre.
-            __builder2.AddAttribute(3, "Direction", global::MudBlazor.Direction.Left);
-            __builder2.AddAttribute(4, "OffsetX", true);
             __builder2.AddAttribute(5, "Dense", true);
             __builder2.AddAttribute(6, "Class", "ml-4");
             __builder2.AddAttribute(7, "AnchorOrigin", global::MudBlazor.Origin.BottomCenter);
@@ -33,7 +31,7 @@ public class LoginLinks : ComponentBase
                 __builder3.OpenComponent<global::MudBlazor.MudAvatar>(9);
                 // If there is no AvatarUri claim, FirstOrDefault yields null, the ?. keeps it
                 // null, and ?? substitutes the default avatar image.
-                __builder3.AddAttribute(10, "Image", context.User.Claims.FirstOrDefault(c => c.Type == "AvatarUri")?.Value ?? "/images/default-avatar.jpg");
+                __builder3.AddAttribute(10, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(a => { a.OpenComponent<global::MudBlazor.MudImage>(0); a.AddAttribute(1, "Src", context.User.Claims.FirstOrDefault(c => c.Type == "AvatarUri")?.Value ?? "/images/default-avatar.jpg"); a.CloseComponent(); }));
                 __builder3.CloseComponent();
             }));
             __builder2.AddAttribute(11, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
@@ -57,7 +55,7 @@ public class LoginLinks : ComponentBase
                 // /account/manage/index. Any other role gets no Account item from this chain.
                 if (context.User.IsInRole("Company"))
                 {
-                    __builder3.OpenComponent<global::MudBlazor.MudListItem>(21);
+                    __builder3.OpenComponent<global::MudBlazor.MudListItem<string>>(21);
                     __builder3.AddAttribute(22, "Text", Resource.Account);
                     __builder3.AddAttribute(23, "Icon", global::MudBlazor.Icons.Material.Outlined.Person);
                     __builder3.AddAttribute(24, "Href", "/cs/settings");
@@ -65,7 +63,7 @@ public class LoginLinks : ComponentBase
                 }
                 else if (context.User.IsInRole("Super-Admin") || context.User.IsInRole("Admin"))
                 {
-                    __builder3.OpenComponent<global::MudBlazor.MudListItem>(25);
+                    __builder3.OpenComponent<global::MudBlazor.MudListItem<string>>(25);
                     __builder3.AddAttribute(26, "Text", Resource.Account);
                     __builder3.AddAttribute(27, "Icon", global::MudBlazor.Icons.Material.Outlined.Person);
                     __builder3.AddAttribute(28, "Href", "/account/manage/index");
@@ -75,14 +73,14 @@ public class LoginLinks : ComponentBase
                 // matched. FPIs users get the same /cs/settings Account item as Company users.
                 if (context.User.IsInRole("FPIs"))
                 {
-                    __builder3.OpenComponent<global::MudBlazor.MudListItem>(29);
+                    __builder3.OpenComponent<global::MudBlazor.MudListItem<string>>(29);
                     __builder3.AddAttribute(30, "Text", Resource.Account);
                     __builder3.AddAttribute(31, "Icon", global::MudBlazor.Icons.Material.Outlined.Person);
                     __builder3.AddAttribute(32, "Href", "/cs/settings");
                     __builder3.CloseComponent();
                 }
                 // Every signed-in user gets Logout as the last menu item, whatever their roles.
-                __builder3.OpenComponent<global::MudBlazor.MudListItem>(33);
+                __builder3.OpenComponent<global::MudBlazor.MudListItem<string>>(33);
                 __builder3.AddAttribute(34, "Text", Resource.Logout);
                 __builder3.AddAttribute(35, "Icon", global::MudBlazor.Icons.Material.Outlined.Login);
                 __builder3.AddAttribute(36, "Href", "/account/Logout");

@@ -80,10 +80,9 @@ public class MobileButtons : ComponentBase
                     __builder4.AddAttribute(34, "ToggledChanged", EventCallback.Factory.Create<bool>(this, OnSoundToggledChanged));
                     __builder4.AddAttribute(35, "Icon", (string)Icons.Material.Outlined.PlayCircle);
                     __builder4.AddAttribute(36, "Color", Color.Info);
-                    __builder4.AddAttribute(37, "Title", (string)(Resource.Play));
+                    __builder4.AddAttribute(37, "title", AppStateManager.Visible ? Resource.Stop : Resource.Play);
                     __builder4.AddAttribute(38, "ToggledIcon", (string)Icons.Material.Outlined.StopCircle);
                     __builder4.AddAttribute(39, "ToggledColor", Color.Secondary);
-                    __builder4.AddAttribute(40, "ToggledTitle", (string)(Resource.Stop));
                     __builder4.CloseComponent();
                 }));
                 __builder3.CloseComponent();

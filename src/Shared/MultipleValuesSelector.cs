@@ -22,9 +22,9 @@ public class MultipleValuesSelector<TItem> : ComponentBase
         {
             foreach (var item in Items)
             {
-                __builder.OpenComponent<MudChip>(0);
+                __builder.OpenComponent<MudChip<string>>(0);
                 __builder.AddAttribute(1, "Color", Color.Error);
-                __builder.AddAttribute(2, "OnClose", EventCallback.Factory.Create<MudChip>(this, async () => await RemoveItem(item)));
+                __builder.AddAttribute(2, "OnClose", EventCallback.Factory.Create<MudChip<string>>(this, async () => await RemoveItem(item)));
                 __builder.AddAttribute(3, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
                 {
                     __builder2.AddContent(4, ItemTemplate(item));

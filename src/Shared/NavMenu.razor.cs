@@ -30,8 +30,8 @@ public class NavMenu : ComponentBase
                     grid.AddAttribute(9, "xs", 6);
                     grid.AddAttribute(10, "ChildContent", (RenderFragment)(item =>
                     {
-                        item.OpenComponent<MudChip>(11);
-                        item.AddAttribute(12, "Link", "/account/login");
+                        item.OpenComponent<MudChip<string>>(11);
+                        item.AddAttribute(12, "Href", "/account/login");
                         item.AddAttribute(13, "Icon", Icons.Material.Filled.Login);
                         item.AddAttribute(14, "Color", Color.Info);
                         item.AddAttribute(15, "ChildContent", (RenderFragment)(chip => chip.AddContent(16, Resource.Login)));
@@ -43,8 +43,8 @@ public class NavMenu : ComponentBase
                     grid.AddAttribute(19, "xs", 6);
                     grid.AddAttribute(20, "ChildContent", (RenderFragment)(item =>
                     {
-                        item.OpenComponent<MudChip>(21);
-                        item.AddAttribute(22, "Link", "/account/register");
+                        item.OpenComponent<MudChip<string>>(21);
+                        item.AddAttribute(22, "Href", "/account/register");
                         item.AddAttribute(23, "Icon", Icons.Material.Filled.PersonAdd);
                         item.AddAttribute(24, "Color", Color.Success);
                         item.AddAttribute(25, "ChildContent", (RenderFragment)(chip => chip.AddContent(26, Resource.Register)));
@@ -164,7 +164,7 @@ public class NavMenu : ComponentBase
 
                 menu.OpenComponent<MudNavLink>(101);
                 menu.AddAttribute(102, "Href", "/user/settings");
-                menu.AddAttribute(103, "Icon", MudBlazor.Icons.Filled.Security);
+                menu.AddAttribute(103, "Icon", MudBlazor.Icons.Material.Filled.Security);
                 menu.AddAttribute(104, "ChildContent", (RenderFragment)(link => link.AddContent(105, "Security")));
                 menu.CloseComponent();
 
@@ -236,7 +236,7 @@ public class NavMenu : ComponentBase
         // Define all possible links with their routes, icons, and display text
         var linkDetails = new Dictionary<string, (string Href, string Icon, string DisplayText)>
         {
-            { "All Confirmed", ("/admin/applications/confirmed", MudBlazor.Icons.Filled.BorderAll, "All Confirmed") },
+            { "All Confirmed", ("/admin/applications/confirmed", MudBlazor.Icons.Material.Filled.BorderAll, "All Confirmed") },
             { "Approved", ("/admin/applications/approved", MudBlazor.Icons.Material.Filled.CheckCircle, "Approved") },
             { "Awaiting Check", ("/admin/applications/awaiting", MudBlazor.Icons.Material.Filled.PendingActions, "Awaiting Check") },
             { "Rejected", ("/admin/applications/rejected", MudBlazor.Icons.Material.Filled.Cancel, "Rejected") },

@@ -9,16 +9,20 @@ using Taltelor.Api.Endpoints;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSingleton<Store>();
+builder.AddStandInAuthentication();
 builder.Services.AddCors(options => options.AddDefaultPolicy(policy =>
     policy.WithOrigins(builder.Configuration.GetSection("AllowedOrigins").Get<string[]>() ?? Array.Empty<string>())
         .AllowAnyHeader().AllowAnyMethod()));
 
 var app = builder.Build();
 app.UseCors();
+app.UseAuthentication();
+app.UseAuthorization();
 
 var api = app.MapGroup("/api");
 api.MapHomeEndpoints();
 api.MapFpiEndpoints();
 api.MapCertificateEndpoints();
+api.MapAccountEndpoints();
 
 app.Run();

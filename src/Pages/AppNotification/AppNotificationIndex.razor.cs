@@ -127,7 +127,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
             var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var responseWrapper = await AppNotificationClient.Delete(id);
                 if (responseWrapper.Success)
@@ -152,7 +152,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
 
             builder.OpenComponent<MudTable<AppNotificationDto>>(2);
             builder.AddAttribute(3, "Height", "500px");
-            builder.AddAttribute(4, "ServerData", new Func<TableState, Task<TableData<AppNotificationDto>>>(ServerReload));
+            builder.AddAttribute(4, "ServerData", new Func<TableState, CancellationToken, Task<TableData<AppNotificationDto>>>((s, _) => ServerReload(s)));
             builder.AddAttribute(5, "Dense", true);
             builder.AddAttribute(6, "Hover", true);
             builder.AddAttribute(7, "Striped", true);
@@ -208,8 +208,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
             builder.AddAttribute(1, "ChildContent", (RenderFragment)(cell =>
             {
                 cell.OpenComponent<MudCheckBox<bool>>(0);
-                cell.AddAttribute(1, "Checked", MarkAllAsRead);
-                cell.AddAttribute(2, "CheckedChanged", EventCallback.Factory.Create<bool>(this, onCheckedAllClicked));
+                cell.AddAttribute(1, "Value", MarkAllAsRead);
+                cell.AddAttribute(2, "ValueChanged", EventCallback.Factory.Create<bool>(this, onCheckedAllClicked));
                 cell.AddAttribute(3, "Color", Color.Primary);
                 cell.CloseComponent();
             }));
@@ -234,7 +234,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
             builder.AddAttribute(1, "ChildContent", (RenderFragment)(cell =>
             {
                 cell.OpenComponent<MudCheckBox<int>>(0);
-                cell.AddAttribute(1, "Checked", item.State);
+                cell.AddAttribute(1, "Value", item.State);
                 cell.AddAttribute(2, "Disabled", item.State == 1);
                 cell.AddAttribute(3, "Color", Color.Primary);
                 cell.CloseComponent();

@@ -151,7 +151,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
                 parameters, options);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var responseWrapper = await AppNotificationClient.Delete(id);
                 if (responseWrapper.Success)

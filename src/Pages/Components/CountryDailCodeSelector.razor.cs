@@ -49,7 +49,7 @@ public class CountryDailCodeSelector : ComponentBase
         builder.AddAttribute(1, "Label", "Country Code");
         builder.AddAttribute(2, "Placeholder", PlaceHolder);
         builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<CountryDto>(this, new Func<CountryDto, Task>(Changed)));
-        builder.AddAttribute(4, "SearchFunc", new Func<string, Task<IEnumerable<CountryDto>>>(CountrySearch));
+        builder.AddAttribute(4, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CountryDto>>>((v, _) => CountrySearch(v)));
         // This decides the text shown in the input once an item is picked. A null value shows
         // empty text, for example after clearing.
         builder.AddAttribute(5, "ToStringFunc", new Func<CountryDto, string>(e => e != null ? $"{e.NumaricIsoCode}" : ""));

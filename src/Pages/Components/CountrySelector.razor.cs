@@ -40,7 +40,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
             builder.AddAttribute(1, "Label", SelectorLabel);
             builder.AddAttribute(2, "Placeholder", PlaceHolder);
             builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<CountryDto>(this, Changed));
-            builder.AddAttribute(4, "SearchFunc", new Func<string, Task<IEnumerable<CountryDto>>>(CountrySearch));
+            builder.AddAttribute(4, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CountryDto>>>((v, _) => CountrySearch(v)));
             builder.AddAttribute(5, "ToStringFunc", new Func<CountryDto, string>(country => country?.Name ?? ""));
             builder.AddAttribute(6, "Value", selected);
             builder.AddAttribute(7, "Variant", Variant.Outlined);

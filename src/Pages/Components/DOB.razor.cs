@@ -38,7 +38,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                 itemBuilder.AddAttribute(4, "Value", Day);
                 itemBuilder.AddAttribute(5, "Label", Label);
                 itemBuilder.AddAttribute(6, "Placeholder", "Day");
-                itemBuilder.AddAttribute(7, "SearchFunc", new Func<string, Task<IEnumerable<ComboboxItemDto>>>(SearchDays));
+                itemBuilder.AddAttribute(7, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<ComboboxItemDto>>>((v, _) => SearchDays(v)));
                 itemBuilder.AddAttribute(8, "ToStringFunc", new Func<ComboboxItemDto, string>(item => item?.DisplayText ?? ""));
                 itemBuilder.AddAttribute(9, "Variant", Variant.Text);
                 itemBuilder.AddAttribute(10, "Margin", Margin.Dense);
@@ -57,7 +57,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                 itemBuilder.OpenComponent<MudAutocomplete<ComboboxItemDto>>(19);
                 itemBuilder.AddAttribute(20, "Value", Month);
                 itemBuilder.AddAttribute(21, "Placeholder", "Month");
-                itemBuilder.AddAttribute(22, "SearchFunc", new Func<string, Task<IEnumerable<ComboboxItemDto>>>(SearchMonths));
+                itemBuilder.AddAttribute(22, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<ComboboxItemDto>>>((v, _) => SearchMonths(v)));
                 itemBuilder.AddAttribute(23, "ToStringFunc", new Func<ComboboxItemDto, string>(item => item?.DisplayText ?? ""));
                 itemBuilder.AddAttribute(24, "Variant", Variant.Text);
                 itemBuilder.AddAttribute(25, "Margin", Margin.Dense);
@@ -76,7 +76,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                 itemBuilder.OpenComponent<MudAutocomplete<ComboboxItemDto>>(34);
                 itemBuilder.AddAttribute(35, "Value", Year);
                 itemBuilder.AddAttribute(36, "Placeholder", "Year");
-                itemBuilder.AddAttribute(37, "SearchFunc", new Func<string, Task<IEnumerable<ComboboxItemDto>>>(SearchYears));
+                itemBuilder.AddAttribute(37, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<ComboboxItemDto>>>((v, _) => SearchYears(v)));
                 itemBuilder.AddAttribute(38, "ToStringFunc", new Func<ComboboxItemDto, string>(item => item?.DisplayText ?? ""));
                 itemBuilder.AddAttribute(39, "Variant", Variant.Text);
                 itemBuilder.AddAttribute(40, "Margin", Margin.Dense);

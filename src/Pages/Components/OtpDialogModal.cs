@@ -89,7 +89,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                         textBuilder.AddContent(46, "Didn't get the Code? ");
                         textBuilder.OpenComponent<MudLink>(47);
                         textBuilder.AddAttribute(48, "Href", "javascript:void(0)");
-                        textBuilder.AddAttribute(49, "onclick", (object)new Func<Task>(() => ResendOtp()));
+                        textBuilder.AddAttribute(49, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ResendOtp));
                         textBuilder.AddAttribute(50, "Color", Color.Info);
                         textBuilder.AddAttribute(51, "ChildContent", (RenderFragment)(linkBuilder =>
                         {

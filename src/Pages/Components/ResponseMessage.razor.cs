@@ -119,7 +119,7 @@ public class ResponseMessage : ComponentBase
             AddText(content, 37, Typo.body1, "my-2", text =>
             {
                 // Numbering restarts at 0 because this lambda builds its own fragment.
-                text.OpenComponent<MudChip>(0);
+                text.OpenComponent<MudChip<string>>(0);
                 text.AddAttribute(1, "Color", Color.Default);
                 text.AddAttribute(2, "ChildContent", (RenderFragment)(chip => chip.AddContent(0, responseHelper.Body1)));
                 text.CloseComponent();

@@ -85,7 +85,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
         {
             BreadcrumbService.SetBreadcrumbItems(new System.Collections.Generic.List<BreadcrumbItem>
             {
-                new("Dashboard", "/dashboard", isLast : true)
+                new("Dashboard", "/dashboard", disabled: true)
             });
 
             authState = await authenticationState;

@@ -31,7 +31,6 @@ using System.Linq.Expressions;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using Severity = MudBlazor.Severity;
 
 namespace Taltelor.EnterpriseBlazor.Pages.FPI
 {
@@ -123,7 +122,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FPI
                     // null result gives "Not Exist". In the not-found case IsExpired is left null.
                     if (CertificateDto != null && CertificateDto.IsExpired == false)
                     {
-                        responseHelper.Icon = "@Icons.Filled.Check";
+                        responseHelper.Icon = "@Icons.Material.Filled.Check";
                         responseHelper.IsExpired = CertificateDto.IsExpired;
 
                         responseHelper.Heading = CertificateDto.CompanyName;
@@ -135,7 +134,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FPI
                     }
                     else if (CertificateDto != null && CertificateDto.IsExpired == true)
                     {
-                        responseHelper.Icon = "@Icons.Filled.Warning";
+                        responseHelper.Icon = "@Icons.Material.Filled.Warning";
                         responseHelper.IsExpired = CertificateDto.IsExpired;
 
                         responseHelper.Heading = CertificateDto.CompanyName;
@@ -145,7 +144,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FPI
                     }
                     else
                     {
-                        responseHelper.Icon = "@Icons.Filled.Clear";
+                        responseHelper.Icon = "@Icons.Material.Filled.Clear";
                         responseHelper.IsExpired = null;
                         responseHelper.Title = "Not Exist";
                     }

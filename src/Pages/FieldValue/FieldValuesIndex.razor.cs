@@ -100,7 +100,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FieldValue
             };
             var dialog = DialogService.Show<CreateFieldValues>("Add New", parameters, options);
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 await GetAll();
             }
@@ -117,7 +117,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FieldValue
             };
             var dialog = DialogService.Show<CreateFieldValues>("Edit Field Value", parameters, options);
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 await GetAll();
             }
@@ -133,7 +133,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FieldValue
             var options = new DialogOptions() { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
             var dialog = DialogService.Show<DialogModal>(FrontendResources.Resource.Delete, parameters, options);
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var responseWrapper = await FieldValueClient.Delete(id);
                 if (responseWrapper.Success)

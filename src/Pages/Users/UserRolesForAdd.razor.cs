@@ -57,7 +57,7 @@ public class UserRolesForAdd : ComponentBase
         var result = await dialog.Result;
 
         // Any outcome other than confirming the dialog leaves the list untouched.
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // The click callback targets this component, so it re-renders once this method
             // completes and the removed row disappears.
@@ -76,7 +76,7 @@ public class UserRolesForAdd : ComponentBase
         var dialog = DialogService.Show<RolesLookupDialog>(Resource.Assign_Roles, parameters, options);
         var result = await dialog.Result;
 
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // Cleared so that an old filter does not hide the freshly chosen roles.
             SearchText = null;
@@ -123,7 +123,7 @@ public class UserRolesForAdd : ComponentBase
             toolbar.AddAttribute(22, "Style", "margin-left:20px;margin-top:10px");
             toolbar.AddAttribute(23, "Color", Color.Primary);
             toolbar.AddAttribute(24, "Size", Size.Small);
-            toolbar.AddAttribute(25, "Icon", Icons.Material.Filled.Add);
+            toolbar.AddAttribute(25, "StartIcon", Icons.Material.Filled.Add);
             toolbar.AddAttribute(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ShowRolesLookupDialog)));
             toolbar.CloseComponent();
         }));

@@ -52,10 +52,10 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                         builder4.AddAttribute(9, "xs", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(6));
                         builder4.AddAttribute(10, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder5) =>
                         {
-                            builder5.OpenComponent<MudBlazor.MudChip>(11);
+                            builder5.OpenComponent<MudBlazor.MudChip<string>>(11);
                             // Giving the chip a Link makes a click navigate to the sign-in route;
                             // its label is read from the resource class rather than written here.
-                            builder5.AddAttribute(12, "Link", "/account/login");
+                            builder5.AddAttribute(12, "Href", "/account/login");
                             builder5.AddAttribute(13, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.Login));
                             builder5.AddAttribute(14, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Info));
                             builder5.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder6) =>
@@ -73,10 +73,10 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                         builder4.AddAttribute(19, "xs", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(6));
                         builder4.AddAttribute(20, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder5) =>
                         {
-                            builder5.OpenComponent<MudBlazor.MudChip>(21);
+                            builder5.OpenComponent<MudBlazor.MudChip<string>>(21);
                             // Same pattern as the login chip, pointing at the registration route
                             // with the success colour.
-                            builder5.AddAttribute(22, "Link", "/account/register");
+                            builder5.AddAttribute(22, "Href", "/account/register");
                             builder5.AddAttribute(23, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.PersonAdd));
                             builder5.AddAttribute(24, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Success));
                             builder5.AddAttribute(25, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder6) =>
@@ -109,7 +109,7 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                     // Unlike the chips, these link labels are literal strings, so they do not
                     // change with the resource class.
                     builder3.AddAttribute(33, "Href", "/fpi/apiKeys");
-                    builder3.AddAttribute(34, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Filled.Key));
+                    builder3.AddAttribute(34, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.Key));
                     builder3.AddAttribute(35, "IconColor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
                     builder3.AddAttribute(36, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder4) =>
                     {
@@ -121,8 +121,8 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                     builder3.OpenComponent<global::MudBlazor.MudNavLink>(39);
                     // The certificate verification page is reached through this link, labelled
                     // "Search" with an image-search icon.
-                    builder3.AddAttribute(40, "Href", "/fpi/verify-certificate");
-                    builder3.AddAttribute(41, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Filled.ImageSearch));
+                    builder3.AddAttribute(40, "Href", "/search-certificate");
+                    builder3.AddAttribute(41, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.ImageSearch));
                     builder3.AddAttribute(42, "IconColor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
                     builder3.AddAttribute(43, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder4) =>
                     {

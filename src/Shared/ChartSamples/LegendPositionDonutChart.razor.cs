@@ -40,7 +40,6 @@ public class LegendPositionDonutChart : ComponentBase
         builder.OpenComponent<MudSelect<Position>>(0);
         builder.AddAttribute(1, "Label", Resource.Legend_Position);
         builder.AddAttribute(2, "Variant", Variant.Outlined);
-        builder.AddAttribute(3, "OffsetY", true);
         builder.AddAttribute(4, "Dense", true);
         builder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<Position>(this, OnSelectedValue));
         builder.AddAttribute(6, "ChildContent", (RenderFragment)(select =>

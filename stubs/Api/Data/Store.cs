@@ -1,7 +1,7 @@
 /*
  * The stand-in's data, held in memory for as long as it runs and seeded at start: companies in each
  * application status, their certificates (one valid, one expired, the rest none) and the contact
- * messages sent from the landing page.
+ * messages sent from the landing page, and a user of each role (password Passw0rd!).
  */
 using Taltelor.Application.Shared.Certificate;
 using Taltelor.Application.Shared.Company;
@@ -15,6 +15,8 @@ public class Store
     public List<CompanyDto> Companies { get; } = new();
     public List<CertificateDto> Certificates { get; } = new();
     public List<ContactUs> Messages { get; } = new();
+    public List<User> Users { get; } = new();
+    public HashSet<string> EndedSessions { get; } = new();
 
     public Store()
     {
@@ -51,6 +53,11 @@ public class Store
                 CEOName = $"CEO of {name}",
             });
         }
+        foreach (var role in new[] { "Super-Admin", "Admin", "Validator", "Approver", "Company", "FPIs" })
+        {
+            var name = role.Replace("-", "").ToLowerInvariant();
+            Users.Add(new User(Users.Count + 1, $"{name}@portal.test", "Passw0rd!", $"{role} User", role, role == "Company" ? 1 : null));
+        }
         AddCertificate(Companies[5], "OBM-2026-0001", DateTime.Today.AddMonths(-2), DateTime.Today.AddMonths(10));
         AddCertificate(Companies[7], "OBM-2024-0007", DateTime.Today.AddYears(-2), DateTime.Today.AddDays(-30));
     }
@@ -84,3 +91,5 @@ public class Store
         return certificate;
     }
 }
+
+public record User(int Id, string Email, string Password, string FullName, string Role, int? CompanyId);

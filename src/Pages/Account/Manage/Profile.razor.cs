@@ -250,7 +250,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Account.Manage
             builder.AddAttribute(74, "Text", FrontendResources.Resource.Validation_Summary);
             // Expanded, disabled and iconless together keep the panel permanently open, so the
             // user cannot collapse the summary.
-            builder.AddAttribute(75, "IsExpanded", true);
+            builder.AddAttribute(75, "Expanded", true);
             builder.AddAttribute(76, "Disabled", true);
             builder.AddAttribute(77, "HideIcon", true);
             builder.AddAttribute(78, "ChildContent", new RenderFragment(panel =>

@@ -190,7 +190,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
                             text.AddContent(43, CompanyViewDto.CompanyDto.CompanyName);
                             text.AddContent(44, " ");
                             text.OpenElement(45, "strong");
-                            text.OpenComponent<MudChip>(46);
+                            text.OpenComponent<MudChip<string>>(46);
                             text.AddAttribute(47, "Size", Size.Medium);
                             text.AddAttribute(48, "Variant", Variant.Outlined);
                             text.AddAttribute(49, "Color", EnumParser.GetCompanyStatusColor(CompanyViewDto.CompanyDto.ActiveStatus));
@@ -232,7 +232,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
                             badge.AddAttribute(69, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, GetAllRemarsksByCompany));
                             badge.AddAttribute(70, "Color", Color.Default);
                             badge.AddAttribute(71, "Variant", Variant.Filled);
-                            badge.AddAttribute(72, "DisableElevation", true);
+                            badge.AddAttribute(72, "DropShadow", false);
                             badge.AddAttribute(73, "ChildContent", (RenderFragment)(button =>
                             {
                                 button.AddContent(74, "Exceptions");

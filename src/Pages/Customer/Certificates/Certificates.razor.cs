@@ -120,7 +120,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Certificates
 
             builder.OpenComponent<MudTable<CertificateDto>>(3);
             builder.AddAttribute(4, "RowsPerPage", 50);
-            builder.AddAttribute(5, "ServerData", new Func<TableState, Task<TableData<CertificateDto>>>(ServerReload));
+            builder.AddAttribute(5, "ServerData", new Func<TableState, CancellationToken, Task<TableData<CertificateDto>>>((s, _) => ServerReload(s)));
             builder.AddAttribute(6, "Dense", true);
             builder.AddAttribute(7, "Hover", true);
             builder.AddAttribute(8, "Bordered", true);

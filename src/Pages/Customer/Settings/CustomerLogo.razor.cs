@@ -198,10 +198,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                                     paperBuilder.OpenElement(42, "div");
                                     paperBuilder.AddAttribute(43, "class", "d-flex justify-center mb-4");
                                     paperBuilder.OpenComponent<MudAvatar>(44);
-                                    paperBuilder.AddAttribute(45, "Image", AvatarImageSrc ?? UserAvatarForEditVm.AvatarUri);
                                     paperBuilder.AddAttribute(46, "Style", "height: 150px; width: 150px;");
                                     paperBuilder.AddAttribute(47, "ChildContent", (RenderFragment)(avatarBuilder =>
                                     {
+                                        avatarBuilder.OpenComponent<MudImage>(0); avatarBuilder.AddAttribute(1, "Src", AvatarImageSrc ?? UserAvatarForEditVm.AvatarUri); avatarBuilder.CloseComponent();
                                         avatarBuilder.OpenComponent<MudIcon>(48);
                                         avatarBuilder.AddAttribute(49, "Size", Size.Large);
                                         avatarBuilder.CloseComponent();
@@ -219,7 +219,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                                             removeBuilder.AddAttribute(54, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { UserAvatarForEditVm.AvatarUri = null; }));
                                             removeBuilder.AddAttribute(55, "Style", "width : 35px; height : 35px");
                                             removeBuilder.AddAttribute(56, "Color", Color.Warning);
-                                            removeBuilder.AddAttribute(57, "Icon", Icons.Material.Filled.Remove);
+                                            removeBuilder.AddAttribute(57, "StartIcon", Icons.Material.Filled.Remove);
                                             removeBuilder.AddAttribute(58, "aria-label", "edit");
                                             removeBuilder.CloseComponent();
                                         }));
@@ -238,7 +238,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                                 uploadBuilder.AddAttribute(64, "class", "form-group");
                                 uploadBuilder.OpenComponent<BpUploadFile>(65);
                                 uploadBuilder.AddAttribute(66, "ButtonId", "avatarInput");
-                                uploadBuilder.AddAttribute(67, "ButtonIcon", Icons.Filled.PhotoCamera);
+                                uploadBuilder.AddAttribute(67, "ButtonIcon", Icons.Material.Filled.PhotoCamera);
                                 uploadBuilder.AddAttribute(68, "ButtonName", "Uplaod Logo");
                                 uploadBuilder.AddAttribute(69, "AllowRename", true);
                                 uploadBuilder.AddAttribute(70, "AllowedExtensions", ".jpg,.png,.jpg,.bmp");

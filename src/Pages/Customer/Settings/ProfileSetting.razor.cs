@@ -141,7 +141,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(panels =>
             {
                 panels.OpenComponent<MudExpansionPanel>(0);
-                panels.AddAttribute(1, "IsInitiallyExpanded", true);
+                panels.AddAttribute(1, "Expanded", true);
                 panels.AddAttribute(2, "TitleContent", PanelTitle("My Profile", () => IsFilled, Edit));
                 panels.AddAttribute(3, "ChildContent", (RenderFragment)(content =>
                 {
@@ -162,7 +162,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                 panels.CloseComponent();
 
                 panels.OpenComponent<MudExpansionPanel>(4);
-                panels.AddAttribute(5, "IsInitiallyExpanded", true);
+                panels.AddAttribute(5, "Expanded", true);
                 panels.AddAttribute(6, "TitleContent", PanelTitle("Address", () => IsAddressFilled, EditAddress));
                 panels.AddAttribute(7, "ChildContent", (RenderFragment)(content =>
                 {
@@ -317,7 +317,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                     {
                         panels.OpenComponent<MudExpansionPanel>(0);
                         panels.AddAttribute(1, "Text", Resource.Validation_Summary);
-                        panels.AddAttribute(2, "IsExpanded", true);
+                        panels.AddAttribute(2, "Expanded", true);
                         panels.AddAttribute(3, "Disabled", true);
                         panels.AddAttribute(4, "HideIcon", true);
                         panels.AddAttribute(5, "ChildContent", (RenderFragment)(summary =>

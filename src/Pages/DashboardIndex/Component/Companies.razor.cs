@@ -111,7 +111,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
             var dialog = DialogService.Show<DialogModal>("Assign Application", parameters, options);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var response = await AdminClient.AssignApplication(id);
                 if (response.Success)
@@ -153,7 +153,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
             var dialog = DialogService.Show<DialogModal>("Update Application", parameters, options);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var response = await AdminClient.UpdateActiveStatus(activeStatus, companyId, "");
                 if (response.Success)
@@ -267,7 +267,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
                         row.AddAttribute(93, "ChildContent", (RenderFragment)(cell =>
                         {
                             cell.OpenElement(94, "strong");
-                            cell.OpenComponent<MudChip>(95);
+                            cell.OpenComponent<MudChip<string>>(95);
                             cell.AddAttribute(96, "Size", Size.Small);
                             cell.AddAttribute(97, "Variant", Variant.Outlined);
                             cell.AddAttribute(98, "Color", EnumParser.GetCompanyStatusColor(company.ActiveStatus));

@@ -46,8 +46,7 @@ public class NavList : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        builder.OpenComponent<MudList>(0);
-        builder.AddAttribute(1, "Clickable", true);
+        builder.OpenComponent<MudList<string>>(0);
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(list =>
         {
             list.OpenComponent<MudListSubheader>(3);
@@ -61,7 +60,7 @@ public class NavList : ComponentBase
             {
                 foreach (var item in FieldSets)
                 {
-                    list.OpenComponent<MudListItem>(7);
+                    list.OpenComponent<MudListItem<string>>(7);
                     list.AddAttribute(8, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => FieldSetDetail(item.Id)));
                     list.AddAttribute(9, "Text", item.Name);
                     list.AddAttribute(10, "Dense", true);

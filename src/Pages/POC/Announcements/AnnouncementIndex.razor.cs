@@ -99,7 +99,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Announcements
             var options = new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
             var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var responseWrapper = await AnnouncementClient.Delete(id);
                 if (responseWrapper.Success)
@@ -126,7 +126,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Announcements
 
             builder.OpenComponent<MudTable<AnnouncementDto>>(2);
             builder.AddAttribute(3, "RowsPerPage", 50);
-            builder.AddAttribute(4, "ServerData", new Func<TableState, Task<TableData<AnnouncementDto>>>(ServerReload));
+            builder.AddAttribute(4, "ServerData", new Func<TableState, CancellationToken, Task<TableData<AnnouncementDto>>>((s, _) => ServerReload(s)));
             builder.AddAttribute(5, "Dense", true);
             builder.AddAttribute(6, "Hover", true);
             builder.AddAttribute(7, "Bordered", true);
@@ -173,7 +173,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Announcements
                 tooltipBuilder.AddAttribute(1, "Style", "margin-left:20px;margin-top:10px");
                 tooltipBuilder.AddAttribute(2, "Color", Color.Primary);
                 tooltipBuilder.AddAttribute(3, "Size", Size.Small);
-                tooltipBuilder.AddAttribute(4, "Icon", Icons.Material.Filled.Add);
+                tooltipBuilder.AddAttribute(4, "StartIcon", Icons.Material.Filled.Add);
                 tooltipBuilder.AddAttribute(5, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Add));
                 tooltipBuilder.CloseComponent();
             }));

@@ -13,7 +13,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
-using static MudBlazor.CategoryTypes;
 using Taltelor.Application.Shared.Company;
 using System.Security.Claims;
 using Microsoft.AspNetCore.Authorization;
@@ -215,7 +214,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var response = await AdminClient.DeleteCompany(id);
                 if (response.Success)
@@ -411,7 +410,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                     cell.AddContent(124, context.TelephoneNo);
                     cell.AddMarkupContent(125, " <br>");
                     cell.OpenElement(126, "strong");
-                    cell.OpenComponent<MudChip>(127);
+                    cell.OpenComponent<MudChip<string>>(127);
                     cell.AddAttribute(128, "Size", Size.Small);
                     cell.AddAttribute(129, "Variant", Variant.Outlined);
                     cell.AddAttribute(130, "Color", EnumParser.GetCompanyStatusColor(context.ActiveStatus));
@@ -516,7 +515,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                         {
                             tooltip.OpenComponent<MudIconButton>(199);
                             tooltip.AddAttribute(200, "Variant", Variant.Filled);
-                            tooltip.AddAttribute(201, "Icon", Icons.Filled.Delete);
+                            tooltip.AddAttribute(201, "Icon", Icons.Material.Filled.Delete);
                             tooltip.AddAttribute(202, "Size", Size.Small);
                             tooltip.AddAttribute(203, "Color", Color.Error);
                             tooltip.AddAttribute(204, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteCompany(context.Id)));

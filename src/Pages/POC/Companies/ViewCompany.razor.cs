@@ -53,7 +53,6 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
         private bool SubmitButtonDisabled { get; set; }
         public string currentUserId;
         private object selectedTab = 1;
-        private MudListItem selectedItem;
         #endregion
 
         #region ComponentLifecycleMethods
@@ -104,7 +103,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             var options = new DialogOptions() { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
             var dialog = DialogService.Show<DialogModal>("Confirm Application", parameters, options);
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 SubmitButtonDisabled = true;
                 var resultCompany = await AdminClient.ConfirmCompanyByAdmin(7, companyId);
@@ -142,7 +141,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 var options = new DialogOptions() { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
                 var dialog = DialogService.Show<DialogModelForRemark>("Reject", parameters, options);
                 var result = await dialog.Result;
-                if (!result.Cancelled)
+                if (!result.Canceled)
                 {
                     SubmitButtonDisabled = true;
                     activeStatus = 3;
@@ -172,7 +171,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 var options = new DialogOptions() { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
                 var dialog = DialogService.Show<DialogModal>("Approve", parameters, options);
                 var result = await dialog.Result;
-                if (!result.Cancelled)
+                if (!result.Canceled)
                 {
                     SubmitButtonDisabled = true;
                     var resultCompany = await AdminClient.UpdateActiveStatus(activeStatus, companyId, "");
@@ -245,7 +244,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                     paper.AddAttribute(21, "Height", "100px");
                     paper.CloseComponent();
                     paper.CloseElement();
-                    paper.OpenComponent<MudList>(23);
+                    paper.OpenComponent<MudList<int>>(23);
                     paper.AddAttribute(24, "ChildContent", (RenderFragment)(list =>
                     {
                         RenderSkeletonListItem(list, 1);
@@ -291,7 +290,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
 
         private static void RenderSkeletonListItem(RenderTreeBuilder builder, int value)
         {
-            builder.OpenComponent<MudListItem>(0);
+            builder.OpenComponent<MudListItem<int>>(0);
             builder.AddAttribute(1, "Value", value);
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(listItem =>
             {
@@ -352,7 +351,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             builder.AddAttribute(100, "ChildContent", (RenderFragment)(text =>
             {
                 text.OpenComponent<MudAvatar>(101);
-                text.AddAttribute(102, "Image", CompanyViewDto.CompanyDto.AvatarUri ?? "/images/logo-placeholder.jpg");
+                text.AddAttribute(102, "ChildContent", (RenderFragment)(a => { a.OpenComponent<MudImage>(0); a.AddAttribute(1, "Src", CompanyViewDto.CompanyDto.AvatarUri ?? "/images/logo-placeholder.jpg"); a.CloseComponent(); }));
                 text.AddAttribute(103, "Style", "height:130px; width:130px;");
                 text.AddAttribute(104, "Color", Color.Default);
                 text.AddAttribute(105, "Variant", Variant.Filled);
@@ -398,10 +397,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
 
         private void RenderCompanyActions(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<MudList>(132);
-            builder.AddAttribute(133, "Clickable", true);
-            builder.AddAttribute(134, "SelectedItem", selectedItem);
-            builder.AddAttribute(135, "SelectedItemChanged", EventCallback.Factory.Create<MudListItem>(this, value => { selectedItem = value; }));
+            builder.OpenComponent<MudList<object>>(132);
             builder.AddAttribute(136, "SelectedValue", selectedTab);
             builder.AddAttribute(137, "SelectedValueChanged", EventCallback.Factory.Create<object>(this, value => { selectedTab = value; }));
             builder.AddAttribute(138, "ChildContent", (RenderFragment)(list =>
@@ -427,7 +423,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 grid.AddAttribute(188, "ChildContent", (RenderFragment)(item =>
                 {
                     item.OpenElement(189, "strong");
-                    item.OpenComponent<MudChip>(190);
+                    item.OpenComponent<MudChip<string>>(190);
                     item.AddAttribute(191, "Size", Size.Small);
                     item.AddAttribute(192, "Variant", Variant.Outlined);
                     item.AddAttribute(193, "Color", EnumParser.GetCompanyStatusColor(CompanyViewDto.CompanyDto.ActiveStatus));
@@ -575,7 +571,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
 
         private void RenderTabListItem(RenderTreeBuilder builder, int tab, string title)
         {
-            builder.OpenComponent<MudListItem>(0);
+            builder.OpenComponent<MudListItem<object>>(0);
             builder.AddAttribute(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CrruntRefrance(tab)));
             builder.AddAttribute(2, "Value", tab);
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(listItem => listItem.AddContent(4, title)));

@@ -94,7 +94,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
 
             builder.OpenComponent<MudTable<CountryItem>>(3);
             builder.AddAttribute(4, "RowsPerPage", 50);
-            builder.AddAttribute(5, "ServerData", new Func<TableState, Task<TableData<CountryItem>>>(ServerReload));
+            builder.AddAttribute(5, "ServerData", new Func<TableState, CancellationToken, Task<TableData<CountryItem>>>((s, _) => ServerReload(s)));
             builder.AddAttribute(6, "Dense", true);
             builder.AddAttribute(7, "Hover", true);
             builder.AddAttribute(8, "Bordered", true);
@@ -132,7 +132,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
             builder.AddAttribute(14, "Style", "margin-left:20px;margin-top:10px");
             builder.AddAttribute(15, "Color", Color.Primary);
             builder.AddAttribute(16, "Size", Size.Small);
-            builder.AddAttribute(17, "Icon", Icons.Material.Filled.Add);
+            builder.AddAttribute(17, "StartIcon", Icons.Material.Filled.Add);
             builder.AddAttribute(18, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, AddCountry));
             builder.CloseComponent();
         }

@@ -76,7 +76,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
             var options = new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
             var dialog = DialogService.Show<DialogModal>("Confirm", parameters, options);
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 UpdateCountryCommand = new UpdateCountryCommand
                 {
@@ -153,8 +153,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
                                 itemBuilder.AddAttribute(1, "Label", "Active");
                                 itemBuilder.AddAttribute(2, "Color", Color.Primary);
                                 itemBuilder.AddAttribute(3, "For", (Expression<Func<bool>>)(() => CountryForEditVm.Active));
-                                itemBuilder.AddAttribute(4, "Checked", CountryForEditVm.Active);
-                                itemBuilder.AddAttribute(5, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => CountryForEditVm.Active = value));
+                                itemBuilder.AddAttribute(4, "Value", CountryForEditVm.Active);
+                                itemBuilder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => CountryForEditVm.Active = value));
                                 itemBuilder.CloseComponent();
                             });
                         }));

@@ -94,7 +94,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Designation {
 
             DialogResult result = await dialog.Result;
 
-            if (!result.Cancelled) {
+            if (!result.Canceled) {
                 await Table.ReloadServerData();
             }
         }
@@ -110,7 +110,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Designation {
 
             DialogResult result = await dialog.Result;
 
-            if (!result.Cancelled) {
+            if (!result.Canceled) {
                 await Table.ReloadServerData();
             }
         }
@@ -128,7 +128,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Designation {
 
             DialogResult result = await dialog.Result;
 
-            if (!result.Cancelled) {
+            if (!result.Canceled) {
                 var responseWrapper = await DesignationClient.Delete(id);
                 if (responseWrapper.Success) {
                     var successResult = responseWrapper.Response as SuccessResult<string>;

@@ -90,7 +90,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.FluentValidation
             builder.AddAttribute(2, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, TipsToggle));
             builder.AddAttribute(3, "Label", Resource.Tips);
             builder.AddAttribute(4, "Color", Color.Secondary);
-            builder.AddAttribute(5, "Icon", Icons.Material.Filled.TipsAndUpdates);
+            builder.AddAttribute(5, "StartIcon", Icons.Material.Filled.TipsAndUpdates);
             builder.AddAttribute(6, "Size", Size.Small);
             builder.AddAttribute(7, "IconSize", Size.Small);
             builder.AddAttribute(8, "Class", "ma-2");
@@ -186,7 +186,6 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.FluentValidation
             builder.AddAttribute(7, "Rounded", true);
             builder.AddAttribute(8, "Elevation", 12);
             builder.AddAttribute(9, "ShowWeekNumbers", true);
-            builder.AddAttribute(10, "AllowKeyboardInput", true);
             builder.AddAttribute(11, "OpenTo", OpenTo.Month);
             builder.AddAttribute(12, "MaxDate", (DateTime?)DateTime.Now.AddYears(-18));
             builder.AddAttribute(13, "Date", CreateApplicantCommand.DateOfBirth);
@@ -261,7 +260,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.FluentValidation
         {
             builder.OpenComponent<MudExpansionPanel>(0);
             builder.AddAttribute(1, "Text", Resource.Validation_Summary);
-            builder.AddAttribute(2, "IsExpanded", true);
+            builder.AddAttribute(2, "Expanded", true);
             builder.AddAttribute(3, "Disabled", true);
             builder.AddAttribute(4, "HideIcon", true);
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(panel =>

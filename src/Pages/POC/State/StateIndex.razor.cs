@@ -40,7 +40,7 @@ public partial class StateIndex : ComponentBase
         BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>()
         {
             new(Resource.Home, "/"),
-            new("States", "#") { IsLast =true }
+            new("States", "#", true)
         });
     }
 
@@ -83,7 +83,7 @@ public partial class StateIndex : ComponentBase
         };
         var dialog = DialogService.Show<CreateOrEditState>("Add New", options);
         DialogResult result = await dialog.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             await Table.ReloadServerData();
         }
@@ -104,7 +104,7 @@ public partial class StateIndex : ComponentBase
         };
         var dialog = DialogService.Show<CreateOrEditState>("Edit State", parameters, options);
         DialogResult result = await dialog.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             await Table.ReloadServerData();
         }
@@ -127,7 +127,7 @@ public partial class StateIndex : ComponentBase
         var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
 
         DialogResult result = await dialog.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             HttpResponseWrapper<object> responseWrapper = await StateClient.Delete(id);
 

@@ -96,7 +96,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.TechnicalSkill
 
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 await Table.ReloadServerData();
             }
@@ -118,7 +118,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.TechnicalSkill
 
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 await Table.ReloadServerData();
             }
@@ -140,7 +140,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.TechnicalSkill
             var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 var responseWrapper = await TechnicalSkillClient.Delete(id);
 

@@ -44,7 +44,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
             DialogResult result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 // Emit the event callback back to the parent component so it can handle
                 // the logic of removing the identical attachment item on that side.

@@ -433,7 +433,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                 item.AddAttribute(1, "Label", "Country *");
                 item.AddAttribute(2, "Placeholder", "select country *");
                 item.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<CountryDto>(this, onUpdateCountryValue));
-                item.AddAttribute(4, "SearchFunc", (Func<string, Task<IEnumerable<CountryDto>>>)CountrySearch);
+                item.AddAttribute(4, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CountryDto>>>((v, _) => CountrySearch(v)));
                 item.AddAttribute(5, "ToStringFunc", (Func<CountryDto, string>)(e => e == null ? "" : e.Name ?? ""));
                 item.AddAttribute(6, "Value", CreateCompanyDto.CountryDto);
                 item.AddAttribute(7, "Variant", Variant.Outlined);
@@ -516,7 +516,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             {
                 builder.OpenComponent<MudAvatar>(0);
                 builder.AddAttribute(1, "Size", Size.Large);
-                builder.AddAttribute(2, "Image", CreateCompanyDto.AvatarUri);
+                builder.AddAttribute(2, "ChildContent", (RenderFragment)(a => { a.OpenComponent<MudImage>(0); a.AddAttribute(1, "Src", CreateCompanyDto.AvatarUri); a.CloseComponent(); }));
                 builder.AddAttribute(3, "Style", "height:70px; width:70px; font-size:80px;");
                 builder.AddAttribute(4, "Color", Color.Primary);
                 builder.AddAttribute(5, "Variant", Variant.Outlined);

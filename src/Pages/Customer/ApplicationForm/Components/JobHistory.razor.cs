@@ -25,7 +25,6 @@ using Taltelor.FrontendResources;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
-using Severity = MudBlazor.Severity;
 
 #endregion
 
@@ -415,7 +414,7 @@ public partial class JobHistory
         var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
 
         var result = await dialog.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             SubmitButtonDisabled = true;
             HttpResponseWrapper<object> deleteJobResponse = await CompanyClient.DeleteJobHistory(id);

@@ -194,7 +194,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             var result = await dialog.Result;
 
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 SubmitButtonDisabled = true;
 

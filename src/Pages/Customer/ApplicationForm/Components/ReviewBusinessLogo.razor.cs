@@ -36,7 +36,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                     headerContent.AddAttribute(11, "ChildContent", (RenderFragment)(title =>
                     {
                         title.OpenComponent<MudIcon>(12);
-                        title.AddAttribute(13, "Icon", Icons.Filled.ArrowForwardIos);
+                        title.AddAttribute(13, "Icon", Icons.Material.Filled.ArrowForwardIos);
                         title.AddAttribute(14, "Size", Size.Small);
                         title.CloseComponent();
                         title.AddContent(15, " Company Logo");
@@ -75,10 +75,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                         grid.AddAttribute(36, "ChildContent", (RenderFragment)(item =>
                         {
                             item.OpenComponent<MudAvatar>(37);
-                            item.AddAttribute(38, "Image", CompanyDetail.AvatarUri ?? "/images/logo-placeholder.jpg");
                             item.AddAttribute(39, "Style", "height: 200px; width: 200px;");
                             item.AddAttribute(40, "ChildContent", (RenderFragment)(avatar =>
                             {
+                                avatar.OpenComponent<MudImage>(0); avatar.AddAttribute(1, "Src", CompanyDetail.AvatarUri ?? "/images/logo-placeholder.jpg"); avatar.CloseComponent();
                                 avatar.OpenComponent<MudIcon>(41);
                                 avatar.AddAttribute(42, "Size", Size.Large);
                                 avatar.CloseComponent();

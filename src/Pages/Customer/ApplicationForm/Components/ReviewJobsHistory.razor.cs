@@ -59,7 +59,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(title =>
             {
                 title.OpenComponent<MudIcon>(4);
-                title.AddAttribute(5, "Icon", Icons.Filled.ArrowForwardIos);
+                title.AddAttribute(5, "Icon", Icons.Material.Filled.ArrowForwardIos);
                 title.AddAttribute(6, "Size", Size.Small);
                 title.CloseComponent();
                 title.AddContent(7, " Jobs History");
@@ -191,7 +191,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             AddCell(builder, 5, "Status", cell =>
             {
                 cell.OpenElement(0, "strong");
-                cell.OpenComponent<MudChip>(1);
+                cell.OpenComponent<MudChip<string>>(1);
                 cell.AddAttribute(2, "Size", Size.Small);
                 cell.AddAttribute(3, "Variant", Variant.Filled);
                 cell.AddAttribute(4, "Color", EnumParser.GetJobStatusColor(job.Status));

@@ -33,7 +33,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                     header.AddAttribute(11, "ChildContent", (RenderFragment)(title =>
                     {
                         title.OpenComponent<MudIcon>(12);
-                        title.AddAttribute(13, "Icon", Icons.Filled.ArrowForwardIos);
+                        title.AddAttribute(13, "Icon", Icons.Material.Filled.ArrowForwardIos);
                         title.AddAttribute(14, "Size", Size.Small);
                         title.CloseComponent();
                         title.AddContent(15, " Management");

@@ -157,7 +157,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             };
 			var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
             var result = await dialog.Result;
-            if (result.Cancelled == false)
+            if (result.Canceled == false)
             {
                 SubmitButtonDisabled = true;
                 var delete = await CompanyClient.DeleteShareHolder(id);

@@ -173,7 +173,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
                     card.AddAttribute(54, "ChildContent", (RenderFragment)(content =>
                     {
                         content.OpenComponent<MudIcon>(55);
-                        content.AddAttribute(56, "Icon", Icons.Filled.Info);
+                        content.AddAttribute(56, "Icon", Icons.Material.Filled.Info);
                         content.AddAttribute(57, "Class", "mb-2");
                         content.AddAttribute(58, "Size", Size.Large);
                         content.AddAttribute(59, "Color", Color.Secondary);

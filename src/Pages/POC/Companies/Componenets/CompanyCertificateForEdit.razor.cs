@@ -58,7 +58,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
                          var options = new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
                          var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
                          var result = await dialog.Result;
-                         if (!result.Cancelled)
+                         if (!result.Canceled)
                          {
                 await OnCertificateRemoved.InvokeAsync(item.Id);
 

@@ -85,7 +85,7 @@ public partial class ViewAttachments : ComponentBase
         var options = new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraSmall };
         var dialog = DialogService.Show<DialogModal>(Resource.Delete, parameters, options);
         var result = await dialog.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             var response = await AdminClient.VerifyAttachment(id);
             if (response.Success)

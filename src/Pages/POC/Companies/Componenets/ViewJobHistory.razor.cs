@@ -120,7 +120,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
             AddCell(builder, 6, "Status", cell =>
             {
                 cell.OpenElement(0, "strong");
-                cell.OpenComponent<MudChip>(1);
+                cell.OpenComponent<MudChip<string>>(1);
                 cell.AddAttribute(2, "Size", Size.Small);
                 cell.AddAttribute(3, "Variant", Variant.Filled);
                 cell.AddAttribute(4, "Color", EnumParser.GetJobStatusColor(job.Status));

@@ -55,7 +55,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Localization.Properties
                         title.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, TipsToggle));
                         title.AddAttribute(14, "Label", FrontendResources.Resource.Tips);
                         title.AddAttribute(15, "Color", Color.Secondary);
-                        title.AddAttribute(16, "Icon", Icons.Material.Filled.TipsAndUpdates);
+                        title.AddAttribute(16, "StartIcon", Icons.Material.Filled.TipsAndUpdates);
                         title.AddAttribute(17, "Size", Size.Small);
                         title.AddAttribute(18, "IconSize", Size.Small);
                         title.AddAttribute(19, "Class", "ma-2");
