@@ -5,5 +5,12 @@ namespace Taltelor.Application.Shared.AppNotification
 {
     public class AppNotificationDto
     {
+        public DateTime CreateOn { get; set; }
+
+        public string Data { get; set; }
+
+        public int Id { get; set; }
+
+        public int State { get; set; }
     }
 }

@@ -5,5 +5,12 @@ namespace Taltelor.Application.Shared.Attachments
 {
     public class AttachmentDto
     {
+        public string DocumentType { get; set; }
+
+        public string FileUri { get; set; }
+
+        public int Id { get; set; }
+
+        public bool IsVerified { get; set; }
     }
 }

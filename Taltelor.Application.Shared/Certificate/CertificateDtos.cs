@@ -36,6 +36,17 @@ namespace Taltelor.Application.Shared.Certificate
 
     public class CreateOrEditCertificateDto
     {
+        public int CompanyId { get; set; }
+
+        public string DocumentId { get; set; }
+
+        public DateTime? ExpiryDate { get; set; }
+
+        public int Id { get; set; }
+
+        public DateTime? IssueDate { get; set; }
+
+        public string UId { get; set; }
     }
 
     public class VerifyCertificateResponse
@@ -49,5 +60,8 @@ namespace Taltelor.Application.Shared.Certificate
 
     public class ViewCertificateResponse
     {
+        public CertificateDto CertificateDto { get; set; }
+
+        public CompanyDto CompanyDto { get; set; }
     }
 }

@@ -5,5 +5,14 @@ namespace Taltelor.Application.Shared.Countries
 {
     public class CountryDto
     {
+        public string CountryFlag { get; set; }
+
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public int NumaricIsoCode { get; set; }
+
+        public string ThreeLetterIsoCode { get; set; }
     }
 }

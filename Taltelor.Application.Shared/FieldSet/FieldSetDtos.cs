@@ -5,5 +5,8 @@ namespace Taltelor.Application.Shared.FieldSet
 {
     public class FieldSetDto
     {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
     }
 }

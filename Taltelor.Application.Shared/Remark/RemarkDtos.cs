@@ -5,9 +5,15 @@ namespace Taltelor.Application.Shared.Remark
 {
     public class CreateorEditRemarkDto
     {
+        public int CompanyId { get; set; }
+
+        public string Message { get; set; }
     }
 
     public class RemarkDto
     {
+        public DateTime? LastUpdated { get; set; }
+
+        public string Message { get; set; }
     }
 }

@@ -9,5 +9,12 @@ namespace Taltelor.Application.Shared.TechnicalSkill
 
     public class TechnicalSkillDto
     {
+        public string Description { get; set; }
+
+        public int Id { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public string Name { get; set; }
     }
 }

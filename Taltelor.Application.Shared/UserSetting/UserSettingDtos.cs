@@ -5,5 +5,8 @@ namespace Taltelor.Application.Shared.UserSetting
 {
     public class UserSettingsDto
     {
+        public int ExpiryYears { get; set; }
+
+        public string FileUrl { get; set; }
     }
 }

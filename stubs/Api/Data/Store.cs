@@ -3,13 +3,14 @@
  * application status, their certificates (one valid, one expired, the rest none) and the contact
  * messages sent from the landing page, and a user of each role (password Passw0rd!).
  */
+using System.Security.Claims;
 using Taltelor.Application.Shared.Certificate;
 using Taltelor.Application.Shared.Company;
 using Taltelor.Application.Shared.Home;
 
 namespace Taltelor.Api.Data;
 
-public class Store
+public partial class Store
 {
     public object Lock { get; } = new();
     public List<CompanyDto> Companies { get; } = new();
@@ -78,6 +79,24 @@ public class Store
         };
         Certificates.Add(certificate);
         return certificate;
+    }
+
+    /// <summary>
+    /// The signed-in user of a request, from the id in its token.
+    /// </summary>
+    public User UserOf(ClaimsPrincipal principal)
+    {
+        var id = principal.FindFirst(ClaimTypes.NameIdentifier)?.Value;
+        return Users.FirstOrDefault(u => u.Id.ToString() == id);
+    }
+
+    /// <summary>
+    /// The company of the signed-in Company user, on whose behalf the company routes act.
+    /// </summary>
+    public CompanyDto CompanyOf(ClaimsPrincipal principal)
+    {
+        var user = UserOf(principal);
+        return Companies.FirstOrDefault(c => c.Id == user?.CompanyId);
     }
 
     /// <summary>

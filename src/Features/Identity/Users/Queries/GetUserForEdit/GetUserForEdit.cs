@@ -5,6 +5,13 @@ namespace Taltelor.EnterpriseBlazor.Features.Identity.Users.Queries.GetUserForEd
 {
     public class AssignedUserAttachmentItem
     {
+        public Guid Id { get; set; }
+
+        public string FileName { get; set; }
+
+        public string FileUri { get; set; }
+
+        public string DocumentType { get; set; }
     }
 
     public class UserForEdit

@@ -9,5 +9,8 @@ namespace Taltelor.EnterpriseBlazor.Features.POC.Applicants.Queries.ExportApplic
 
     public class ExportApplicantsResponse
     {
+        public string FileName { get; set; }
+
+        public string FileUrl { get; set; }
     }
 }

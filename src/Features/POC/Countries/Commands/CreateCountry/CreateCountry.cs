@@ -5,9 +5,21 @@ namespace Taltelor.EnterpriseBlazor.Features.POC.Countries.Commands.CreateCountr
 {
     public class CreateCountryCommand
     {
+        public string Name { get; set; }
+
+        public string TwoLetterIsoCode { get; set; }
+
+        public string ThreeLetterIsoCode { get; set; }
+
+        public int NumaricIsoCode { get; set; }
+
+        public int DisplayOrder { get; set; }
+
+        public bool Published { get; set; }
     }
 
     public class CreateCountryResponse
     {
+        public string SuccessMessage { get; set; }
     }
 }

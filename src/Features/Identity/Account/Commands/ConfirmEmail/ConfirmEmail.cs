@@ -1,9 +1,12 @@
 /*
- * Confirms a user's e-mail address with the code sent to it.
+ * Requests and replies of the ConfirmEmail call.
  */
 namespace Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.ConfirmEmail
 {
     public class ConfirmEmailCommand
     {
+        public string UserId { get; set; }
+
+        public string Code { get; set; }
     }
 }

@@ -1,0 +1,30 @@
+/*
+ * Requests and replies of the UpdateUserProfile call.
+ */
+namespace Taltelor.EnterpriseBlazor.Features.Identity.Manage.Commands.UpdateUserProfile
+{
+    public class UpdateUserProfileCommand
+    {
+        public string Name { get; set; }
+
+        public string Surname { get; set; }
+
+        public string JobTitle { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public string MobileNumber { get; set; }
+
+        public string MobileCountryCode { get; set; }
+
+        public string City { get; set; }
+
+        public string ZipCode { get; set; }
+
+        public string SupplierId { get; set; }
+
+        public string StreetAddress { get; set; }
+
+        public string OptionalAddress { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Requests and replies of the UpdateApplicant call.
+ */
+namespace Taltelor.EnterpriseBlazor.Features.POC.Applicants.Commands.UpdateApplicant
+{
+    public class UpdateApplicantCommand
+    {
+    }
+}
