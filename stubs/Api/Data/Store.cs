@@ -57,7 +57,11 @@ public partial class Store
         foreach (var role in new[] { "Super-Admin", "Admin", "Validator", "Approver", "Company", "FPIs" })
         {
             var name = role.Replace("-", "").ToLowerInvariant();
-            Users.Add(new User(Users.Count + 1, $"{name}@portal.test", "Passw0rd!", $"{role} User", role, role == "Company" ? 1 : null));
+            Users.Add(new User
+            {
+                Id = Users.Count + 1, Email = $"{name}@portal.test", Password = "Passw0rd!", FullName = $"{role} User",
+                Role = role, CompanyId = role == "Company" ? 1 : null, EmailConfirmed = true,
+            });
         }
         AddCertificate(Companies[5], "OBM-2026-0001", DateTime.Today.AddMonths(-2), DateTime.Today.AddMonths(10));
         AddCertificate(Companies[7], "OBM-2024-0007", DateTime.Today.AddYears(-2), DateTime.Today.AddDays(-30));
@@ -111,4 +115,13 @@ public partial class Store
     }
 }
 
-public record User(int Id, string Email, string Password, string FullName, string Role, int? CompanyId);
+public class User
+{
+    public int Id { get; set; }
+    public string Email { get; set; }
+    public string Password { get; set; }
+    public string FullName { get; set; }
+    public string Role { get; set; }
+    public int? CompanyId { get; set; }
+    public bool EmailConfirmed { get; set; }
+}
