@@ -48,6 +48,7 @@ namespace Taltelor.EnterpriseBlazor
             services.AddScoped<IFieldValueClient, FieldValueClient>();
             services.AddScoped<IFpiClient, FpiClient>();
             services.AddScoped<IHomeClient, HomeClient>();
+            services.AddScoped<IManageClient, ManageClient>();
             services.AddScoped<IPermissionsClient, PermissionsClient>();
             services.AddScoped<IRemarksClient, RemarksClient>();
             services.AddScoped<IStateClient, StateClient>();

@@ -1,5 +1,6 @@
 using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.ConfirmEmail;
 using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.Login;
+using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.Register;
 using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.ResendMobileConfirmation;
 using Taltelor.EnterpriseBlazor.Interfaces;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
@@ -16,6 +17,11 @@ namespace Taltelor.EnterpriseBlazor.Consumers
         public AccountsClient(IHttpService httpService)
         {
             _httpService = httpService;
+        }
+
+        public async Task<HttpResponseWrapper<object>> Register(RegisterCommand request)
+        {
+            return await _httpService.Post<RegisterCommand, string>("Accounts/Register", request);
         }
 
         public async Task<HttpResponseWrapper<object>> Login(LoginCommand request)

@@ -1,6 +1,5 @@
 using Taltelor.EnterpriseBlazor.Extensions;
 using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.ConfirmEmail;
-using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.ForgotPassword;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Shared;

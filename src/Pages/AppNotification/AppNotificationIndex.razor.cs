@@ -1,5 +1,4 @@
 using Taltelor.Application.Shared.AppNotification;
-using Taltelor.Application.Shared.Identity;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;

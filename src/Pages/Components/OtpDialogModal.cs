@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Taltelor.Application.Shared.Features.Identity.Account;
 using Taltelor.EnterpriseBlazor.Features.Identity.Account.Commands.ResendMobileConfirmation;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;

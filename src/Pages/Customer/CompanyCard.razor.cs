@@ -2,7 +2,6 @@ using Taltelor.Application.Shared.Announcement;
 using Taltelor.Application.Shared.Certificate;
 using Taltelor.Application.Shared.Common;
 using Taltelor.Application.Shared.Company;
-using Taltelor.Application.Shared.Sectors;
 using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Extensions;
 using Taltelor.EnterpriseBlazor.Helpers;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Taltelor.Application.Shared.Common;
-using Taltelor.BackendResources;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Pages.FieldValue.Component;

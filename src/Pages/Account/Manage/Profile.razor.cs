@@ -16,32 +16,22 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
-using Taltelor.BackendResources;
 using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Commands.UpdateUserProfile;
 using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Queries.GetUser;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Shared;
-using Taltelor.EnterpriseBlazor.Validators.Identity.Login;
 using Taltelor.FrontendResources;
 using MudBlazor;
-using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Queries.IsUserPrincipalCanBeDeletedByPrincipal;
-using Taltelor.Application.Shared.Classes;
-using Taltelor.Application.Shared.Enums;
-using Taltelor.EnterpriseBlazor.Classes.Immutable;
 using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Commands.ChangeUserPassword;
-using Taltelor.Application.Shared.Classes.MasterDetail;
-using Taltelor.EnterpriseBlazor.Features.Identity.SecurityQuestion.Queries;
-using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Queries.IsPhoneNumberAvailable;
-using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Commands.UpdatePhoneNumber;
-using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Commands.UpdateUserImage;
 using Microsoft.Extensions.Configuration;
 using System.Security.Claims;
 using Taltelor.EnterpriseBlazor.Providers;
 
 namespace Taltelor.EnterpriseBlazor.Pages.Account.Manage
 {
+    [Route("/account/manage/index")]
     public class Profile : ComponentBase
     {
         #region Injects

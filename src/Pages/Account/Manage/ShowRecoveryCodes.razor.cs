@@ -29,7 +29,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Account.Manage
             {
                 if (AppStateManager.Value is not null)
                 {
-                    this.RecoveryCode = await Task.FromResult(AppStateManager.Value.ToArray());
+                    this.RecoveryCode = await Task.FromResult((AppStateManager.Value as IEnumerable<string>).ToArray());
                 }
             }
             else

@@ -9,7 +9,6 @@ using MudBlazor;
 
 using Taltelor.Application.Shared.Certificate;
 using Taltelor.Application.Shared.Common;
-using Taltelor.Application.Shared.Document;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Services;

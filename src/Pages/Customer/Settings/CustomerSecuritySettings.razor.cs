@@ -19,6 +19,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
     {
         [Inject] private IBreadcrumbService BreadcrumbService { get; set; }
         [Inject] private IManageClient ManageClient { get; set; }
+        [Inject] private IDialogService DialogService { get; set; }
         private ServerSideValidator ServerSideValidator { get; set; }
         private CurrentUserForEdit UserForEdit { get; set; }
         private Helpers.EditContextServerSideValidator EditContextServerSideValidator { get; set; }
@@ -71,6 +72,12 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
             if (UserForEdit != null)
             {
                 builder.OpenComponent<ChangePassword>(0);
+                builder.CloseComponent();
+                builder.OpenComponent<MudButton>(1);
+                builder.AddAttribute(2, "Variant", Variant.Outlined);
+                builder.AddAttribute(3, "Color", Color.Error);
+                builder.AddAttribute(4, "OnClick", EventCallback.Factory.Create(this, () => DialogService.Show<ResetAuthenticator>(Resource.Reset_2FA_App)));
+                builder.AddAttribute(5, "ChildContent", (RenderFragment)(b => b.AddContent(6, Resource.Reset_Authenticator_App)));
                 builder.CloseComponent();
             }
         }

@@ -1,17 +1,12 @@
 using Taltelor.Application.Shared.FieldSet;
 using Taltelor.Application.Shared.FieldValue;
-using Taltelor.BackendResources;
 using Taltelor.EnterpriseBlazor.Consumers;
-using Taltelor.EnterpriseBlazor.Dialogs;
-using Taltelor.EnterpriseBlazor.Exceptions;
 using Taltelor.EnterpriseBlazor.Extensions;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
-using Taltelor.EnterpriseBlazor.Pages.Common;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;
-using Taltelor.EnterpriseBlazor.Validations;
 using Taltelor.FrontendResources;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

@@ -5,7 +5,6 @@ using Taltelor.EnterpriseBlazor.Providers;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;
 using Taltelor.Application.Shared;
-using Taltelor.Application.Shared.Candidates;
 using Taltelor.Application.Shared.Common;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

@@ -2,7 +2,6 @@ using Taltelor.EnterpriseBlazor.Features.Identity.Manage.Queries.GetUser;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
-using Taltelor.EnterpriseBlazor.Pages.GoalTypes;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;
 using Microsoft.AspNetCore.Components;

@@ -1,8 +1,5 @@
 using Taltelor.Application.Shared;
 using Taltelor.Application.Shared.Certificate;
-using Taltelor.Application.Shared.Country;
-using Taltelor.Application.Shared.ProficiencyLevel;
-using Taltelor.EnterpriseBlazor.Authentication;
 using Taltelor.EnterpriseBlazor.Extensions;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces;

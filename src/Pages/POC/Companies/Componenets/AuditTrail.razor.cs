@@ -1,5 +1,4 @@
 using Taltelor.Application.Shared.AppNotification;
-using Taltelor.EnterpriseBlazor.Constants;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Services;

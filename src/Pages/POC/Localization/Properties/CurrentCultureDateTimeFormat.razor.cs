@@ -1,6 +1,5 @@
 using Taltelor.EnterpriseBlazor.Services;
 using Microsoft.AspNetCore.Components;
-using Taltelor.EnterpriseBlazor.Helper;
 using Taltelor.FrontendResources;
 
 namespace Taltelor.EnterpriseBlazor.Pages.POC.Localization.Properties;

@@ -1,12 +1,9 @@
-using Taltelor.Application.Shared.Cities;
 using Taltelor.Application.Shared.Countries;
 using Taltelor.Application.Shared.State;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
-using Taltelor.EnterpriseBlazor.Pages.Administrator.Cities.Components;
 using Taltelor.EnterpriseBlazor.Pages.Components;
-using Taltelor.EnterpriseBlazor.Pages.Employees;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;
 using Taltelor.FrontendResources;
