@@ -173,7 +173,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
 
         private async Task RowClickEvent(TableRowClickEventArgs<CreateOrEditTeamDto> tableRowClickEventArgs)
         {
-            await Edit(tableRowClickEventArgs.Item.Index);
+            await Edit(tableRowClickEventArgs.Item.Id);
         }
 
 

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Text.Json;
 using System.Threading.Tasks;
-using ValidationResult = Taltelor.EnterpriseBlazor.Models.ValidationResult;
 using Taltelor.FrontendResources;
 using Taltelor.EnterpriseBlazor.Shared;
 

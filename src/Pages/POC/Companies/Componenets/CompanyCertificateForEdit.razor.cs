@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ValidationResult = Taltelor.EnterpriseBlazor.Models.ValidationResult;
 using Taltelor.FrontendResources;
 using Taltelor.EnterpriseBlazor.Shared;
 
