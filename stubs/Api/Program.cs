@@ -24,5 +24,10 @@ api.MapHomeEndpoints();
 api.MapFpiEndpoints();
 api.MapCertificateEndpoints();
 api.MapAccountEndpoints();
+api.MapManageEndpoints();
+api.MapCommonEndpoints();
+api.MapMasterDataEndpoints();
+api.MapAnnouncementEndpoints();
+api.MapRoleEndpoints();
 
 app.Run();
