@@ -38,7 +38,7 @@ public partial class Store
         .Select((s, i) => new CountryState
         {
             Id = i + 1, CountryId = s.CountryId, Name = s.Name, IsActive = true,
-            Description = s.Name == "Abuja" ? "Federal Capital Territory" : $"{s.Name} State",
+            Description = s.CountryId == 2 ? $"{s.Name} Region" : s.Name == "Abuja" ? "Federal Capital Territory" : $"{s.Name} State",
         }).ToList();
 
     public List<Designation> Designations { get; } = new[]
@@ -83,7 +83,7 @@ public partial class Store
         };
         foreach (var (type, names) in categories)
         {
-            var parent = Add(BusinessTypeSet, type, $"{type} companies");
+            var parent = Add(BusinessTypeSet, type, type == "Others" ? "Any other type of business" : $"Companies providing {type.ToLowerInvariant()}");
             foreach (var name in names)
                 Add(ServiceCategorySet, name, $"{name} ({type})", parent.Id);
         }

@@ -170,7 +170,7 @@ public static class MasterDataEndpoints
                 return PageResult(Page(rows, input.PageNumber, input.RowsPerPage, input.SortBy), input.SortBy);
             }
         });
-        states.MapGet("/GetForEdit", (int id, Store store) =>
+        states.MapGet("/GetForEdit", (int id, Store store, HttpRequest request) =>
         {
             lock (store.Lock)
             {
@@ -181,7 +181,10 @@ public static class MasterDataEndpoints
                 return Results.Ok(new StateInput
                 {
                     Id = s.Id, Name = s.Name, Description = s.Description, IsActive = s.IsActive, CountryId = s.CountryId,
-                    StateCountry = new CountryDto { Id = c.Id, Name = c.Name, NumaricIsoCode = c.NumaricIsoCode, ThreeLetterIsoCode = c.ThreeLetterIsoCode },
+                    StateCountry = new CountryDto
+                    {
+                        Id = c.Id, Name = c.Name, NumaricIsoCode = c.NumaricIsoCode, ThreeLetterIsoCode = c.ThreeLetterIsoCode, CountryFlag = CommonEndpoints.FlagUriOf(request, c),
+                    },
                 });
             }
         });
