@@ -10,6 +10,7 @@ using Taltelor.Api.Endpoints;
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSingleton<Store>();
 builder.AddStandInAuthentication();
+builder.AddDataExportHub();
 builder.Services.AddCors(options => options.AddDefaultPolicy(policy =>
     policy.WithOrigins(builder.Configuration.GetSection("AllowedOrigins").Get<string[]>() ?? Array.Empty<string>())
         .AllowAnyHeader().AllowAnyMethod()));
@@ -24,5 +25,13 @@ api.MapHomeEndpoints();
 api.MapFpiEndpoints();
 api.MapCertificateEndpoints();
 api.MapAccountEndpoints();
+api.MapCompanyEndpoints();
+api.MapAdminEndpoints();
+api.MapCertificateLifecycleEndpoints();
+api.MapDashboardEndpoints();
+api.MapRemarkEndpoints();
+api.MapAppNotificationEndpoints();
+app.MapStoredFiles();
+app.MapDataExportHub();
 
 app.Run();
