@@ -124,6 +124,8 @@ public static class CompanyEndpoints
                 return ApiError.Invalid(nameof(d.FullName), "Full name is required.");
             if (d.SharePercentage <= 0 || d.SharePercentage > 100)
                 return ApiError.Invalid(nameof(d.SharePercentage), "Share percentage must be more than 0 and at most 100.");
+            if (d.CountryDto == null)
+                return ApiError.Invalid(nameof(d.CountryId), "Choose the shareholder's nationality.");
             var rows = store.Shareholders.Where(s => s.CompanyId == c.Id).ToList();
             var row = d.Id == 0 ? null : rows.FirstOrDefault(s => s.Id == d.Id);
             if (d.Id != 0 && row == null)
@@ -133,7 +135,7 @@ public static class CompanyEndpoints
                 return ApiError.Invalid(nameof(d.SharePercentage), $"The shares would total {total} %, more than 100 %.");
             if (row == null)
                 store.Shareholders.Add(row = new CompanyShareholder { CompanyId = c.Id, Id = store.NextId() });
-            row.FullName = d.FullName.Trim(); row.SharePercentage = d.SharePercentage; row.StreetAddress = d.StreetAddress; row.CountryId = d.CountryId;
+            row.FullName = d.FullName.Trim(); row.SharePercentage = d.SharePercentage; row.StreetAddress = d.StreetAddress; row.CountryId = d.CountryId == 0 ? d.CountryDto.Id : d.CountryId;
             row.CountryDto = d.CountryDto; row.IsNigeria = d.IsNigeria; row.NIN = d.NIN; row.PassportNumber = d.PassportNumber; row.PhoneNumber = d.PhoneNumber;
             row.ResidenceNumber = d.ResidenceNumber;
             Reach(c, total == 100 ? 4 : 3);
@@ -158,7 +160,7 @@ public static class CompanyEndpoints
             if (row == null)
                 store.TeamMembers.Add(row = new CompanyTeamMember { CompanyId = c.Id, Id = store.NextId() });
             row.FullName = d.FullName.Trim(); row.Designation = d.Designation; row.OtherDesignation = d.OtherDesignation ?? ""; row.TechnicalSkills = d.TechnicalSkills ?? "";
-            row.OtherTechnicalSkills = d.OtherTechnicalSkills ?? ""; row.PhoneNo = d.PhoneNo; row.StreetAddress = d.StreetAddress; row.CountryId = d.CountryId;
+            row.OtherTechnicalSkills = d.OtherTechnicalSkills ?? ""; row.PhoneNo = d.PhoneNo; row.StreetAddress = d.StreetAddress; row.CountryId = d.CountryId == 0 ? d.CountryDto?.Id ?? 0 : d.CountryId;
             row.CountryDto = d.CountryDto; row.Experience = d.Experience;
             Reach(c, 5);
             return Saved(d.Id == 0 ? "Team member added." : "Team member updated.");

@@ -70,9 +70,9 @@ public static class DashboardEndpoints
                     return ApiError.NotFound("No company is registered for this user.");
                 var general = CompanyEndpoints.GeneralCompletion(c);
                 var shares = (double)Math.Min(100m, store.Shareholders.Where(s => s.CompanyId == c.Id).Sum(s => s.SharePercentage)) / 100;
-                var teams = Math.Min(1.0, store.TeamMembers.Count(t => t.CompanyId == c.Id) / 2.0);
-                var jobs = c.NewCompanyLetter != null && store.ApplicationOf(c.Id).CacCertificate != null ? 1.0
-                    : Math.Min(1.0, store.JobHistories.Count(j => j.CompanyId == c.Id) / 2.0);
+                var teams = store.TeamMembers.Any(t => t.CompanyId == c.Id) ? 1.0 : 0.0;
+                var jobs = store.JobHistories.Any(j => j.CompanyId == c.Id) ? 1.0
+                    : (c.NewCompanyLetter != null ? 0.5 : 0) + (store.ApplicationOf(c.Id).CacCertificate != null ? 0.5 : 0);
                 var documents = CompanyEndpoints.DocumentCompletion(store, c);
                 return Results.Ok(new CustomerDashboardDto
                 {
