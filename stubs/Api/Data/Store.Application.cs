@@ -8,17 +8,16 @@ using System.Text;
 using Taltelor.Application.Shared.AppNotification;
 using Taltelor.Application.Shared.Certificate;
 using Taltelor.Application.Shared.Company;
-using Taltelor.Application.Shared.Countries;
 using Taltelor.Application.Shared.ShareHolder;
 using Taltelor.Application.Shared.Team;
 using Taltelor.Application.Shared.JobHistory;
+using Taltelor.Api.Endpoints;
 
 namespace Taltelor.Api.Data;
 
 public partial class Store
 {
     public static readonly string[] StatusNames = { "", "Awaiting", "Pending", "Rejected", "Approved", "In Progress", "Certified", "Confirmed" };
-    public static readonly CountryDto Nigeria = new() { Id = 160, Name = "Nigeria", ThreeLetterIsoCode = "NGA", NumaricIsoCode = 566, CountryFlag = "/images/flags/ng.png" };
     public const int CertificateExpiryYears = 1;
 
     public Dictionary<int, CompanyApplication> Applications { get; } = new();
@@ -146,6 +145,9 @@ public partial class Store
                 "image/svg+xml"));
             var staff = Users.FirstOrDefault(u => u.Role == "Admin");
             var names = new[] { "Adaeze Okafor", "Bello Musa", "Chinedu Eze", "Folake Adeyemi", "Ibrahim Sani", "Ngozi Obi" };
+            var nigeria = Nigeria == null ? null : CommonEndpoints.CountryDtoOf(request, Nigeria);
+            var nigeriaId = nigeria?.Id ?? 0;
+            var revenue = FieldValues.Where(v => v.FieldSetId == AnnualRevenueSet).Select(v => v.Name).ToList();
             foreach (var company in Companies)
             {
                 var id = company.Id;
@@ -158,9 +160,9 @@ public partial class Store
                     application.CreatedOn = DateTime.Today;
                     continue;
                 }
-                company.CountryDto = Nigeria;
-                application.CountryId = Nigeria.Id;
-                company.AnnualRevenue ??= "NGN 100m - 500m";
+                company.CountryDto = nigeria;
+                application.CountryId = nigeria?.Id;
+                company.AnnualRevenue ??= revenue.ElementAtOrDefault(id % Math.Max(revenue.Count, 1));
                 company.ContactMobileNo ??= company.TelephoneNo;
                 company.ContactNationality ??= "Nigerian";
                 company.CEOEmail ??= $"ceo@{company.Email.Split('@')[1]}";
@@ -171,16 +173,16 @@ public partial class Store
                 company.OtherService ??= "";
                 var a = names[id % names.Length];
                 var b = names[(id + 2) % names.Length];
-                Shareholders.Add(new CompanyShareholder { CompanyId = id, Id = NextId(), FullName = a, SharePercentage = 60, StreetAddress = $"{id} Marina Road, Lagos", CountryId = Nigeria.Id, CountryDto = Nigeria, IsNigeria = true, NIN = $"1234567890{id}", PhoneNumber = $"0806000000{id}" });
-                Shareholders.Add(new CompanyShareholder { CompanyId = id, Id = NextId(), FullName = b, SharePercentage = 40, StreetAddress = $"{id} Broad Street, Lagos", CountryId = Nigeria.Id, CountryDto = Nigeria, IsNigeria = true, NIN = $"2234567890{id}", PhoneNumber = $"0807000000{id}" });
-                TeamMembers.Add(new CompanyTeamMember { CompanyId = id, Id = NextId(), FullName = a, Designation = "Managing Director", TechnicalSkills = "Project Management,Operations", OtherTechnicalSkills = "", OtherDesignation = "", PhoneNo = $"0806000000{id}", StreetAddress = $"{id} Marina Road, Lagos", Experience = "15", CountryId = Nigeria.Id, CountryDto = Nigeria });
-                TeamMembers.Add(new CompanyTeamMember { CompanyId = id, Id = NextId(), FullName = names[(id + 4) % names.Length], Designation = "Chief Engineer", TechnicalSkills = "Engineering,HSE", OtherTechnicalSkills = "", OtherDesignation = "", PhoneNo = $"0808000000{id}", StreetAddress = $"{id} Aba Road, Port Harcourt", Experience = "10", CountryId = Nigeria.Id, CountryDto = Nigeria });
+                Shareholders.Add(new CompanyShareholder { CompanyId = id, Id = NextId(), FullName = a, SharePercentage = 60, StreetAddress = $"{id} Marina Road, Lagos", CountryId = nigeriaId, CountryDto = nigeria, IsNigeria = true, NIN = $"1234567890{id}", PhoneNumber = $"0806000000{id}" });
+                Shareholders.Add(new CompanyShareholder { CompanyId = id, Id = NextId(), FullName = b, SharePercentage = 40, StreetAddress = $"{id} Broad Street, Lagos", CountryId = nigeriaId, CountryDto = nigeria, IsNigeria = true, NIN = $"2234567890{id}", PhoneNumber = $"0807000000{id}" });
+                TeamMembers.Add(new CompanyTeamMember { CompanyId = id, Id = NextId(), FullName = a, Designation = "Managing Director", TechnicalSkills = "Project Management,Logistics", OtherTechnicalSkills = "", OtherDesignation = "", PhoneNo = $"0806000000{id}", StreetAddress = $"{id} Marina Road, Lagos", Experience = "15", CountryId = nigeriaId, CountryDto = nigeria });
+                TeamMembers.Add(new CompanyTeamMember { CompanyId = id, Id = NextId(), FullName = names[(id + 4) % names.Length], Designation = "Technical Director", TechnicalSkills = "Mechanical Engineering,Health Safety and Environment", OtherTechnicalSkills = "", OtherDesignation = "", PhoneNo = $"0808000000{id}", StreetAddress = $"{id} Aba Road, Port Harcourt", Experience = "10", CountryId = nigeriaId, CountryDto = nigeria });
                 for (var j = 1; j <= 2; j++)
                 {
                     var letter = SaveText($"award-letter-{j}.txt", $"Letter of award\r\n{company.CompanyName}\r\nContract {id}-{j}\r\n");
                     JobHistories.Add(new CompanyJob { CompanyId = id, Id = NextId(), OrganizationName = j == 1 ? "Nigerian Ports Authority" : "Lagos State Government", OrgDescription = "Public sector client", JobTitle = $"{company.ServiceCatgory} contract {j}", JobAmount = 25_000_000m * j, JobYear = DateTime.Today.Year - j, Status = j == 1 ? "Completed" : "Ongoing", AttachmentId = letter.Url, IsActive = true });
                 }
-                foreach (var type in DocumentTypes.Where(t => t != "Other"))
+                foreach (var type in RequiredDocumentTypes())
                 {
                     var file = SaveText($"{type.Replace(' ', '-').ToLowerInvariant()}.txt", $"{type}\r\n{company.CompanyName}\r\n{company.RCNo}\r\n");
                     Attachments.Add(new CompanyAttachment { Id = NextId(), Guid = Guid.NewGuid(), CompanyId = id, DocumentType = type, DocumentNo = type == "CPN" ? $"CPN-{10000 + id}" : "", FileName = file.FileName, FileUri = file.Url, IsVerified = company.ActiveStatus is 4 or 6 or 7 });
@@ -213,8 +215,6 @@ public partial class Store
         file.Url = $"{FileBase}/files/{id}/{Uri.EscapeDataString(file.FileName)}";
         Files[id] = file;
     }
-
-    public static readonly string[] DocumentTypes = { "CAC Certificate", "Tax Clearance Certificate", "CPN", "Other" };
 }
 
 public class CompanyApplication

@@ -51,7 +51,7 @@ public partial class Store
     public List<TechnicalSkillDto> TechnicalSkills { get; } = new[]
     {
         "Civil Engineering", "Mechanical Engineering", "Electrical Engineering", "Marine Operations", "Logistics",
-        "Health, Safety and Environment", "Project Management", "Information Technology", "Finance", "Others",
+        "Health Safety and Environment", "Project Management", "Information Technology", "Finance", "Others",
     }.Select((s, i) => new TechnicalSkillDto { Id = i + 1, Name = s, Description = $"Specialization in {s}", IsActive = true }).ToList();
 
     public List<FieldSetDto> FieldSets { get; } = new()
@@ -93,6 +93,13 @@ public partial class Store
             Add(AnnualRevenueSet, name, $"Annual revenue {name.ToLowerInvariant()}");
         return values;
     }
+
+    /// <summary>Nigeria, the portal's home country: the country whose three-letter code is "NGN", as the app tests for.</summary>
+    public Country Nigeria => Countries.FirstOrDefault(c => c.ThreeLetterIsoCode == "NGN");
+
+    /// <summary>The document types an application must have: every Document Type value but "Other".</summary>
+    public List<string> RequiredDocumentTypes() =>
+        FieldValues.Where(v => v.FieldSetId == DocumentTypeSet && !v.Name.Equals("Other", StringComparison.OrdinalIgnoreCase)).Select(v => v.Name).ToList();
 
     public static int NextId(IEnumerable<int> ids) => ids.DefaultIfEmpty().Max() + 1;
 }

@@ -99,7 +99,7 @@ public static class AdminEndpoints
         admin.MapGet("/GetPreRequisiteForCompanies", (Store store) =>
         {
             lock (store.Lock)
-                return Results.Ok(new CreatePreRequisiteResponse { States = CompanyEndpoints.States() });
+                return Results.Ok(new CreatePreRequisiteResponse { States = CompanyEndpoints.States(store, store.Nigeria?.Id) });
         }).Staff("FPIs");
 
         admin.MapGet("/ConfirmCompanyByAdmin", (int activeStatus, int companyId, Store store, ClaimsPrincipal user) => OnCompany(store, companyId, c =>

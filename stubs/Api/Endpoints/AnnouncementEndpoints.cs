@@ -1,7 +1,9 @@
 /*
  * Announcements: the staff list them (searched, ordered by Title, StartAt or EndAt, paged), add,
- * edit and delete them; any signed-in user reads the ones published and running today.
+ * edit and delete them; any signed-in user reads the ones published and running today, together
+ * with their own unread notifications.
  */
+using System.Security.Claims;
 using Taltelor.Api.Data;
 using Taltelor.Application.Shared.Announcement;
 using Taltelor.Application.Shared.Common;
@@ -14,7 +16,7 @@ public static class AnnouncementEndpoints
 
     public static void MapAnnouncementEndpoints(this RouteGroupBuilder api)
     {
-        var announcements = api.MapGroup("/Announcement");
+        var announcements = api.ApplicationGroup("/Announcement");
         var staff = announcements.MapGroup("").RequireAuthorization(p => p.RequireRole("Super-Admin", "Admin"));
         staff.MapPost("/GetAll", (GetAllRecordInput input, Store store) =>
         {
@@ -73,12 +75,16 @@ public static class AnnouncementEndpoints
                 return Results.Ok($"Announcement \"{announcement.Title}\" is deleted.");
             }
         });
-        announcements.MapGet("/GetAllAnnouncementsForRto", (Store store) =>
+        announcements.MapGet("/GetAllAnnouncementsForRto", (Store store, ClaimsPrincipal user) =>
         {
             lock (store.Lock)
-                return Results.Ok(store.Announcements
-                    .Where(a => a.IsActive && a.StartAt?.Date <= DateTime.Today && (a.EndAt == null || a.EndAt.Value.Date >= DateTime.Today))
-                    .OrderByDescending(a => a.StartAt).ToList());
+                return Results.Ok(new AnnoucementResponseDto
+                {
+                    Annoucements = store.Announcements
+                        .Where(a => a.IsActive && a.StartAt?.Date <= DateTime.Today && (a.EndAt == null || a.EndAt.Value.Date >= DateTime.Today))
+                        .OrderByDescending(a => a.StartAt).ToList(),
+                    Notifications = AppNotificationEndpoints.Unread(store, user),
+                });
         }).RequireAuthorization();
     }
 }

@@ -20,6 +20,10 @@ public static class AppNotificationEndpoints
         return store.AppNotifications.Where(n => n.UserId == me?.Id).ToList();
     }
 
+    /// <summary>The signed-in user's unread notifications, newest first.</summary>
+    public static List<AppNotificationDto> Unread(Store store, ClaimsPrincipal user) =>
+        Mine(store, user).Where(n => n.State == 0).OrderByDescending(n => n.CreateOn).ThenByDescending(n => n.Id).Select(Plain).ToList();
+
     public static void MapAppNotificationEndpoints(this RouteGroupBuilder api)
     {
         var notifications = api.ApplicationGroup("/AppNotification").RequireAuthorization();
@@ -35,7 +39,7 @@ public static class AppNotificationEndpoints
         notifications.MapGet("/GetUnReadNotifications", (Store store, ClaimsPrincipal user) =>
         {
             lock (store.Lock)
-                return Results.Ok(Mine(store, user).Where(n => n.State == 0).OrderByDescending(n => n.CreateOn).Select(Plain).ToList());
+                return Results.Ok(Unread(store, user));
         });
 
         notifications.MapGet("/MarkAsRead", (int id, Store store, ClaimsPrincipal user) =>

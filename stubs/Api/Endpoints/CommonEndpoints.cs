@@ -15,6 +15,13 @@ public static class CommonEndpoints
     public static string FlagUriOf(HttpRequest request, Country country) =>
         $"{request.Scheme}://{request.Host}/api/files/flags/{country.TwoLetterIsoCode.ToLowerInvariant()}.svg";
 
+    /// <summary>A country as the pickers (and every CountryDto the stand-in hands out) show it.</summary>
+    public static CountryDto CountryDtoOf(HttpRequest request, Country c) => new()
+    {
+        Id = c.Id, Name = c.Name, NumaricIsoCode = c.NumaricIsoCode, ThreeLetterIsoCode = c.ThreeLetterIsoCode,
+        CountryFlag = FlagUriOf(request, c),
+    };
+
     public static void MapCommonEndpoints(this RouteGroupBuilder api)
     {
         var common = api.MapGroup("/Common");
@@ -22,11 +29,7 @@ public static class CommonEndpoints
         {
             lock (store.Lock)
                 return Results.Ok(store.Countries.Where(c => c.Active).OrderBy(c => c.DisplayOrder).ThenBy(c => c.Name)
-                    .Select(c => new CountryDto
-                    {
-                        Id = c.Id, Name = c.Name, NumaricIsoCode = c.NumaricIsoCode, ThreeLetterIsoCode = c.ThreeLetterIsoCode,
-                        CountryFlag = FlagUriOf(request, c),
-                    }).ToList());
+                    .Select(c => CountryDtoOf(request, c)).ToList());
         });
         common.MapGet("/GetOtp", (ClaimsPrincipal principal, Store store, ILoggerFactory loggers) =>
         {

@@ -22,30 +22,24 @@ public static class CompanyEndpoints
 {
     public record AttachmentItem(Guid Id, string FileName, string FileUri, string DocumentType);
 
-    static readonly string[] StateNames = { "Abia", "Abuja", "Akwa Ibom", "Anambra", "Bayelsa", "Delta", "Edo", "Enugu", "Imo", "Kaduna", "Kano", "Lagos", "Ogun", "Ondo", "Oyo", "Rivers" };
-    static readonly (string Type, string[] Categories)[] Services =
-    {
-        ("Services", new[] { "Logistics", "Engineering", "Catering", "Power", "Agriculture", "Offshore", "Construction", "Marine" }),
-        ("Supplies", new[] { "Equipment", "Chemicals", "Spare Parts" }),
-        ("Consultancy", new[] { "Environmental", "Legal", "Training" }),
-    };
-    static readonly string[] Designations = { "Managing Director", "Chief Engineer", "Finance Director", "Operations Manager", "HSE Manager", "Other" };
-    static readonly string[] Skills = { "Project Management", "Operations", "Engineering", "HSE", "Finance", "Procurement", "Logistics" };
+    /// <summary>The active states of a country, by name, from the master data.</summary>
+    public static List<StateDto> States(Store store, int? countryId) =>
+        store.States.Where(s => s.CountryId == countryId && s.IsActive).OrderBy(s => s.Name)
+            .Select(s => new StateDto { Id = s.Id, Name = s.Name, CountryName = store.Countries.FirstOrDefault(c => c.Id == s.CountryId)?.Name, IsActive = s.IsActive, Description = s.Description }).ToList();
 
-    public static List<StateDto> States() =>
-        StateNames.Select((n, i) => new StateDto { Id = i + 1, Name = n, CountryName = "Nigeria", IsActive = true, Description = n }).ToList();
-
-    public static CreatePreRequisiteResponse PreRequisites(string email)
+    /// <summary>The lists of the application form, from the master data's field sets (a category's ParentId is its business type's Id).</summary>
+    public static CreatePreRequisiteResponse PreRequisites(Store store, string email)
     {
-        var types = Services.Select((s, i) => new DropDownDTO { Id = i + 1, Text = s.Type, Value = s.Type }).ToList();
+        List<DropDownDTO> ValuesOf(int set) => store.FieldValues.Where(v => v.FieldSetId == set)
+            .Select(v => new DropDownDTO { Id = v.Id, ParentId = v.ParentId, Text = v.Name, Value = v.Name }).ToList();
         return new CreatePreRequisiteResponse
         {
             Email = email,
-            BusinessType = types,
-            BusinessCategory = Services.SelectMany((s, i) => s.Categories.Select(c => new DropDownDTO { ParentId = i + 1, Text = c, Value = c })).Select((d, i) => { d.Id = i + 1; return d; }).ToList(),
-            AnnualRevenue = new[] { "Below NGN 10m", "NGN 10m - 100m", "NGN 100m - 500m", "Above NGN 500m" }.Select((t, i) => new DropDownDTO { Id = i + 1, Text = t, Value = t }).ToList(),
-            DocumentsType = Store.DocumentTypes.Select((t, i) => new DropDownDTO { Id = i + 1, Text = t, Value = t }).ToList(),
-            States = States(),
+            BusinessType = ValuesOf(Store.BusinessTypeSet),
+            BusinessCategory = ValuesOf(Store.ServiceCategorySet),
+            AnnualRevenue = ValuesOf(Store.AnnualRevenueSet),
+            DocumentsType = ValuesOf(Store.DocumentTypeSet),
+            States = States(store, store.Nigeria?.Id),
         };
     }
 
@@ -211,18 +205,26 @@ public static class CompanyEndpoints
         companies.MapGet("/GetPreRequisites", (Store store, ClaimsPrincipal user) =>
         {
             lock (store.Lock)
-                return Results.Ok(PreRequisites(store.CompanyOf(user)?.Email ?? store.UserOf(user)?.Email));
+                return Results.Ok(PreRequisites(store, store.CompanyOf(user)?.Email ?? store.UserOf(user)?.Email));
         });
-        companies.MapGet("/GetPreRequisitesForTeam", () => Results.Ok(new AddTeamPreRequisiteResponse
+        companies.MapGet("/GetPreRequisitesForTeam", (Store store) =>
         {
-            Designations = Designations.Select((n, i) => new DesignationDto { Id = i + 1, Name = n, Description = n }).ToList(),
-            TechnicalSkills = Skills.Select((n, i) => new TechnicalSkillDto { Id = i + 1, Name = n, Description = n, IsActive = true }).ToList(),
-        }));
+            lock (store.Lock)
+                return Results.Ok(new AddTeamPreRequisiteResponse
+                {
+                    Designations = store.Designations.Select(d => new DesignationDto { Id = d.Id, Name = d.Name, Description = d.Description }).ToList(),
+                    TechnicalSkills = store.TechnicalSkills.Where(s => s.IsActive).Select(s => new TechnicalSkillDto { Id = s.Id, Name = s.Name, Description = s.Description, IsActive = s.IsActive }).ToList(),
+                });
+        });
         companies.MapGet("/GetPreRequisitesForJobHistory", () => Results.Ok(new AddJobPreRequisiteResponse
         {
             JobYear = Enumerable.Range(0, 15).Select(i => DateTime.Today.Year - i).Select(y => new DropDownDTO { Id = y, NullableIntValue = y, Text = y.ToString(), Value = y.ToString() }).ToList(),
         }));
-        companies.MapGet("/GetStatesByCountry", (int countryId) => Results.Ok(countryId == Store.Nigeria.Id ? States() : new List<StateDto>()));
+        companies.MapGet("/GetStatesByCountry", (int countryId, Store store) =>
+        {
+            lock (store.Lock)
+                return Results.Ok(States(store, countryId));
+        });
 
         companies.MapGet("/GetCompanyForReview", (Store store, ClaimsPrincipal user) => OnCompany(store, user, (c, _) => Results.Ok(ViewOf(store, c))));
         companies.MapGet("/GetCompanyDetailForDbCard", (Store store, ClaimsPrincipal user) => OnCompany(store, user, (c, _) => Results.Ok(ViewOf(store, c))));
@@ -354,7 +356,7 @@ public static class CompanyEndpoints
 
     public static double DocumentCompletion(Store store, CompanyDto c)
     {
-        var required = Store.DocumentTypes.Where(t => t != "Other").ToList();
-        return (double)required.Count(t => store.Attachments.Any(a => a.CompanyId == c.Id && a.DocumentType == t)) / required.Count;
+        var required = store.RequiredDocumentTypes();
+        return required.Count == 0 ? 1 : (double)required.Count(t => store.Attachments.Any(a => a.CompanyId == c.Id && a.DocumentType == t)) / required.Count;
     }
 }

@@ -128,7 +128,7 @@ public static class DashboardEndpoints
         dashboard.MapGet("/GetDashBoardPreRequisite", (Store store) =>
         {
             lock (store.Lock)
-                return Results.Ok(CompanyEndpoints.PreRequisites(null));
+                return Results.Ok(CompanyEndpoints.PreRequisites(store, null));
         }).Staff();
     }
 }

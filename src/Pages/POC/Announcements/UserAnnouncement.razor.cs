@@ -81,10 +81,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Announcements
             var responseWrapper = await AnnouncementClient.GetAllAnnouncementsForRto();
             if (responseWrapper.Success)
             {
-                // A successful wrapper carries a SuccessResult whose Result is the announcement
+                // A successful wrapper carries a SuccessResult whose Result holds the announcement
                 // list.
-                var successResult = responseWrapper.Response as SuccessResult<List<AnnouncementDto>>;
-                GetAllResponse = successResult.Result;
+                var successResult = responseWrapper.Response as SuccessResult<AnnoucementResponseDto>;
+                GetAllResponse = successResult.Result.Annoucements;
                 // Requests a re-render as soon as the list is stored, rather than waiting for the
                 // lifecycle method to return.
                 StateHasChanged();
