@@ -51,6 +51,7 @@ namespace Taltelor.EnterpriseBlazor
             services.AddScoped<IManageClient, ManageClient>();
             services.AddScoped<IPermissionsClient, PermissionsClient>();
             services.AddScoped<IRemarksClient, RemarksClient>();
+            services.AddScoped<IRolesClient, RolesClient>();
             services.AddScoped<IStateClient, StateClient>();
             services.AddScoped<ITechnicalSkillClient, TechnicalSkillClient>();
 

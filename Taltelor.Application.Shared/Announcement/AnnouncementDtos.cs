@@ -33,6 +33,8 @@ namespace Taltelor.Application.Shared.Announcement
 
     public class CreateOrEditAnnouncementDto
     {
+        public int Id { get; set; }
+
         public string Description { get; set; }
 
         public DateTime? EndAt { get; set; }

@@ -5,6 +5,8 @@ namespace Taltelor.Application.Shared.Designation
 {
     public class CreateOrEditDesignationDto
     {
+        public int Id { get; set; }
+
         public string Alias { get; set; }
 
         public string Description { get; set; }

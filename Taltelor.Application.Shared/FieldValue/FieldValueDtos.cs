@@ -5,6 +5,8 @@ namespace Taltelor.Application.Shared.FieldValue
 {
     public class CreateOrEditFieldValueDto
     {
+        public int Id { get; set; }
+
         public string Description { get; set; }
 
         public int FieldSetId { get; set; }

@@ -5,6 +5,8 @@ namespace Taltelor.Application.Shared.Remark
 {
     public class CreateorEditRemarkDto
     {
+        public int Id { get; set; }
+
         public int CompanyId { get; set; }
 
         public string Message { get; set; }

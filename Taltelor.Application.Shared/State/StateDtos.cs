@@ -7,6 +7,8 @@ namespace Taltelor.Application.Shared.State
 {
     public class CreateOrEditStateDto
     {
+        public int Id { get; set; }
+
         public int CountryId { get; set; }
 
         public string Description { get; set; }

@@ -5,6 +5,13 @@ namespace Taltelor.Application.Shared.TechnicalSkill
 {
     public class CreateOrEditTechnicalSkillDto
     {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsActive { get; set; } = true;
     }
 
     public class TechnicalSkillDto

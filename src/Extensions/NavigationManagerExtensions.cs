@@ -1,5 +1,6 @@
 /*
- * Reads values of the current address: a query-string parameter converted to the asked type.
+ * Reads values of the current address: its sub-domain (the tenant) and a query-string parameter
+ * converted to the asked type.
  */
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.WebUtilities;
@@ -9,6 +10,17 @@ namespace Taltelor.EnterpriseBlazor.Extensions
 {
     public static class NavigationManagerExtensions
     {
+        /// <summary>
+        /// The first label of a host name of three or more labels ("acme" of acme.portal.gov.ng);
+        /// empty for an IP address or a bare host such as localhost.
+        /// </summary>
+        public static string GetSubDomain(this NavigationManager navigationManager)
+        {
+            var host = new Uri(navigationManager.BaseUri).Host;
+            var labels = host.Split('.');
+            return Uri.CheckHostName(host) == UriHostNameType.Dns && labels.Length > 2 ? labels[0] : string.Empty;
+        }
+
         public static bool TryGetQueryString<T>(this NavigationManager navigationManager, string key, out T value)
         {
             var uri = navigationManager.ToAbsoluteUri(navigationManager.Uri);
