@@ -1,7 +1,7 @@
 /*
  * The stand-in's data, held in memory for as long as it runs and seeded at start: companies in each
  * application status, their certificates (one valid, one expired, the rest none) and the contact
- * messages sent from the landing page, and a user of each role (password Passw0rd!).
+ * messages sent from the landing page, a user of each role and a Company user of each company (password Passw0rd!).
  */
 using System.Security.Claims;
 using Taltelor.Application.Shared.Certificate;
@@ -63,6 +63,9 @@ public partial class Store
                 Role = role, CompanyId = role == "Company" ? 1 : null, EmailConfirmed = true,
             });
         }
+        // Each other seeded company has its own Company user too: company2@portal.test .. company8@portal.test.
+        foreach (var company in Companies.Skip(1))
+            Users.Add(new User { Id = Users.Count + 1, Email = $"company{company.Id}@portal.test", Password = "Passw0rd!", FullName = company.ContactPerson, Role = "Company", CompanyId = company.Id, EmailConfirmed = true });
         AddCertificate(Companies[5], "OBM-2026-0001", DateTime.Today.AddMonths(-2), DateTime.Today.AddMonths(10));
         AddCertificate(Companies[7], "OBM-2024-0007", DateTime.Today.AddYears(-2), DateTime.Today.AddDays(-30));
     }
