@@ -230,11 +230,11 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                 paper.AddAttribute(7, "ChildContent", (RenderFragment)(grid =>
                 {
                     grid.OpenRegion(8);
-                    RenderDatePicker(grid, "Start Date", StartDate, SetStartDate, () => StartDate);
+                    RenderDatePicker(grid, "Start Date", StartDate, SetStartDate);
                     grid.CloseRegion();
 
                     grid.OpenRegion(9);
-                    RenderDatePicker(grid, "End Date", EndDate, SetEndDate, () => EndDate);
+                    RenderDatePicker(grid, "End Date", EndDate, SetEndDate);
                     grid.CloseRegion();
 
                     grid.OpenComponent<MudItem>(10);
@@ -324,7 +324,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
             builder.CloseComponent();
         }
 
-        private void RenderDatePicker(RenderTreeBuilder builder, string label, DateTime? date, Func<DateTime?, Task> dateChanged, Expression<Func<DateTime?>> field)
+        private void RenderDatePicker(RenderTreeBuilder builder, string label, DateTime? date, Func<DateTime?, Task> dateChanged)
         {
             builder.OpenComponent<MudItem>(0);
             builder.AddAttribute(1, "md", 3);
@@ -337,10 +337,6 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                 item.AddAttribute(7, "OpenTo", OpenTo.Hours);
                 item.AddAttribute(8, "Date", date);
                 item.AddAttribute(9, "DateChanged", EventCallback.Factory.Create(this, dateChanged));
-                item.CloseComponent();
-
-                item.OpenComponent<ValidationMessage<DateTime?>>(10);
-                item.AddAttribute(11, "For", field);
                 item.CloseComponent();
             }));
             builder.CloseComponent();

@@ -103,7 +103,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             else
             {
                 var exceptionResult = result.Response as ExceptionResult;
-                EditContextServerSideValidator.Validate(exceptionResult);
+                EditContextServerSideValidator?.Validate(exceptionResult);
                 ServerSideValidator.Validate(exceptionResult);
             }
             return;
