@@ -334,7 +334,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                 item.AddAttribute(4, "Margin", Margin.Dense);
                 item.AddAttribute(5, "Label", label);
                 item.AddAttribute(6, "Variant", Variant.Outlined);
-                item.AddAttribute(7, "OpenTo", OpenTo.Hours);
+                item.AddAttribute(7, "OpenTo", OpenTo.Date);
                 item.AddAttribute(8, "Date", date);
                 item.AddAttribute(9, "DateChanged", EventCallback.Factory.Create(this, dateChanged));
                 item.CloseComponent();
