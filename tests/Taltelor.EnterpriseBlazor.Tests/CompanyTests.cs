@@ -48,9 +48,8 @@ public class CompanyTests : PortalTestContext
 
         var page = Render<CustomerDashboard>();
 
-        page.WaitForAssertion(() => Assert.All(page.FindComponent<RadzenBarSeries<DataItem>>().Instance.Data, d => Assert.Equal(100, d.Revenue)));
-        page.WaitForAssertion(() => Assert.Contains("OBM-2026-0001", page.Markup));
-        Assert.EndsWith("OBM-2026-0001.txt", page.FindAll("a").Single(a => a.TextContent.Contains("Download")).GetAttribute("href"));
+        page.WaitForAssertion(() => Assert.Equal(Enumerable.Repeat(1.0, 5), page.FindComponent<RadzenBarSeries<DataItem>>().Instance.Data.Select(d => d.Revenue)));
+        page.WaitForAssertion(() => Assert.EndsWith("OBM-2026-0001.txt", page.FindAll("a").Single(a => a.TextContent.Contains("Download")).GetAttribute("href")));
         page.WaitForAssertion(() => Assert.Contains("New document requirements", page.Markup));
     }
 

@@ -198,7 +198,7 @@ public class StaffReviewTests : PortalTestContext
         page.WaitForAssertion(() => page.FindAll("tr").First(r => r.TextContent.Contains("CPN")).QuerySelector("button").Click());
         Click(Dialogs, ".mud-dialog button", "Verify");
 
-        page.WaitForAssertion(() => Assert.Contains("Verified", page.FindAll("tr").First(r => r.TextContent.Contains("CPN")).TextContent));
+        page.WaitForAssertion(() => Assert.Equal("Verified", page.FindAll("tr").First(r => r.TextContent.Contains("CPN")).QuerySelector(".mud-chip")?.TextContent.Trim()));
         Assert.True(Api.Store.Attachments.Single(a => a.CompanyId == 2 && a.DocumentType == "CPN").IsVerified);
     }
 
@@ -213,7 +213,8 @@ public class StaffReviewTests : PortalTestContext
         page.WaitForAssertion(() => page.Find("textarea").Change(text));
         Click(page, "button", "Save");
 
-        page.WaitForAssertion(() => Assert.Contains(text, page.Markup));
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll(".mud-paper"), p => p.TextContent.Contains(text) && p.QuerySelector("textarea") == null));
+        Assert.Contains(Api.Store.Remarks, r => r.Message == text);
         SignIn("company6@portal.test");
         var view = Render<ViewApplication>();
         Click(view, "button", "Exceptions");
