@@ -91,9 +91,9 @@ public class NavMenu : ComponentBase
                     menu.CloseComponent();
                 }
 
-                if (authState.User.IsInRole("Admin") || authState.User.IsInRole("Super-Admin") || authState.User.IsInRole("Validator") || authState.User.IsInRole("Approver"))
+                if (context.User.IsInRole("Admin") || context.User.IsInRole("Super-Admin") || context.User.IsInRole("Validator") || context.User.IsInRole("Approver"))
                 {
-                    if (authState.User.IsInRole("Admin") || authState.User.IsInRole("Super-Admin") || authState.User.IsInRole("Validator"))
+                    if (context.User.IsInRole("Admin") || context.User.IsInRole("Super-Admin") || context.User.IsInRole("Validator"))
                     {
                         menu.OpenComponent<MudNavLink>(47);
                         menu.AddAttribute(48, "Href", "/admin/certificates");
@@ -108,7 +108,7 @@ public class NavMenu : ComponentBase
                     menu.CloseComponent();
                 }
 
-                if (authState.User.IsInRole("Admin") || authState.User.IsInRole("Super-Admin"))
+                if (context.User.IsInRole("Admin") || context.User.IsInRole("Super-Admin"))
                 {
                     menu.OpenComponent<MudNavGroup>(57);
                     menu.AddAttribute(58, "Title", "User Management");
@@ -128,7 +128,7 @@ public class NavMenu : ComponentBase
                         group.CloseComponent();
                         group.AddMarkupContent(72, "\r\n                        ");
                         group.OpenComponent<MudNavLink>(73);
-                        group.AddAttribute(74, "Href", "roles");
+                        group.AddAttribute(74, "Href", "/roles/rolesVirtualization");
                         group.AddAttribute(75, "Icon", Icons.Material.Outlined.GroupWork);
                         group.AddAttribute(76, "ChildContent", (RenderFragment)(link => link.AddContent(77, Resource.Roles)));
                         group.CloseComponent();
@@ -168,7 +168,7 @@ public class NavMenu : ComponentBase
                 menu.AddAttribute(104, "ChildContent", (RenderFragment)(link => link.AddContent(105, "Security")));
                 menu.CloseComponent();
 
-                if (authState.User.IsInRole("Admin") || authState.User.IsInRole("Super-Admin"))
+                if (context.User.IsInRole("Admin") || context.User.IsInRole("Super-Admin"))
                 {
                     menu.OpenComponent<MudNavGroup>(106);
                     menu.AddAttribute(107, "Title", "Master Data");

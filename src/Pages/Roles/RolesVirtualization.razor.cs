@@ -29,6 +29,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
 
         public string Search { get; set; }
 
+        private Virtualize<RoleItem> RolesList { get; set; }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudSimpleTable>(0);
@@ -44,6 +46,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
                 table.AddAttribute(9, "Class", "mt-0");
                 table.AddAttribute(10, "Value", Search);
                 table.AddAttribute(11, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => Search = value)));
+                table.AddAttribute(22, "Immediate", true);
                 table.CloseComponent();
                 table.AddMarkupContent(12, "\r\n    ");
                 table.AddMarkupContent(13, "<thead><tr><th>Name</th></tr></thead>\r\n    ");
@@ -59,17 +62,17 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
                     row.CloseElement();
                     row.CloseElement();
                 }));
+                table.AddComponentReferenceCapture(23, value => RolesList = (Virtualize<RoleItem>)value);
                 table.CloseComponent();
                 table.CloseElement();
             }));
             builder.CloseComponent();
         }
 
-        private void Rerender(KeyboardEventArgs val)
+        private async Task Rerender(KeyboardEventArgs val)
         {
             Console.WriteLine(val.ToString());
-            Search = val.ToString();
-            StateHasChanged();
+            await RolesList.RefreshDataAsync();
         }
 
         private async ValueTask<ItemsProviderResult<RoleItem>> LoadRoles(ItemsProviderRequest request)
