@@ -1,0 +1,83 @@
+/*
+ * Staff reports, the roles list, the localization page and the mobile header buttons.
+ */
+using System.Net.Http.Json;
+using System.Text.Json;
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.Extensions.DependencyInjection;
+using Taltelor.EnterpriseBlazor.Enums;
+using Taltelor.EnterpriseBlazor.Interfaces;
+using Taltelor.EnterpriseBlazor.Models;
+using Taltelor.EnterpriseBlazor.Pages.POC.Localization;
+using Taltelor.EnterpriseBlazor.Pages.POC.ReportingDashboard;
+using Taltelor.EnterpriseBlazor.Pages.Roles;
+using Taltelor.EnterpriseBlazor.Shared;
+
+namespace Taltelor.EnterpriseBlazor.Tests;
+
+public class ReportsTests : PortalTestContext
+{
+    public ReportsTests(ApiFactory api) : base(api)
+    {
+        var reply = Api.CreateApiClient().PostAsJsonAsync("Accounts/Login", new { Email = "admin@portal.test", Password = "Passw0rd!" }).Result;
+        var auth = reply.Content.ReadFromJsonAsync<AuthResponse>().Result;
+        Services.GetRequiredService<IAuthenticationService>().Login(auth, false).Wait();
+        JSInterop.Setup<string>("sessionStorage.getItem", TokenType.AccessToken).SetResult(JsonSerializer.Serialize(auth.AccessToken));
+    }
+
+    [Fact]
+    public void A_status_report_lists_its_companies_and_prints_them()
+    {
+        var reports = Render<ReportingView>();
+        Assert.Contains("/admin/companies/report/6", reports.Markup);
+
+        var report = Render<ApplicationReportView>(p => p.Add(r => r.CompanyStatus, (int)CompanyStatus.Certified));
+        report.WaitForAssertion(() => Assert.Contains("Falcon Offshore Services Ltd", report.Markup));
+        Assert.Contains("Harbor Marine Ltd", report.Markup);
+        Assert.DoesNotContain("Apex Logistics Ltd", report.Markup);
+
+        report.FindAll("button").First(b => b.TextContent.Contains("Print")).Click();
+        report.WaitForAssertion(() => Assert.Contains(".csv", JSInterop.VerifyInvoke("triggerFileDownload").Arguments[0] as string));
+        report.WaitForAssertion(() => report.FindAll("button").First(b => b.TextContent.Contains("Back")).Click());
+        report.WaitForAssertion(() => Assert.EndsWith("/admin/reporting_view", Services.GetRequiredService<NavigationManager>().Uri));
+    }
+
+    [Fact]
+    public void The_roles_list_narrows_to_the_search()
+    {
+        var page = Render<RolesVirtualization>();
+        page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("tbody tr").Count));
+
+        page.Find("input").Input("adm");
+        page.Find("input").KeyUp("m");
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Super-Admin", "Admin" }, page.FindAll("tbody td").Select(d => d.TextContent)));
+
+        page.Find("input").Input("zzz");
+        page.Find("input").KeyUp("z");
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll("tbody tr")));
+    }
+
+    [Fact]
+    public void The_localization_page_reads_a_key_through_the_service()
+    {
+        var page = Render<Resources>();
+
+        page.FindAll(".mud-tab").Last().Click();
+
+        page.WaitForAssertion(() => Assert.Contains("read through the localization service", page.Markup));
+    }
+
+    [Fact]
+    public void The_mobile_buttons_open_their_links_in_a_new_tab_and_flip_the_toggle()
+    {
+        var buttons = Render<MobileButtons>();
+
+        buttons.FindAll("button")[0].Click();
+        Assert.Equal("_blank", JSInterop.VerifyInvoke("open").Arguments[1]);
+        buttons.FindAll("button")[2].Click();
+
+        Assert.True(Services.GetRequiredService<IAppStateManager>().Visible);
+    }
+}
