@@ -148,16 +148,16 @@ namespace Taltelor.Application.Shared.Company
 
     public class CreatePreRequisiteResponse
     {
-        public List<DropDownDTO> AnnualRevenue { get; set; }
+        public List<DropDownDTO> AnnualRevenue { get; set; } = new();
 
-        public List<DropDownDTO> BusinessCategory { get; set; }
+        public List<DropDownDTO> BusinessCategory { get; set; } = new();
 
-        public List<DropDownDTO> BusinessType { get; set; }
+        public List<DropDownDTO> BusinessType { get; set; } = new();
 
-        public List<DropDownDTO> DocumentsType { get; set; }
+        public List<DropDownDTO> DocumentsType { get; set; } = new();
 
         public string Email { get; set; }
 
-        public List<StateDto> States { get; set; }
+        public List<StateDto> States { get; set; } = new();
     }
 }

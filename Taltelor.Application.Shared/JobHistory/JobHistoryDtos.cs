@@ -7,7 +7,7 @@ namespace Taltelor.Application.Shared.JobHistory
 {
     public class AddJobPreRequisiteResponse
     {
-        public List<DropDownDTO> JobYear { get; set; }
+        public List<DropDownDTO> JobYear { get; set; } = new();
     }
 
     public class CreateOrEditJobHistoryDto

@@ -9,9 +9,9 @@ namespace Taltelor.Application.Shared.Team
 {
     public class AddTeamPreRequisiteResponse
     {
-        public List<DesignationDto> Designations { get; set; }
+        public List<DesignationDto> Designations { get; set; } = new();
 
-        public List<TechnicalSkillDto> TechnicalSkills { get; set; }
+        public List<TechnicalSkillDto> TechnicalSkills { get; set; } = new();
     }
 
     public class CreateOrEditTeamDto

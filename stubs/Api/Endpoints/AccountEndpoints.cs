@@ -83,7 +83,7 @@ public static class AccountEndpoints
             return Results.Ok("Signed out.");
         }).RequireAuthorization();
 
-        accounts.MapPost("/Register", (RegisterRequest request, Store store, ILoggerFactory loggers) =>
+        accounts.MapPost("/Register", (RegisterRequest request, Store store, ILoggerFactory loggers, IConfiguration configuration) =>
         {
             if (string.IsNullOrWhiteSpace(request.CompanyName))
                 return ApiError.Invalid("CompanyName", "Company name is required.");
@@ -128,8 +128,8 @@ public static class AccountEndpoints
                 store.EmailCodes[user.Id] = code;
             }
             loggers.CreateLogger("Taltelor.Api.Mail").LogWarning(
-                "E-mail not sent (stand-in). To {Email}: confirm your account at http://127.0.0.1:5000/account/ConfirmEmail?userId={UserId}&code={Code}",
-                user.Email, user.Id, code);
+                "E-mail not sent (stand-in). To {Email}: confirm your account at {App}/account/ConfirmEmail?userId={UserId}&code={Code}",
+                user.Email, configuration.GetSection("AllowedOrigins").Get<string[]>()?.FirstOrDefault() ?? "http://127.0.0.1:5000", user.Id, code);
             return Results.Ok($"Your account is registered. Open the confirmation link sent to {user.Email} to activate it.");
         });
 

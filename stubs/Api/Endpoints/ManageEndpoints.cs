@@ -171,6 +171,8 @@ public static class ManageEndpoints
             var company = store.CompanyOf(principal);
             if (company != null)
                 company.AvatarUri = AvatarUriOf(request, user, profile);
+            if (company?.FormStatus == 2 && added) // the logo is the application form's step 2
+                company.FormStatus = 3;
             return Results.Ok(!added ? "Your avatar is removed." : bytes != null ? "Your avatar is saved." : "Your avatar is unchanged.");
         }
     }

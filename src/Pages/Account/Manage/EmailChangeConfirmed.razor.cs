@@ -8,6 +8,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Account.Manage
 {
     [Layout(typeof(Shared.AccountLayout))]
     [Route("/account/manage/EmailChangeConfirmed")]
+    [Route("/account/emailConfirmed")]
     public class EmailChangeConfirmed : ComponentBase
     {
         [Parameter] public string ReturnUrl { get; set; } = null!;

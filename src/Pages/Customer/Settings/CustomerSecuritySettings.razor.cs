@@ -76,7 +76,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                 builder.OpenComponent<MudButton>(1);
                 builder.AddAttribute(2, "Variant", Variant.Outlined);
                 builder.AddAttribute(3, "Color", Color.Error);
-                builder.AddAttribute(4, "OnClick", EventCallback.Factory.Create(this, () => DialogService.Show<ResetAuthenticator>(Resource.Reset_2FA_App)));
+                builder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => DialogService.Show<ResetAuthenticator>(Resource.Reset_2FA_App)));
                 builder.AddAttribute(5, "ChildContent", (RenderFragment)(b => b.AddContent(6, Resource.Reset_Authenticator_App)));
                 builder.CloseComponent();
             }

@@ -162,7 +162,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                 {
                     ExceptionResult exceptionResult = apiResponse.Response as ExceptionResult;
 
-                    EditContextServerSideValidator.Validate(exceptionResult);
+                    EditContextServerSideValidator?.Validate(exceptionResult);
                     ServerSideValidator.Validate(exceptionResult);
 
                     SubmitButtonDisabled = false;
