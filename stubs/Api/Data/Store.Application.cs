@@ -140,9 +140,8 @@ public partial class Store
         {
             if (FileBase != null) return;
             FileBase = $"{request.Scheme}://{request.Host}";
-            FileFor("signature", SaveText("signature.svg",
-                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"60\"><path d=\"M10 40 C40 5, 60 60, 90 30 S150 10, 190 40\" stroke=\"#123\" fill=\"none\" stroke-width=\"3\"/></svg>",
-                "image/svg+xml"));
+            FileFor("signature", SaveFile("signature.png", "image/png", Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAHgAAAAwCAAAAAD/BOEPAAAAxElEQVR42u3XWQ6DMAwE0DmE73/VVnxUjYKJ1wakjv9YMk9hi8HrpgJhwoT/GZaj9sPyqb2wjLUR/nppGVlX3/gtPEspGXU3J6PBTcnocDMyWtyEjB43LqPJDcvocqMy2tygDP+onjM0eD3MMx874gKW6nW0IhTYmLT3/i0TxmNwNRWBFWiRIIunWr/goZXvKmDaC/uc6FqvB4j9Ho8dTa65OQeI7wMiU9VaMj0A9shyNxj9ZJbaZjOAvzCECRMmTPh58BufQkxUJDOVdAAAAABJRU5ErkJggg==")));
             var staff = Users.FirstOrDefault(u => u.Role == "Admin");
             var names = new[] { "Adaeze Okafor", "Bello Musa", "Chinedu Eze", "Folake Adeyemi", "Ibrahim Sani", "Ngozi Obi" };
             var nigeria = Nigeria == null ? null : CommonEndpoints.CountryDtoOf(request, Nigeria);

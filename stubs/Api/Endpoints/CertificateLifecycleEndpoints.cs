@@ -102,10 +102,11 @@ public static class CertificateLifecycleEndpoints
             }
         }).RequireAuthorization(p => p.RequireRole("Super-Admin", "Admin", "Validator"));
 
+        // The dialog shows the signature as data:image/png;base64,{FileUrl}, so FileUrl carries the image itself.
         certificates.MapGet("/PreRequisiteForCertificate", (Store store) =>
         {
             lock (store.Lock)
-                return Results.Ok(new UserSettingsDto { ExpiryYears = Store.CertificateExpiryYears, FileUrl = store.Files["signature"].Url });
+                return Results.Ok(new UserSettingsDto { ExpiryYears = Store.CertificateExpiryYears, FileUrl = Convert.ToBase64String(store.Files["signature"].Bytes) });
         }).RequireAuthorization(p => p.RequireRole("Super-Admin", "Admin", "Validator"));
     }
 }

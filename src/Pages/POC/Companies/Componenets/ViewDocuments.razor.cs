@@ -6,6 +6,7 @@
  * holds a value only after the first render.
  */
 using Taltelor.Application.Shared.Certificate;
+using Taltelor.Application.Shared.Common;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Services;
@@ -41,6 +42,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
         private IAdminClient AdminClient { get; set; }
 
         [Inject]
+        private ICertificateClient CertificateClient { get; set; }
+
+        [Inject]
         private NavigationManager NavigationManager { get; set; }
 
         [Inject]
@@ -72,6 +76,13 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
 
         private async Task GetCertificates()
         {
+            loading = true;
+            var result = await CertificateClient.GetCertificates(new GetAllRecordInput { CompanyId = CompanyId, PageNumber = 1, RowsPerPage = 100 });
+            if (result.Success)
+                CertificateList = (result.Response as SuccessResult<PagedList<CertificateDto>>).Result.Items;
+            else
+                ServerSideValidator?.Validate(result.Response as ExceptionResult);
+            loading = false;
         }
 
         /// <summary>
@@ -131,6 +142,13 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
 
         private async void RemoveCertificateByAdmin(int Id)
         {
+            var result = await CertificateClient.RemoveCertificate(Id);
+            if (result.Success)
+                Snackbar.Add((result.Response as SuccessResult<string>).Result, Severity.Success);
+            else
+                ServerSideValidator.Validate(result.Response as ExceptionResult);
+            await GetCertificates();
+            StateHasChanged();
         }
     }
 }
