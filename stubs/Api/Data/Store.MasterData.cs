@@ -12,7 +12,8 @@ namespace Taltelor.Api.Data;
 
 public partial class Store
 {
-    public const int ServiceCategorySet = 1, BusinessTypeSet = 2, DocumentTypeSet = 3, AnnualRevenueSet = 4;
+    // Set 2 is the one whose values have a Business Type parent (CreateFieldValues offers the parent for set 2).
+    public const int BusinessTypeSet = 1, ServiceCategorySet = 2, DocumentTypeSet = 3, AnnualRevenueSet = 4;
 
     public List<Country> Countries { get; } = new[]
     {
@@ -56,8 +57,8 @@ public partial class Store
 
     public List<FieldSetDto> FieldSets { get; } = new()
     {
-        new() { Id = ServiceCategorySet, Name = "Service Category" },
         new() { Id = BusinessTypeSet, Name = "Business Type" },
+        new() { Id = ServiceCategorySet, Name = "Service Category" },
         new() { Id = DocumentTypeSet, Name = "Document Type" },
         new() { Id = AnnualRevenueSet, Name = "Annual Revenue" },
     };

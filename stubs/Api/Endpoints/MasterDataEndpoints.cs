@@ -22,7 +22,7 @@ public static class MasterDataEndpoints
     public record CountryItem(int Id, string Name, string TwoLetterIsoCode, string ThreeLetterIsoCode, int NumaricIsoCode, int DisplayOrder, bool Active, string CountryFlag);
     public record GetCountriesQuery(string SearchText, int PageNumber, int RowsPerPage, string SortBy);
     public record GetCountryForEditQuery(int Id);
-    public record CountryCommand(int Id, string Name, string TwoLetterIsoCode, string ThreeLetterIsoCode, int NumaricIsoCode, int DisplayOrder, bool? Active, bool? Published);
+    public record CountryCommand(int Id, string Name, string TwoLetterIsoCode, string ThreeLetterIsoCode, int NumaricIsoCode, int DisplayOrder, bool? Active);
     public class StateInput : CreateOrEditStateDto { public int Id { get; set; } }
     public class DesignationInput : CreateOrEditDesignationDto { public int Id { get; set; } }
     public record TechnicalSkillInput(int Id, string Name, string Description, bool IsActive);
@@ -98,7 +98,7 @@ public static class MasterDataEndpoints
                 if (error != null)
                     return error;
                 var country = new Country { Id = Store.NextId(store.Countries.Select(c => c.Id)) };
-                store.Countries.Add(Fill(country, command, command.Active ?? command.Published ?? true));
+                store.Countries.Add(Fill(country, command, command.Active ?? true));
                 return Results.Ok(new { successMessage = $"Country {country.Name} is added." });
             }
         });
@@ -112,7 +112,7 @@ public static class MasterDataEndpoints
                 var error = CountryError(command, store);
                 if (error != null)
                     return error;
-                Fill(country, command, command.Active ?? command.Published ?? country.Active);
+                Fill(country, command, command.Active ?? country.Active);
                 return Results.Ok($"Country {country.Name} is updated.");
             }
         });

@@ -37,7 +37,7 @@ public partial class CreateFieldValues : ComponentBase
         BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>()
         {
             new BreadcrumbItem(Resource.Home, "/"),
-            new BreadcrumbItem("Values","/admin/fieldvalues"),
+            new BreadcrumbItem("Values","/admin/master/data_values"),
             new BreadcrumbItem("Detail","#", true)
         });
         var servicesResponseWrapper = await FieldValueClient.GetServices();

@@ -47,7 +47,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
             BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>
             {
                 new BreadcrumbItem(Resource.Home, href: "/"),
-                new BreadcrumbItem("Countries", href: "/poc/Countries/CountriesList"),
+                new BreadcrumbItem("Countries", href: "/admin/countries"),
                 new BreadcrumbItem("Edit Country", href: "#", disabled: true)
             });
             var httpResponse = await CountryClient.GetCountry(new GetCountryForEditQuery 
@@ -122,6 +122,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
             builder.AddAttribute(10, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(SubmitForm)));
             builder.AddAttribute(11, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
             {
+                formBuilder.OpenComponent<EditContextServerSideValidator>(20);
+                formBuilder.AddComponentReferenceCapture(21, value => EditContextServerSideValidator = (EditContextServerSideValidator)value);
+                formBuilder.CloseComponent();
                 formBuilder.OpenComponent<MudCard>(0);
                 formBuilder.AddAttribute(1, "ChildContent", (RenderFragment)(cardBuilder =>
                 {

@@ -15,7 +15,7 @@ namespace Taltelor.EnterpriseBlazor.Features.POC.Countries.Commands.CreateCountr
 
         public int DisplayOrder { get; set; }
 
-        public bool Published { get; set; }
+        public bool Active { get; set; }
     }
 
     public class CreateCountryResponse
