@@ -70,8 +70,8 @@ public partial class CreateApplication
         else
         {
             var error = response.Response as ExceptionResult;
-            EditContextServerSideValidator.Validate(error);
-            ServerSideValidator.Validate(error);
+            EditContextServerSideValidator?.Validate(error);
+            ServerSideValidator?.Validate(error);
         }
         _loading = false;
     }

@@ -71,7 +71,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             else
             {
                 var error = response.Response as ExceptionResult;
-                EditContextServerSideValidator.Validate(error);
+                EditContextServerSideValidator?.Validate(error);
                 ServerSideValidator.Validate(error);
             }
 
@@ -116,7 +116,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                 else
                 {
                     var error = response.Response as ExceptionResult;
-                    EditContextServerSideValidator.Validate(error);
+                    EditContextServerSideValidator?.Validate(error);
                     ServerSideValidator.Validate(error);
                     SubmitButtonDisabled = false;
                 }
@@ -212,7 +212,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                 else
                 {
                     var error = response.Response as ExceptionResult;
-                    EditContextServerSideValidator.Validate(error);
+                    EditContextServerSideValidator?.Validate(error);
                     ServerSideValidator.Validate(error);
                 }
 
@@ -276,7 +276,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                     else
                     {
                         var error = response.Response as ExceptionResult;
-                        EditContextServerSideValidator.Validate(error);
+                        EditContextServerSideValidator?.Validate(error);
                         ServerSideValidator.Validate(error);
                         SubmitButtonDisabled = false;
                     }
