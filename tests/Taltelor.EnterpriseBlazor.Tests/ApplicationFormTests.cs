@@ -34,8 +34,6 @@ public class ApplicationFormTests : PortalTestContext
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
     private static readonly byte[] Pdf = "%PDF-1.4 letter"u8.ToArray();
 
-    private NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
-    private IEnumerable<string> Snackbars => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message);
 
     /// <summary>Seeds the stand-in's application data, then makes a company with filled general details at the given step and signs its user in.</summary>
     private CompanyDto Fresh(int step)

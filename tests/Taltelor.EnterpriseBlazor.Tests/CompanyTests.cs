@@ -27,7 +27,6 @@ public class CompanyTests : PortalTestContext
     {
     }
 
-    private NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
 
     /// <summary>Signs a seeded user in through the app's own authentication service and hands the token back to the storage reads.</summary>
     private void SignIn(string email)

@@ -5,6 +5,7 @@
  */
 using Bunit;
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -44,6 +45,11 @@ public abstract class PortalTestContext : BunitContext, IClassFixture<ApiFactory
     }
 
     protected IRenderedComponent<MudDialogProvider> Dialogs { get; }
+
+    protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
+    /// <summary>The messages of every snackbar shown so far.</summary>
+    protected IEnumerable<string> Snackbars => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message);
 
     /// <summary>Signs a seeded user in through the login page and hands the token back to the session-storage reads.</summary>
     protected void SignInAs(string email)

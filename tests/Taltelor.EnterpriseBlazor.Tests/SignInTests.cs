@@ -23,7 +23,6 @@ public class SignInTests : PortalTestContext
     {
     }
 
-    private NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
 
     /// <summary>
     /// Signs in through the login page and hands the stored token back to the browser-storage

@@ -26,7 +26,6 @@ public class StaffReviewTests : PortalTestContext
         JSInterop.Setup<Radzen.Blazor.Rendering.Rect>("Radzen.createChart", _ => true).SetResult(new() { Width = 600, Height = 300 });
     }
 
-    private NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
     private string Path => new Uri(Navigation.Uri).AbsolutePath;
 
     /// <summary>Signs a seeded user in through the app's own authentication service and hands the token back to the storage reads.</summary>
