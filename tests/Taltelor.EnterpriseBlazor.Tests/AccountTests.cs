@@ -26,8 +26,6 @@ public class AccountTests : PortalTestContext
     {
     }
 
-    private NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
-    private IEnumerable<string> Snackbars => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message);
 
     private static void Button(IEnumerable<AngleSharp.Dom.IElement> buttons, string text) =>
         buttons.First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
@@ -173,13 +171,16 @@ public class AccountTests : PortalTestContext
     public void A_company_uploads_its_logo_sees_it_and_removes_it()
     {
         SignInAs("company5@portal.test");
+        // A logo saved before: its link shows once the page has loaded, which would otherwise undo a quicker upload.
+        var profile = Api.Store.ProfileOf(Api.Store.Users.Single(u => u.Email == "company5@portal.test"));
+        (profile.Avatar, profile.AvatarName, profile.AvatarContentType) = (new byte[] { 1 }, "old.png", "image/png");
         var page = Render<CustomerLogo>();
-        page.WaitForAssertion(() => page.FindComponent<InputFile>());
+        page.WaitForAssertion(() => Assert.Contains("/api/files/avatars/", page.Markup));
         var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
         page.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(png, "logo.png", contentType: "image/png"));
         page.WaitForAssertion(() => Assert.Contains("data:image/png;base64", page.Markup));
         Button(page.FindAll("form button"), "Save & Continue");
-        page.WaitForAssertion(() => Assert.Contains(Api.Store.Profiles.Values, p => p.Avatar?.SequenceEqual(png) == true));
+        page.WaitForAssertion(() => Assert.Equal(png, profile.Avatar));
 
         var again = Render<CustomerLogo>();
         again.WaitForAssertion(() => Assert.Contains("/api/files/avatars/", again.Markup));
