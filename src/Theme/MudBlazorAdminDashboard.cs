@@ -13,7 +13,8 @@ namespace Taltelor.EnterpriseBlazor.Theme
             {
                 Primary = "#2A4055",
                 Secondary = "#38B549",
-                AppbarBackground = "#2A4055",
+                AppbarBackground = "#FFFFFF",
+                AppbarText = "#2A4055",
             };
         }
     }

@@ -149,6 +149,7 @@ public class AccountTests : PortalTestContext
     public void A_company_saves_its_profile_and_address_and_they_come_back_on_reload()
     {
         SignInAs("company7@portal.test");
+        Api.Store.ProfileOf(Api.Store.Users.Single(u => u.Email == "company7@portal.test")).Surname = ""; // as registration leaves it
         var page = Render<ProfileSetting>();
         page.WaitForAssertion(() => Button(page.FindAll(".mud-expand-panel")[0].QuerySelectorAll("button"), "Edit"));
         page.FindAll("form input")[3].Change("Managing Director");

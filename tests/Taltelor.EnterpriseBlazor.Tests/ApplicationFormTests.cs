@@ -332,6 +332,7 @@ public class ApplicationFormTests : PortalTestContext
         Assert.Equal(3, company.FormStatus);
         Form<ShareHolding>();
 
+        (company.TelephoneNo, company.AnnualRevenue) = (null, null); // fields the form leaves optional
         page = Render<Review>();
         Click(page, "Submit");
         page.WaitForAssertion(() => Assert.EndsWith("/cs/application/view", Navigation.Uri));

@@ -92,6 +92,8 @@ public class CompanyTests : PortalTestContext
 
         page.WaitForAssertion(() => Assert.Equal("/cs/application/create", new Uri(Navigation.Uri).AbsolutePath));
         Assert.Equal(2, Api.Store.Companies[company - 1].ActiveStatus);
+        var form = Render<CreateApplication>();
+        form.WaitForAssertion(() => Assert.Equal(1, form.Instance.CurrentOpen)); // the form's first step, once loaded
     }
 
     [Fact]

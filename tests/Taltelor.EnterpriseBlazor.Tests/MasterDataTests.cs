@@ -121,7 +121,10 @@ public class MasterDataTests : PortalTestContext
     public void A_value_of_set_2_gets_a_business_type_parent_and_is_edited_and_deleted()
     {
         var works = Api.Store.FieldValues.Single(v => v.FieldSetId == 1 && v.Name == "Works");
-        var page = Render<FieldSetIndex>(p => p.Add(f => f.Id, 2));
+        var page = Render<FieldSetIndex>();
+        page.WaitForAssertion(() => Assert.Contains("No Record", page.Markup));
+        Assert.DoesNotContain("No such field set.", page.Markup);
+        page.Render(p => p.Add(f => f.Id, 2));
         page.WaitForAssertion(() => page.Find(".mud-table-toolbar button").Click());
         Dialogs.WaitForAssertion(() => Dialogs.Find("form input").Change("Drone Survey"));
         var parent = Dialogs.FindComponent<MudSelect<int?>>();

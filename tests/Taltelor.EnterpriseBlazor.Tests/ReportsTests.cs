@@ -45,7 +45,7 @@ public class ReportsTests : PortalTestContext
     }
 
     [Fact]
-    public void The_roles_list_narrows_to_the_search()
+    public void The_roles_list_narrows_and_widens_with_the_search()
     {
         var page = Render<RolesVirtualization>();
         page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("tbody tr").Count));
@@ -53,6 +53,10 @@ public class ReportsTests : PortalTestContext
         page.Find("input").Input("adm");
         page.Find("input").KeyUp("m");
         page.WaitForAssertion(() => Assert.Equal(new[] { "Super-Admin", "Admin" }, page.FindAll("tbody td").Select(d => d.TextContent)));
+
+        page.Find("input").Input("a");
+        page.Find("input").KeyUp("Backspace");
+        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll("tbody tr").Count));
 
         page.Find("input").Input("zzz");
         page.Find("input").KeyUp("z");

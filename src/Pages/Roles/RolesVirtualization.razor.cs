@@ -72,6 +72,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
         private async Task Rerender(KeyboardEventArgs val)
         {
             Console.WriteLine(val.ToString());
+            TotalSize = 0;
             await RolesList.RefreshDataAsync();
         }
 

@@ -57,7 +57,7 @@ public static class CompanyEndpoints
 
     static IResult Saved(string message) => Results.Ok(new CreateCompanyResponse { SuccessMessage = message });
 
-    /// <summary>Runs an action on the signed-in user's company, refusing users without one.</summary>
+    /// <summary>Runs an action on the signed-in user's company, refusing users without one and changes to a submitted application that is not Pending.</summary>
     static IResult OnCompany(Store store, ClaimsPrincipal user, Func<CompanyDto, User, IResult> action, bool editing = false)
     {
         lock (store.Lock)
@@ -65,7 +65,7 @@ public static class CompanyEndpoints
             var company = store.CompanyOf(user);
             if (company == null)
                 return ApiError.NotFound("No company is registered for this user.");
-            if (editing && company.FormStatus >= 7)
+            if (editing && company.FormStatus >= 7 && company.ActiveStatus != 2)
                 return ApiError.Create(StatusCodes.Status400BadRequest, "The application has been submitted and can no longer be changed.");
             return action(company, store.UserOf(user));
         }
@@ -75,6 +75,7 @@ public static class CompanyEndpoints
     {
         var companies = api.ApplicationGroup("/Companies").RequireAuthorization();
 
+        // A submitted application sent back as Pending opens at step 1 again, to be changed and submitted anew.
         companies.MapGet("/GetGeneralDetail", (Store store, ClaimsPrincipal user) => OnCompany(store, user, (c, _) =>
         {
             var a = store.ApplicationOf(c.Id);
@@ -82,7 +83,7 @@ public static class CompanyEndpoints
             {
                 AnnualRevenue = c.AnnualRevenue, AvatarUri = c.AvatarUri, BusinessType = c.BusinessType ?? "", CacCertificate = a.CacCertificate,
                 CEOEmail = c.CEOEmail, CEOMobileNo = c.CEOMobileNo, CEOName = c.CEOName, CompanyName = c.CompanyName, ContactMobileNo = c.ContactMobileNo,
-                ContactPerson = c.ContactPerson, CountryDto = c.CountryDto, CountryId = a.CountryId ?? c.CountryDto?.Id, Email = c.Email, FormStatus = c.FormStatus,
+                ContactPerson = c.ContactPerson, CountryDto = c.CountryDto, CountryId = a.CountryId ?? c.CountryDto?.Id, Email = c.Email, FormStatus = c.FormStatus >= 7 && c.ActiveStatus == 2 ? 1 : c.FormStatus,
                 NewCompanyLetter = c.NewCompanyLetter, OfficeGeoLocation = c.OfficeGeoLocation, Other = c.Other, OtherService = c.OtherService,
                 PrimaryContactMobileNo = c.PrimaryContactMobileNo, PrimaryContactPerson = c.PrimaryContactPerson, RCNo = c.RCNo, ServiceCatgory = c.ServiceCatgory ?? "",
                 State = c.State, TelephoneNo = c.TelephoneNo, WebsiteAddress = c.WebsiteAddress,
@@ -350,7 +351,7 @@ public static class CompanyEndpoints
 
     public static double GeneralCompletion(CompanyDto c)
     {
-        var fields = new[] { c.CompanyName, c.Email, c.RCNo, c.TelephoneNo, c.BusinessType, c.ServiceCatgory, c.State, c.CEOName, c.ContactPerson, c.AnnualRevenue };
+        var fields = new[] { c.CompanyName, c.Email, c.RCNo, c.WebsiteAddress, c.BusinessType, c.ServiceCatgory, c.State, c.CEOName, c.CEOEmail, c.CEOMobileNo, c.ContactPerson, c.PrimaryContactPerson, c.PrimaryContactMobileNo };
         return (double)fields.Count(f => !string.IsNullOrWhiteSpace(f)) / fields.Length;
     }
 

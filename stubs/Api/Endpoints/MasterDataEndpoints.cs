@@ -332,7 +332,7 @@ public static class MasterDataEndpoints
         {
             lock (store.Lock)
             {
-                if (!store.FieldSets.Any(f => f.Id == input.FieldSetId))
+                if (input.FieldSetId != 0 && !store.FieldSets.Any(f => f.Id == input.FieldSetId))
                     return ApiError.NotFound("No such field set.");
                 var rows = store.FieldValues.Where(v => v.FieldSetId == input.FieldSetId && Matches(input.SearchText, v.Name, v.Description)).Select(v => Dto(v, store));
                 var page = Page(rows, input.PageNumber, input.RowsPerPage, input.SortBy);
