@@ -28,21 +28,12 @@ public class CompanyTests : PortalTestContext
     }
 
 
-    /// <summary>Signs a seeded user in through the app's own authentication service and hands the token back to the storage reads.</summary>
-    private void SignIn(string email)
-    {
-        var reply = Api.CreateApiClient().PostAsJsonAsync("Accounts/Login", new { Email = email, Password = "Passw0rd!" }).Result;
-        var auth = reply.Content.ReadFromJsonAsync<AuthResponse>().Result;
-        Services.GetRequiredService<IAuthenticationService>().Login(auth, false).Wait();
-        JSInterop.Setup<string>("sessionStorage.getItem", TokenType.AccessToken).SetResult(JsonSerializer.Serialize(auth.AccessToken));
-    }
-
     private static string Company(int id) => id == 1 ? "company@portal.test" : $"company{id}@portal.test";
 
     [Fact]
     public void The_dashboard_shows_completion_the_company_card_and_announcements()
     {
-        SignIn(Company(6));
+        SignInAs(Company(6));
         JSInterop.Setup<Radzen.Blazor.Rendering.Rect>("Radzen.createChart", _ => true).SetResult(new() { Width = 600, Height = 300 });
 
         var page = Render<CustomerDashboard>();
@@ -58,7 +49,7 @@ public class CompanyTests : PortalTestContext
     [InlineData(8, "Expired", "Reissue")]
     public void The_company_card_follows_the_certificate_state(int company, string state, string action)
     {
-        SignIn(Company(company));
+        SignInAs(Company(company));
 
         var card = Render<CompanyCard>();
 
@@ -69,7 +60,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void The_application_view_shows_status_tabs_and_the_staff_remarks()
     {
-        SignIn(Company(6));
+        SignInAs(Company(6));
 
         var page = Render<ViewApplication>();
 
@@ -85,7 +76,7 @@ public class CompanyTests : PortalTestContext
     [InlineData(3, "Reapply")]
     public void Edit_when_pending_and_reapply_when_rejected_open_the_form(int company, string action)
     {
-        SignIn(Company(company));
+        SignInAs(Company(company));
         var page = Render<ViewApplication>();
 
         page.WaitForAssertion(() => page.FindAll("button").Single(b => b.TextContent.Trim() == action).Click());
@@ -99,7 +90,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void Certificates_are_listed_with_a_download_link_and_searched()
     {
-        SignIn(Company(6));
+        SignInAs(Company(6));
         var page = Render<Certificates>();
 
         page.WaitForAssertion(() => Assert.Contains("OBM-2026-0001", page.Markup));
@@ -113,7 +104,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void An_expired_certificate_is_renewed_through_the_form()
     {
-        SignIn(Company(8));
+        SignInAs(Company(8));
         var page = Render<ReissueCertificate>();
 
         page.WaitForAssertion(() => page.FindAll("button").Single(b => b.TextContent.Contains("Renew Certificate")).Click());
@@ -128,7 +119,7 @@ public class CompanyTests : PortalTestContext
     [InlineData(1, "Renew Certificate")]
     public void Without_an_expired_certificate_renewal_is_refused(int company, string shown)
     {
-        SignIn(Company(company));
+        SignInAs(Company(company));
 
         var page = Render<ReissueCertificate>();
 
@@ -139,7 +130,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void Announcements_show_only_the_active_ones_in_their_date_window()
     {
-        SignIn(Company(1));
+        SignInAs(Company(1));
 
         var page = Render<UserAnnouncement>();
 
@@ -161,7 +152,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void A_company_marks_one_notification_read_and_then_all()
     {
-        SignIn(Company(4));
+        SignInAs(Company(4));
         var first = Notify(4, "First notice " + Guid.NewGuid());
         var second = Notify(4, "Second notice " + Guid.NewGuid());
         var page = Render<CompanyNotifications>();
@@ -183,7 +174,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void A_notification_opened_by_its_id_is_marked_read()
     {
-        SignIn(Company(5));
+        SignInAs(Company(5));
         var notice = Notify(5, "Opened notice " + Guid.NewGuid());
 
         var page = Render<AppNotificationIndex>(p => p.Add(x => x.Id, notice.Id.ToString()));
@@ -195,7 +186,7 @@ public class CompanyTests : PortalTestContext
     [Fact]
     public void A_notification_is_deleted_after_confirming()
     {
-        SignIn(Company(5));
+        SignInAs(Company(5));
         var notice = Notify(5, "Deleted notice " + Guid.NewGuid());
         var page = Render<AppNotificationIndex>();
         page.WaitForAssertion(() => Assert.Contains(notice.Data, page.Markup));

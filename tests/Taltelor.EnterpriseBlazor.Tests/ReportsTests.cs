@@ -21,10 +21,7 @@ public class ReportsTests : PortalTestContext
 {
     public ReportsTests(ApiFactory api) : base(api)
     {
-        var reply = Api.CreateApiClient().PostAsJsonAsync("Accounts/Login", new { Email = "admin@portal.test", Password = "Passw0rd!" }).Result;
-        var auth = reply.Content.ReadFromJsonAsync<AuthResponse>().Result;
-        Services.GetRequiredService<IAuthenticationService>().Login(auth, false).Wait();
-        JSInterop.Setup<string>("sessionStorage.getItem", TokenType.AccessToken).SetResult(JsonSerializer.Serialize(auth.AccessToken));
+        SignInAs("admin@portal.test");
     }
 
     [Fact]

@@ -28,14 +28,10 @@ public class StaffReviewTests : PortalTestContext
 
     private string Path => new Uri(Navigation.Uri).AbsolutePath;
 
-    /// <summary>Signs a seeded user in through the app's own authentication service and hands the token back to the storage reads.</summary>
+    /// <summary>Signs a seeded user in; the stand-in seeds its application data on the first application request, before a test changes a company.</summary>
     private void SignIn(string email)
     {
-        var reply = Api.CreateApiClient().PostAsJsonAsync("Accounts/Login", new { Email = email, Password = "Passw0rd!" }).Result;
-        var auth = reply.Content.ReadFromJsonAsync<AuthResponse>().Result;
-        Services.GetRequiredService<IAuthenticationService>().Login(auth, false).Wait();
-        JSInterop.Setup<string>("sessionStorage.getItem", TokenType.AccessToken).SetResult(JsonSerializer.Serialize(auth.AccessToken));
-        // The stand-in seeds its application data on the first application request: before a test changes a company.
+        SignInAs(email);
         Services.GetRequiredService<HttpClient>().GetAsync("AppNotification/GetUnReadNotifications").Wait();
     }
 
