@@ -54,12 +54,13 @@ public abstract class PortalTestContext : BunitContext, IClassFixture<ApiFactory
     /// <summary>Signs a seeded user in through the login page and hands the token back to the session-storage reads.</summary>
     protected void SignInAs(string email)
     {
+        var stored = JSInterop.Invocations["sessionStorage.setItem"].Count;
         var page = Render<Pages.Account.Login>();
         page.FindAll("input")[0].Change(email);
         page.FindAll("input")[1].Change("Passw0rd!");
         page.Find("form").Submit();
-        page.WaitForAssertion(() => Assert.NotEmpty(JSInterop.Invocations["sessionStorage.setItem"]));
-        var token = JSInterop.Invocations["sessionStorage.setItem"].Select(i => i.Arguments).First(a => (string)a[0] == Models.TokenType.AccessToken)[1] as string;
+        page.WaitForAssertion(() => Assert.True(JSInterop.Invocations["sessionStorage.setItem"].Count > stored));
+        var token = JSInterop.Invocations["sessionStorage.setItem"].Select(i => i.Arguments).Last(a => (string)a[0] == Models.TokenType.AccessToken)[1] as string;
         JSInterop.Setup<string>("sessionStorage.getItem", Models.TokenType.AccessToken).SetResult(token.StartsWith('"') ? token : System.Text.Json.JsonSerializer.Serialize(token));
     }
 
