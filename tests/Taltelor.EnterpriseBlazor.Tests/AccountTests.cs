@@ -26,7 +26,6 @@ public class AccountTests : PortalTestContext
     {
     }
 
-
     private static void Button(IEnumerable<AngleSharp.Dom.IElement> buttons, string text) =>
         buttons.First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
 

@@ -77,9 +77,6 @@ public class ApplicationFormTests : PortalTestContext
         Assert.True(string.IsNullOrEmpty(Value(page, field)));
     });
 
-    private static void Click(IRenderedComponent<IComponent> page, string text) =>
-        page.WaitForAssertion(() => page.FindAll("button").First(b => b.TextContent.Trim() == text).Click());
-
     private static bool Disabled(IRenderedComponent<IComponent> page, string text) =>
         page.FindAll("button").First(b => b.TextContent.Trim() == text).HasAttribute("disabled");
 
@@ -103,7 +100,7 @@ public class ApplicationFormTests : PortalTestContext
     private static void Upload(IRenderedComponent<InputFile> input, byte[] bytes, string name, string type) =>
         input.UploadFiles(InputFileContent.CreateFromBinary(bytes, name, contentType: type));
 
-    private void ConfirmDelete() => Dialogs.WaitForAssertion(() => Dialogs.Find(".mud-dialog").QuerySelectorAll("button").First(b => b.TextContent.Trim() == "Delete").Click());
+    private void ConfirmDelete() => Click(Dialogs, ".mud-dialog button", "Delete");
 
     [Fact]
     public void General_details_are_checked_saved_with_the_states_of_the_chosen_country_and_the_form_moves_to_the_logo()
@@ -113,7 +110,7 @@ public class ApplicationFormTests : PortalTestContext
         page.WaitForAssertion(() => Assert.Equal("Apex Logistics Ltd", Value(page, "Company Name *")));
 
         Type(page, "Company Name *", "");
-        Click(page, "Save & Continue");
+        Click(page, "button", "Save & Continue");
         page.WaitForAssertion(() => Assert.Contains("Company name must not be empty", page.Markup));
         Assert.Equal(1, Api.Store.Companies[0].FormStatus);
 
@@ -127,7 +124,7 @@ public class ApplicationFormTests : PortalTestContext
         Pick(page, "Categories *", "Logistics");
         Type(page, "Full Name *", "Ada Obi", 0); Type(page, "Mobile Number *", "08060000001", 0);
         Type(page, "Full Name *", "Bayo Ade", 1); Type(page, "Mobile Number *", "08050000001", 1); Type(page, "Email *", "ceo@apex.ng");
-        Click(page, "Save & Continue");
+        Click(page, "button", "Save & Continue");
 
         page.WaitForAssertion(() => Assert.Single(page.FindComponents<Pages.Customer.Settings.CustomerLogo>()));
         var company = Api.Store.Companies[0];
@@ -142,7 +139,7 @@ public class ApplicationFormTests : PortalTestContext
         var profile = Api.Store.ProfileOf(Api.Store.Users.Single(u => u.CompanyId == company.Id));
         (profile.Avatar, profile.AvatarName, profile.AvatarContentType) = (new byte[] { 1 }, "old.png", "image/png");
         var page = Form<Pages.Customer.Settings.CustomerLogo>();
-        Click(page, "Back");
+        Click(page, "button", "Back");
         page.WaitForAssertion(() => Assert.Single(page.FindComponents<GeneralDetail>()));
 
         page = Form<Pages.Customer.Settings.CustomerLogo>();
@@ -178,26 +175,26 @@ public class ApplicationFormTests : PortalTestContext
         var shares = () => Api.Store.Shareholders.Where(s => s.CompanyId == company.Id).ToDictionary(s => s.FullName, s => s.SharePercentage);
 
         Shareholder(page, "Ada Obi", "60", Nigeria, "08060000001", "12345678901");
-        Click(page, "Add");
+        Click(page, "button", "Add");
         Listed(page, "Ada Obi", "Shareholder Name *");
         Shareholder(page, "Kwame Mensah", "30", Ghana, "GH-RP-1", "G1234567");
-        Click(page, "Add");
+        Click(page, "button", "Add");
         Listed(page, "Kwame Mensah", "Shareholder Name *");
         Assert.Equal(new Dictionary<string, decimal> { ["Ada Obi"] = 60, ["Kwame Mensah"] = 30 }, shares());
         Assert.True(Disabled(page, "Save & Continue"));
 
-        page.FindAll("tr").First(r => r.TextContent.Contains("Ada Obi")).QuerySelectorAll("button").First(b => b.TextContent.Trim() == "Delete").Click();
+        Button(page.FindAll("tr").First(r => r.TextContent.Contains("Ada Obi")), "Delete");
         ConfirmDelete();
         page.WaitForAssertion(() => Assert.DoesNotContain(page.FindAll("tr"), r => r.TextContent.Contains("Ada Obi")));
 
-        page.FindAll("tr").First(r => r.TextContent.Contains("Kwame Mensah")).QuerySelectorAll("button").First(b => b.TextContent.Trim() == "Edit").Click();
+        Button(page.FindAll("tr").First(r => r.TextContent.Contains("Kwame Mensah")), "Edit");
         page.WaitForAssertion(() => Assert.Equal("G1234567", Value(page, "Passport No *")));
         Type<decimal>(page, "Percentage (%) of Shares Held *", "100");
-        Click(page, "Update");
+        Click(page, "button", "Update");
         page.WaitForAssertion(() => Assert.Equal(new Dictionary<string, decimal> { ["Kwame Mensah"] = 100 }, shares()));
 
         page.WaitForAssertion(() => Assert.False(Disabled(page, "Save & Continue")));
-        Click(page, "Save & Continue");
+        Click(page, "button", "Save & Continue");
         page.WaitForAssertion(() => Assert.Single(page.FindComponents<Management>()));
     }
 
@@ -216,19 +213,19 @@ public class ApplicationFormTests : PortalTestContext
         Type(page, "Street Address *", "2 Broad Street, Lagos");
         Country(page, Nigeria);
         Type(page, "Years of experience *", "7");
-        Click(page, "Add");
+        Click(page, "button", "Add");
         Listed(page, "Chinedu Eze", "Full Name *");
         Assert.Equal(("Engineer", "Logistics, Finance", "7"), (member().Designation, member().TechnicalSkills, member().Experience));
 
-        page.WaitForAssertion(() => page.FindAll("tr").First(r => r.TextContent.Contains("Chinedu Eze")).QuerySelectorAll("button").First(b => b.TextContent.Trim() == "Edit").Click());
+        page.WaitForAssertion(() => Button(page.FindAll("tr").First(r => r.TextContent.Contains("Chinedu Eze")), "Edit"));
         page.WaitForAssertion(() => Assert.Equal("7", Value(page, "Years of experience *")));
         Pick(page, "Designation *", "Others");
         Type(page, "Other Designation", "Site Lead");
-        Click(page, "Update");
+        Click(page, "button", "Update");
         page.WaitForAssertion(() => Assert.Equal(("Others", "Site Lead"), (member()?.Designation, member()?.OtherDesignation)));
         page.WaitForAssertion(() => Assert.Contains("Site Lead", page.FindAll("tr").First(r => r.TextContent.Contains("Chinedu Eze")).TextContent));
 
-        page.FindAll("tr").First(r => r.TextContent.Contains("Chinedu Eze")).QuerySelectorAll("button").First(b => b.TextContent.Trim() == "Delete").Click();
+        Button(page.FindAll("tr").First(r => r.TextContent.Contains("Chinedu Eze")), "Delete");
         ConfirmDelete();
         page.WaitForAssertion(() => Assert.Null(member()));
     }
@@ -247,13 +244,13 @@ public class ApplicationFormTests : PortalTestContext
         Pick(page, "Status", "Completed");
         page.WaitForAssertion(() => Assert.Contains("Upload completion letter", page.Markup));
         Upload(page.FindComponent<BpUploadFile>().FindComponent<InputFile>(), Pdf, "award.pdf", "application/pdf");
-        Click(page, "Add");
+        Click(page, "button", "Add");
 
         Listed(page, "Quay crane logistics", "Title *");
         var job = Api.Store.JobHistories.Single(j => j.CompanyId == company.Id);
         Assert.Equal((2500000m, "Completed", DateTime.Today.Year - 1), (job.JobAmount, job.Status, job.JobYear));
         Assert.Equal(Pdf, Api.Store.Files.Values.Single(f => f.Url == job.AttachmentId).Bytes);
-        Click(page, "Save & Continue");
+        Click(page, "button", "Save & Continue");
         page.WaitForAssertion(() => Assert.Single(page.FindComponents<Documents>()));
     }
 
@@ -311,7 +308,7 @@ public class ApplicationFormTests : PortalTestContext
 
         UploadAs("Company Profile");
         page.WaitForAssertion(() => Assert.False(Disabled(page, "Finish")));
-        Click(page, "Finish");
+        Click(page, "button", "Finish");
         Assert.EndsWith("/cs/application/review", Navigation.Uri);
     }
 
@@ -327,14 +324,14 @@ public class ApplicationFormTests : PortalTestContext
             .Concat(Api.Store.TeamMembers.Where(t => t.CompanyId == 2).Select(t => t.FullName)).Append("Nigerian Ports Authority"))
             Assert.Contains(shown, page.Markup);
 
-        page.FindAll(".mud-card-header").First(c => c.TextContent.Contains("Shareholders")).QuerySelectorAll("button").First(b => b.TextContent.Trim() == "Edit").Click();
+        Button(page.FindAll(".mud-card-header").First(c => c.TextContent.Contains("Shareholders")), "Edit");
         page.WaitForAssertion(() => Assert.EndsWith("/cs/application/create", Navigation.Uri));
         Assert.Equal(3, company.FormStatus);
         Form<ShareHolding>();
 
         (company.TelephoneNo, company.AnnualRevenue) = (null, null); // fields the form leaves optional
         page = Render<Review>();
-        Click(page, "Submit");
+        Click(page, "button", "Submit");
         page.WaitForAssertion(() => Assert.EndsWith("/cs/application/view", Navigation.Uri));
         Assert.Equal((1, 7), (company.ActiveStatus, company.FormStatus));
     }
@@ -380,7 +377,7 @@ public class ApplicationFormTests : PortalTestContext
         var page = Render<CreateApplication>();
         page.WaitForAssertion(() => Assert.Equal(company.CompanyName, Value(page, "Company Name *")));
         Type(page, "R.C No *", "RC100002");
-        Click(page, "Save & Continue");
+        Click(page, "button", "Save & Continue");
 
         page.WaitForAssertion(() => Assert.Contains("Another company is registered with this RC number.", page.Find(".mud-alert").TextContent));
         Assert.Single(page.FindComponents<GeneralDetail>());

@@ -3,15 +3,12 @@
  * their renewal, announcements and notifications. Companies 2-8 each have their own Company user
  * (company{id}@portal.test) in the stand-in's seed.
  */
-using System.Net.Http.Json;
-using System.Text.Json;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Radzen.Blazor;
-using Taltelor.Api.Data;
 using Taltelor.EnterpriseBlazor.Interfaces;
-using Taltelor.EnterpriseBlazor.Models;
+using Taltelor.Api.Data;
 using Taltelor.EnterpriseBlazor.Pages.AppNotification;
 using Taltelor.EnterpriseBlazor.Pages.Customer;
 using Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm;
@@ -26,7 +23,6 @@ public class CompanyTests : PortalTestContext
     public CompanyTests(ApiFactory api) : base(api)
     {
     }
-
 
     private static string Company(int id) => id == 1 ? "company@portal.test" : $"company{id}@portal.test";
 

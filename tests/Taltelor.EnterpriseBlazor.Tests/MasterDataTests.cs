@@ -21,9 +21,6 @@ public class MasterDataTests : PortalTestContext
 {
     public MasterDataTests(ApiFactory api) : base(api) => SignInAs("admin@portal.test");
 
-    private static void Button(AngleSharp.Dom.IElement root, string text) =>
-        root.QuerySelectorAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
-
     private void AddThroughToolbar<T>(IRenderedComponent<T> page, params string[] values) where T : Microsoft.AspNetCore.Components.IComponent
     {
         page.WaitForAssertion(() => page.Find(".mud-table-toolbar button").Click());

@@ -51,6 +51,14 @@ public abstract class PortalTestContext : BunitContext, IClassFixture<ApiFactory
     /// <summary>The messages of every snackbar shown so far.</summary>
     protected IEnumerable<string> Snackbars => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message);
 
+    /// <summary>Clicks the first element the selector finds whose text is the given one, once it shows.</summary>
+    protected static void Click<T>(IRenderedComponent<T> page, string selector, string text) where T : IComponent =>
+        page.WaitForAssertion(() => page.FindAll(selector).First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click());
+
+    /// <summary>Clicks the button inside the element whose text is the given one.</summary>
+    protected static void Button(AngleSharp.Dom.IElement root, string text) =>
+        root.QuerySelectorAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
+
     /// <summary>Signs a seeded user in through the login page and hands the token back to the session-storage reads.</summary>
     protected void SignInAs(string email)
     {

@@ -1,15 +1,12 @@
 /*
  * Staff reports, the roles list, the localization page and the mobile header buttons.
  */
-using System.Net.Http.Json;
-using System.Text.Json;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Interfaces;
-using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Pages.POC.Localization;
 using Taltelor.EnterpriseBlazor.Pages.POC.ReportingDashboard;
 using Taltelor.EnterpriseBlazor.Pages.Roles;

@@ -23,7 +23,6 @@ public class SignInTests : PortalTestContext
     {
     }
 
-
     /// <summary>
     /// Signs in through the login page and hands the stored token back to the browser-storage
     /// reads, as the browser would on the next read.

@@ -2,15 +2,11 @@
  * The staff's review of applications: the dashboard and its work queue, the lists by status, the
  * application file and its decisions (confirm, approve, reject), documents, remarks and the audit trail.
  */
-using System.Net.Http.Json;
-using System.Text.Json;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Radzen.Blazor;
-using Taltelor.EnterpriseBlazor.Interfaces;
-using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Pages.Customer;
 using Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm;
 using Taltelor.EnterpriseBlazor.Pages.DashboardIndex;
@@ -42,9 +38,6 @@ public class StaffReviewTests : PortalTestContext
 
     private static void Open(IRenderedComponent<CascadingAuthenticationState> page, string tab) =>
         page.WaitForAssertion(() => page.FindAll(".mud-list-item").First(i => i.TextContent.Trim() == tab).Click());
-
-    private static void Click<T>(IRenderedComponent<T> page, string selector, string text) where T : IComponent =>
-        page.WaitForAssertion(() => page.FindAll(selector).First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click());
 
     [Theory]
     [InlineData("admin@portal.test", "awaiting", "Confirmed,Awaiting,Pending,Rejected,Approved,Certified")]
