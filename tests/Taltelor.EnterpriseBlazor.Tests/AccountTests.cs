@@ -145,6 +145,13 @@ public class AccountTests : PortalTestContext
     }
 
     [Fact]
+    public void The_company_settings_pages_show_the_API_refusal()
+    {
+        Refused<ProfileSetting>();
+        Refused<CustomerSecuritySettings>();
+    }
+
+    [Fact]
     public void A_company_saves_its_profile_and_address_and_they_come_back_on_reload()
     {
         SignInAs("company7@portal.test");

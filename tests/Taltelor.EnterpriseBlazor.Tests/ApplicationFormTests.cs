@@ -29,7 +29,7 @@ public class ApplicationFormTests : PortalTestContext
     {
     }
 
-    private static readonly CountryDto Nigeria = new() { Id = 1, Name = "Nigeria", ThreeLetterIsoCode = "NGN" };
+    private static readonly CountryDto Nigeria = new() { Id = 1, Name = "Nigeria", ThreeLetterIsoCode = "NGA" };
     private static readonly CountryDto Ghana = new() { Id = 2, Name = "Ghana", ThreeLetterIsoCode = "GHA" };
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
     private static readonly byte[] Pdf = "%PDF-1.4 letter"u8.ToArray();
@@ -162,7 +162,7 @@ public class ApplicationFormTests : PortalTestContext
         Type<decimal>(page, "Percentage (%) of Shares Held *", share);
         Type(page, "Full Address *", "1 Marina Road, Lagos");
         Country(page, country);
-        var nigerian = country.ThreeLetterIsoCode == "NGN";
+        var nigerian = country.ThreeLetterIsoCode == "NGA";
         Type(page, nigerian ? "Phone No *" : "Residence Permit No *", id1);
         Type(page, nigerian ? "National Identification Number *" : "Passport No *", id2);
     }
@@ -187,7 +187,7 @@ public class ApplicationFormTests : PortalTestContext
         ConfirmDelete();
         page.WaitForAssertion(() => Assert.DoesNotContain(page.FindAll("tr"), r => r.TextContent.Contains("Ada Obi")));
 
-        Button(page.FindAll("tr").First(r => r.TextContent.Contains("Kwame Mensah")), "Edit");
+        page.FindAll("tr").First(r => r.TextContent.Contains("Kwame Mensah")).Click(); // the row opens its shareholder
         page.WaitForAssertion(() => Assert.Equal("G1234567", Value(page, "Passport No *")));
         Type<decimal>(page, "Percentage (%) of Shares Held *", "100");
         Click(page, "button", "Update");
@@ -231,19 +231,42 @@ public class ApplicationFormTests : PortalTestContext
     }
 
     [Fact]
-    public void A_job_is_added_with_its_award_letter_and_the_form_moves_to_the_documents()
+    public void A_team_member_removed_meanwhile_is_refused_and_the_form_keeps_the_entries()
     {
-        var company = Fresh(5);
+        var company = Fresh(4);
+        var member = new CompanyTeamMember { CompanyId = company.Id, Id = Api.Store.NextId(), FullName = "Chinedu Eze", Designation = "Engineer", TechnicalSkills = "Finance", PhoneNo = "08070000001", StreetAddress = "2 Broad Street, Lagos", Experience = "7", CountryId = 1, CountryDto = Nigeria };
+        Api.Store.TeamMembers.Add(member);
+        var page = Form<Management>();
+        page.WaitForAssertion(() => Button(page.FindAll("tr").First(r => r.TextContent.Contains("Chinedu Eze")), "Edit"));
+        page.WaitForAssertion(() => Assert.Equal("7", Value(page, "Years of experience *")));
+        Api.Store.TeamMembers.Remove(member); // by the company's other session
+
+        Click(page, "button", "Update");
+        page.WaitForAssertion(() => Assert.Contains("No such team member.", page.Find(".mud-alert").TextContent));
+        Assert.Equal("Chinedu Eze", Value(page, "Full Name *"));
+    }
+
+    /// <summary>The job history step with a completed job entered and its letter chosen; its year only when one is given.</summary>
+    private IRenderedComponent<CreateApplication> JobEntered(int? year)
+    {
         var page = Form<JobHistory>();
         page.WaitForAssertion(() => Assert.NotEmpty(page.FindComponents<MudSelect<int?>>().Single().FindComponents<MudSelectItem<int?>>()));
-
         Type(page, "Name of Organization *", "Nigerian Ports Authority");
         Type(page, "Title *", "Quay crane logistics");
         Type<decimal?>(page, "Amount (NGN) *", "2500000");
-        Pick<int?>(page, "Year *", DateTime.Today.Year - 1);
+        if (year != null)
+            Pick(page, "Year *", year);
         Pick(page, "Status", "Completed");
         page.WaitForAssertion(() => Assert.Contains("Upload completion letter", page.Markup));
         Upload(page.FindComponent<BpUploadFile>().FindComponent<InputFile>(), Pdf, "award.pdf", "application/pdf");
+        return page;
+    }
+
+    [Fact]
+    public void A_job_is_added_with_its_award_letter_and_the_form_moves_to_the_documents()
+    {
+        var company = Fresh(5);
+        var page = JobEntered(DateTime.Today.Year - 1);
         Click(page, "button", "Add");
 
         Listed(page, "Quay crane logistics", "Title *");
@@ -252,6 +275,27 @@ public class ApplicationFormTests : PortalTestContext
         Assert.Equal(Pdf, Api.Store.Files.Values.Single(f => f.Url == job.AttachmentId).Bytes);
         Click(page, "button", "Save & Continue");
         page.WaitForAssertion(() => Assert.Single(page.FindComponents<Documents>()));
+    }
+
+    [Fact]
+    public void A_refused_job_keeps_its_fields_and_its_letter_for_the_next_try()
+    {
+        var company = Fresh(5);
+        var page = JobEntered(null);
+
+        // No year: the API refuses the job, through either button, and the form keeps what was entered.
+        foreach (var button in new[] { "Save & Continue", "Add" })
+        {
+            Click(page, "button", button);
+            page.WaitForAssertion(() => Assert.Contains("Choose the year of the job.", page.Find(".mud-alert").TextContent));
+            page.WaitForAssertion(() => Assert.Equal("Quay crane logistics", Value(page, "Title *")));
+            page.Find(".mud-alert button").Click();
+        }
+        Pick<int?>(page, "Year *", DateTime.Today.Year - 1);
+        Click(page, "button", "Save & Continue");
+
+        page.WaitForAssertion(() => Assert.Single(page.FindComponents<Documents>()));
+        Assert.Equal(Pdf, Api.Store.Files.Values.Single(f => f.Url == Api.Store.JobHistories.Single(j => j.CompanyId == company.Id).AttachmentId).Bytes);
     }
 
     [Fact]
@@ -335,6 +379,23 @@ public class ApplicationFormTests : PortalTestContext
         page.WaitForAssertion(() => Assert.EndsWith("/cs/application/view", Navigation.Uri));
         Assert.Equal((1, 7), (company.ActiveStatus, company.FormStatus));
     }
+
+    [Fact]
+    public void Edit_on_an_empty_shareholders_or_team_section_opens_its_step()
+    {
+        var company = Fresh(6);
+        foreach (var (section, step) in new[] { ("Shareholders", 3), ("Management", 4) })
+        {
+            Navigation.NavigateTo("/cs/application/review");
+            var page = Render<Review>();
+            page.WaitForAssertion(() => Button(page.FindAll(".mud-card-header").First(c => c.TextContent.Contains(section)), "Edit"));
+            page.WaitForAssertion(() => Assert.EndsWith("/cs/application/create", Navigation.Uri));
+            Assert.Equal(step, company.FormStatus);
+        }
+    }
+
+    [Fact]
+    public void General_details_that_cannot_load_show_the_API_refusal() => Refused<GeneralDetail>();
 
     [Theory]
     [InlineData(2, "Business Logo")]

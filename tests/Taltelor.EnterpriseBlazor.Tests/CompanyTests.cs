@@ -124,6 +124,13 @@ public class CompanyTests : PortalTestContext
     }
 
     [Fact]
+    public void The_application_view_and_the_dashboard_updates_show_the_API_refusal()
+    {
+        Refused<ViewApplication>();
+        Assert.Contains("No Announcements", Refused<ApplicantAnnouncements>().Markup);
+    }
+
+    [Fact]
     public void Announcements_show_only_the_active_ones_in_their_date_window()
     {
         SignInAs(Company(1));

@@ -59,6 +59,14 @@ public abstract class PortalTestContext : BunitContext, IClassFixture<ApiFactory
     protected static void Button(AngleSharp.Dom.IElement root, string text) =>
         root.QuerySelectorAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
 
+    /// <summary>Renders a page without a session, so that the API refuses its calls, once the refusal shows.</summary>
+    protected IRenderedComponent<T> Refused<T>() where T : IComponent
+    {
+        var page = Render<T>();
+        page.WaitForAssertion(() => Assert.Contains("Unauthorized", page.Find(".mud-alert").TextContent));
+        return page;
+    }
+
     /// <summary>Signs a seeded user in through the login page and hands the token back to the session-storage reads.</summary>
     protected void SignInAs(string email)
     {

@@ -49,6 +49,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<ServerSideValidator>(20);
+            builder.AddComponentReferenceCapture(21, value => ServerSideValidator = (ServerSideValidator)value);
+            builder.CloseComponent();
             if (loading)
             {
                 builder.OpenComponent<MudCard>(0);
@@ -108,7 +111,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
 
         private void RenderUpdates(RenderTreeBuilder builder)
         {
-            if (AnnoucementResponseDto.Annoucements != null && AnnoucementResponseDto.Annoucements.Count != 0)
+            if (AnnoucementResponseDto?.Annoucements != null && AnnoucementResponseDto.Annoucements.Count != 0)
             {
                 foreach (var item in AnnoucementResponseDto.Annoucements)
                 {
@@ -120,7 +123,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
                 RenderEmptyMessage(builder, 1, "No Announcements");
             }
 
-            if (AnnoucementResponseDto.Notifications != null && AnnoucementResponseDto.Notifications.Count != 0)
+            if (AnnoucementResponseDto?.Notifications != null && AnnoucementResponseDto.Notifications.Count != 0)
             {
                 foreach (var item in AnnoucementResponseDto.Notifications)
                 {

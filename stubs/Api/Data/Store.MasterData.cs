@@ -1,7 +1,7 @@
 /*
  * The stand-in's master data, seeded at start: countries (Nigeria first; NumaricIsoCode holds the
  * dial code, which is what the app's dial-code picker shows, and Nigeria's three-letter code is
- * "NGN", which the app's shareholder form tests for), states (all of Nigeria's, a few of Ghana's),
+ * "NGA", which the app's shareholder form tests for), states (all of Nigeria's, a few of Ghana's),
  * designations, technical skills, and the field sets with their values: 1 Service Category (each
  * value's ParentId is its Business Type), 2 Business Type, 3 Document Type, 4 Annual Revenue.
  */
@@ -17,7 +17,7 @@ public partial class Store
 
     public List<Country> Countries { get; } = new[]
     {
-        ("Nigeria", "NG", "NGN", 234), ("Ghana", "GH", "GHA", 233), ("South Africa", "ZA", "ZAF", 27),
+        ("Nigeria", "NG", "NGA", 234), ("Ghana", "GH", "GHA", 233), ("South Africa", "ZA", "ZAF", 27),
         ("Kenya", "KE", "KEN", 254), ("Egypt", "EG", "EGY", 20), ("Cameroon", "CM", "CMR", 237),
         ("United Kingdom", "GB", "GBR", 44), ("United States", "US", "USA", 1), ("France", "FR", "FRA", 33),
         ("Germany", "DE", "DEU", 49), ("Netherlands", "NL", "NLD", 31), ("Norway", "NO", "NOR", 47),
@@ -95,8 +95,8 @@ public partial class Store
         return values;
     }
 
-    /// <summary>Nigeria, the portal's home country: the country whose three-letter code is "NGN", as the app tests for.</summary>
-    public Country Nigeria => Countries.FirstOrDefault(c => c.ThreeLetterIsoCode == "NGN");
+    /// <summary>Nigeria, the portal's home country: the country whose three-letter code is "NGA", as the app tests for.</summary>
+    public Country Nigeria => Countries.FirstOrDefault(c => c.ThreeLetterIsoCode == "NGA");
 
     /// <summary>The document types an application must have: every Document Type value but "Other".</summary>
     public List<string> RequiredDocumentTypes() =>

@@ -177,6 +177,8 @@ public static class CompanyEndpoints
                     return ApiError.Invalid("OrganizationName", "Organization name is required.");
                 if (string.IsNullOrWhiteSpace(form["JobTitle"]))
                     return ApiError.Invalid("JobTitle", "Job title is required.");
+                if (!int.TryParse(form["JobYear"], out var year))
+                    return ApiError.Invalid("JobYear", "Choose the year of the job.");
                 int.TryParse(form["Id"], out var id);
                 var row = id == 0 ? null : store.JobHistories.FirstOrDefault(j => j.CompanyId == c.Id && j.Id == id);
                 if (id != 0 && row == null)
@@ -186,7 +188,7 @@ public static class CompanyEndpoints
                 if (row == null)
                     store.JobHistories.Add(row = new CompanyJob { CompanyId = c.Id, Id = store.NextId() });
                 row.OrganizationName = form["OrganizationName"]; row.OrgDescription = form["OrgDescription"]; row.JobTitle = form["JobTitle"];
-                row.JobAmount = ApplicationSupport.ParseAmount(form["JobAmount"]); row.JobYear = int.TryParse(form["JobYear"], out var y) ? y : null;
+                row.JobAmount = ApplicationSupport.ParseAmount(form["JobAmount"]); row.JobYear = year;
                 row.Status = form["Status"]; row.IsActive = !string.Equals(form["IsActive"], "False", StringComparison.OrdinalIgnoreCase);
                 if (file != null) row.AttachmentId = file.Url;
                 Reach(c, 6);
@@ -311,7 +313,7 @@ public static class CompanyEndpoints
                 return ApiError.Invalid("FormStatus", "FormStatus must be a step from 1 to 6.");
             return OnCompany(store, user, (c, _) =>
             {
-                if (int.TryParse(form["Id"], out var id) && id != c.Id)
+                if (!int.TryParse(form["Id"], out var id) || id != c.Id)
                     return ApiError.NotFound("No such application.");
                 c.FormStatus = step;
                 return Results.Ok($"The form opens at step {step}.");

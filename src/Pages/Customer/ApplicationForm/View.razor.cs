@@ -126,6 +126,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<ServerSideValidator>(23);
+            builder.AddComponentReferenceCapture(24, value => ServerSideValidator = (ServerSideValidator)value);
+            builder.CloseComponent();
             if (_loading)
             {
                 builder.OpenComponent<MudGrid>(0);
@@ -169,6 +172,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
                 builder.CloseComponent();
                 return;
             }
+            if (CompanyViewDto?.CompanyDto == null)
+                return;
 
             builder.OpenComponent<MudForm>(30);
             builder.AddAttribute(31, "ChildContent", (RenderFragment)(form =>

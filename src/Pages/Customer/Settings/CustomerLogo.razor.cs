@@ -121,6 +121,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
             {
                 var response2 = response.Response as SuccessResult<string>;
                 SubmitButtonDisabled = false;
+                userFormData.Dispose();
+                AvatarContent = null;
                 await ReturnCurrentOpen.InvokeAsync(3);
             }
             else
@@ -241,7 +243,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                                 uploadBuilder.AddAttribute(67, "ButtonIcon", Icons.Material.Filled.PhotoCamera);
                                 uploadBuilder.AddAttribute(68, "ButtonName", "Uplaod Logo");
                                 uploadBuilder.AddAttribute(69, "AllowRename", true);
-                                uploadBuilder.AddAttribute(70, "AllowedExtensions", ".jpg,.png,.jpg,.bmp");
+                                uploadBuilder.AddAttribute(70, "AllowedExtensions", ".jpg,.png,.jpeg,.bmp");
                                 uploadBuilder.AddAttribute(71, "MaxFileSize", 512000L);
                                 uploadBuilder.AddAttribute(72, "OnFileSelected", EventCallback.Factory.Create<StreamContent>(this, AvatarSelected));
                                 uploadBuilder.AddAttribute(73, "OnFileUnSelected", EventCallback.Factory.Create<StreamContent>(this, AvatarUnSelected));
@@ -249,7 +251,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
                                 uploadBuilder.CloseComponent();
 
                                 uploadBuilder.OpenComponent<ValidationMessage<string>>(76);
-                                uploadBuilder.AddAttribute(77, "For", (Expression<Func<string>>)(() => UserAvatarForEditVm.AvatarUri));
+                                uploadBuilder.AddAttribute(77, "For", (Expression<Func<string>>)(() => UpdateUserAvatarCommand.AvatarUri));
                                 uploadBuilder.CloseComponent();
                                 uploadBuilder.CloseElement();
                             }));

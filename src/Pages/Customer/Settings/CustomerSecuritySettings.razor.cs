@@ -69,6 +69,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<ServerSideValidator>(7);
+            builder.AddComponentReferenceCapture(8, value => ServerSideValidator = (ServerSideValidator)value);
+            builder.CloseComponent();
             if (UserForEdit != null)
             {
                 builder.OpenComponent<ChangePassword>(0);

@@ -131,6 +131,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<ServerSideValidator>(10);
+            builder.AddComponentReferenceCapture(11, value => ServerSideValidator = (ServerSideValidator)value);
+            builder.CloseComponent();
             if (UserForEdit == null)
             {
                 return;

@@ -119,6 +119,11 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                         return;
                     }
                 }
+                else
+                {
+                    ServerSideValidator.Validate(verifyCPNResponse.Response as ExceptionResult);
+                    return;
+                }
             }
                 if (fileData.StreamContent != null)
             {

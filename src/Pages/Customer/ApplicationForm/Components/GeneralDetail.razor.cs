@@ -110,7 +110,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             {
                 ExceptionResult exceptionResult = apiResponse.Response as ExceptionResult;
 
-                EditContextServerSideValidator.Validate(exceptionResult);
+                EditContextServerSideValidator?.Validate(exceptionResult);
                 ServerSideValidator.Validate(exceptionResult);
             }
         }
@@ -132,7 +132,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             {
                 ExceptionResult exceptionResult = apiResponse.Response as ExceptionResult;
 
-                EditContextServerSideValidator.Validate(exceptionResult);
+                EditContextServerSideValidator?.Validate(exceptionResult);
                 ServerSideValidator.Validate(exceptionResult);
             }
             _loading = false;

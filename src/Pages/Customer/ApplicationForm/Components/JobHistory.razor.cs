@@ -262,7 +262,7 @@ public partial class JobHistory
     {
         SubmitButtonDisabled = true;
         
-        var userFormData = new MultipartFormDataContent
+        using var userFormData = new MultipartFormDataContent
             {
                 { new StringContent(fileData.Name ?? string.Empty), "Name" },
                 { new StringContent(fileData.Size ?? string.Empty), "Size" }
@@ -298,7 +298,7 @@ public partial class JobHistory
     {
         SubmitButtonDisabled = true;
         
-        var userFormData = new MultipartFormDataContent
+        using var userFormData = new MultipartFormDataContent
             {
                 { new StringContent(fileData.Name ?? string.Empty), "Name" },
                 { new StringContent(fileData.Size ?? string.Empty), "Size" }
@@ -338,7 +338,7 @@ public partial class JobHistory
             {
                 SubmitButtonDisabled = true;
          
-                using var userFormData = new MultipartFormDataContent { 
+                var userFormData = new MultipartFormDataContent { 
                     { new StringContent(CreateJobHistoryDto.IsActive.ToString()), "IsActive" } 
                 };
 
@@ -362,6 +362,7 @@ public partial class JobHistory
                     await GetJobHistoryDetail();
                     
                     SubmitButtonDisabled = false;
+                    userFormData.Dispose();
                     OnFileSelected = null;
                     addRowButtonText = "Save";
                 }
@@ -373,6 +374,7 @@ public partial class JobHistory
                     ServerSideValidator.Validate(result);
 
                     SubmitButtonDisabled = false;
+                    return;
                 }
                 
                 CreateJobHistoryDto = new CreateOrEditJobHistoryDto();
@@ -474,7 +476,7 @@ public partial class JobHistory
             {
                 SubmitButtonDisabled = true;
                 
-                using var userFormData = new MultipartFormDataContent { 
+                var userFormData = new MultipartFormDataContent { 
                     { new StringContent(CreateJobHistoryDto.IsActive.ToString()), "IsActive" } 
                 };
 
@@ -497,6 +499,7 @@ public partial class JobHistory
                     await GetJobHistoryDetail();
 
                     SubmitButtonDisabled = false;
+                    userFormData.Dispose();
                     OnFileSelected = null;
                     addRowButtonText = "Save";
 
@@ -510,6 +513,7 @@ public partial class JobHistory
                     ServerSideValidator.Validate(result);
 
                     SubmitButtonDisabled = false;
+                    return;
                 }
 
                 CreateJobHistoryDto = new CreateOrEditJobHistoryDto();

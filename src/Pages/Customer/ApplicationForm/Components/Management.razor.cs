@@ -119,6 +119,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                     EditContextServerSideValidator?.Validate(error);
                     ServerSideValidator.Validate(error);
                     SubmitButtonDisabled = false;
+                    return;
                 }
 
                 await Country.ClearLocation();
@@ -214,6 +215,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
                     var error = response.Response as ExceptionResult;
                     EditContextServerSideValidator?.Validate(error);
                     ServerSideValidator.Validate(error);
+                    SubmitButtonDisabled = false;
                 }
 
 

@@ -147,10 +147,11 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
         }
 
         [Parameter] public List<TeamDto> TeamsDetail { get; set; }
+        [Parameter] public Application.Shared.Company.CompanyDto CompanyDetail { get; set; }
 
         private async Task ClickOnEdit()
         {
-            var companyId = TeamsDetail?.FirstOrDefault()?.CompanyId;
+            var companyId = TeamsDetail?.FirstOrDefault()?.CompanyId ?? CompanyDetail?.Id;
             var formStatus = "4";
             var formStatusData = new MultipartFormDataContent() {
                            { new StringContent(companyId.ToString()), "Id" },

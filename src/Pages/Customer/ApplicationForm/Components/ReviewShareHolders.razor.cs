@@ -133,10 +133,11 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
         }
 
         [Parameter] public List<ShareHolderDto> ShareHoldersDetail { get; set; }
+        [Parameter] public Application.Shared.Company.CompanyDto CompanyDetail { get; set; }
 
         private async Task ClickOnEdit()
         {
-            var companyId = ShareHoldersDetail.FirstOrDefault()?.CompanyId;
+            var companyId = ShareHoldersDetail.FirstOrDefault()?.CompanyId ?? CompanyDetail?.Id;
             var formStatus = "3";
             var formStatusData = new MultipartFormDataContent() {
                            { new StringContent(companyId.ToString()), "Id" },

@@ -68,7 +68,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
 				ShareHolderDetails = resp.Result;
 				var totalPercentage = ShareHolderDetails.Sum(sh => sh.SharePercentage);
 				SubmitButtonDisabled = (totalPercentage < 100); 
-                ShareHolderDetails.ForEach(item => item.IsNigeria = item.CountryDto.ThreeLetterIsoCode == "NGN");
+                ShareHolderDetails.ForEach(item => item.IsNigeria = item.CountryDto.ThreeLetterIsoCode == "NGA");
             }
 			else
 			{
@@ -131,6 +131,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
 		private async Task Edit(int Id)
         {
             var shareHolder = ShareHolderDetails.Where(a => a.Id == Id).FirstOrDefault();
+            if (shareHolder == null)
+                return;
             ShareHolderDto.Id = shareHolder.Id;
             ShareHolderDto.FullName = shareHolder.FullName;
             ShareHolderDto.SharePercentage = shareHolder.SharePercentage;
@@ -167,8 +169,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
 				{
 					var resp = delete.Response as SuccessResult<string>;
 					Snackbar.Add(resp.Result, MudBlazor.Severity.Success);
-					await GetShareholdersDetail();
 					SubmitButtonDisabled = false;
+					await GetShareholdersDetail();
 					addRowButtonText = "Add";
 				}
 				else
@@ -187,7 +189,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
         {
             ShareHolderDto.CountryDto = country;
             ShareHolderDto.CountryId = country.Id;
-            if (country.ThreeLetterIsoCode == "NGN")
+            if (country.ThreeLetterIsoCode == "NGA")
                 ShareHolderDto.IsNigeria = true;
             else
                 ShareHolderDto.IsNigeria = false;
