@@ -24,12 +24,12 @@ namespace Taltelor.EnterpriseBlazor.Consumers
 
         public async Task<HttpResponseWrapper<object>> CompanySearch(string SearchTerm)
         {
-            return await _httpService.Get<List<CompanyDto>>($"Fpi/SearchCompany?SearchTerm=" + SearchTerm);
+            return await _httpService.Get<List<CompanyDto>>($"Fpi/SearchCompany?SearchTerm=" + Uri.EscapeDataString(SearchTerm ?? string.Empty));
         }
 
         public async Task<HttpResponseWrapper<object>> VerifyCertificate (string CertificateNo)
         {
-            return await _httpService.Get<CertificateDto>($"Fpi/VerifyCertificate?CertificateNo=" + CertificateNo);
+            return await _httpService.Get<CertificateDto>($"Fpi/VerifyCertificate?CertificateNo=" + Uri.EscapeDataString(CertificateNo ?? string.Empty));
         }
     }
 }

@@ -10,8 +10,8 @@ namespace Taltelor.EnterpriseBlazor.Enums
     {
         public static string? GetDisplayName(this Enum enumValue)
         {
-            // Returns null when the member carries no DisplayAttribute.
-            return enumValue.GetType()?.GetMember(enumValue.ToString())?.First()?.GetCustomAttribute<DisplayAttribute>()?.Name;
+            // Returns null when no member matches the value or the member carries no DisplayAttribute.
+            return enumValue.GetType()?.GetMember(enumValue.ToString())?.FirstOrDefault()?.GetCustomAttribute<DisplayAttribute>()?.Name;
         }
     }
 }

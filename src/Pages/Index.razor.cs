@@ -186,7 +186,7 @@ public partial class Index
         {
             await Task.Delay(2000);
 
-            return email.Contains(".ng");
+            return email.EndsWith(".ng");
         }
 
         /// <summary>
@@ -243,8 +243,12 @@ public partial class Index
 
     private async Task HandleInput(ChangeEventArgs e)
     {
-        // Runs on every keystroke, so each character of three or more starts its own server query.
-        suggestions = await FetchSuggestions(e.Value.ToString());
+        // Runs on every keystroke, so each character of three or more starts its own server query;
+        // a reply is shown only while its term is still the latest one typed.
+        var term = Search = e.Value.ToString();
+        var found = await FetchSuggestions(term);
+        if (term == Search)
+            suggestions = found;
         StateHasChanged();
     }
 
@@ -273,7 +277,7 @@ public partial class Index
                 NavigationManager.NavigateTo("/");
             }
             else if (Claims.Any(x => x.Type.Equals(ClaimTypes.Role) && x.Value.Contains("Company")) ||
-                Claims.Any(x => x.Type.Equals(ClaimTypes.Role) && x.Value.Contains("Customer_user ")))
+                Claims.Any(x => x.Type.Equals(ClaimTypes.Role) && x.Value.Contains("Customer_user")))
             {
                 NavigationManager.NavigateTo("/cs/dashboard");
             }

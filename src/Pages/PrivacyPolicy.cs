@@ -216,17 +216,6 @@ namespace Taltelor.EnterpriseBlazor.Pages
                 management agencies and service providers.
             </p>
             <h2 class=""h4 mb-lg-4 pt-3 pt-md-4 pt-xl-5"">
-                7.0 How We Share your information within OBMETIA and other users
-            </h2>
-            <p class=""fs-lg pb-4 pb-xl-5"">
-                During your interaction with our website or premises, we may provide other
-                Ministries, Departments, Agencies (MDA), other organs of government, private
-                sector operators performing government functions, with information such as your
-                name, contact details, or other details you provide us for the purpose of
-                performing our statutory mandate to you or third parties.
-            </p>
-
-            <h2 class=""h4 mb-lg-4 pt-3 pt-md-4 pt-xl-5"">
                 8.0 Security
             </h2>
             <p class=""fs-lg pb-4 pb-xl-5"">

@@ -4,7 +4,7 @@
  * session, then stores the new tokens, tells the provider about the user and sets the bearer
  * header. ReAuthenticate replaces tokens through CleanUp, which clears storage and the header
  * without ending the server session or notifying the provider. Logout and RedirectToLogout run the
- * same full teardown under opposite checks on the current user.
+ * same full teardown, only for a signed-in user.
  */
 using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -108,9 +108,8 @@ namespace Taltelor.EnterpriseBlazor.Services
         {
             var authState = await _authStateProvider.GetAuthenticationStateAsync();
             var user = authState.User;
-            // The reverse of Logout's check: teardown runs only when an identity exists and is not
-            // authenticated, so an authenticated user stays signed in.
-            if (user.Identity is not null && !user.Identity.IsAuthenticated)
+            // The same check as Logout's: teardown runs only for an authenticated user.
+            if (user.Identity is not null && user.Identity.IsAuthenticated)
             {
                 await _accountsclient.LogoutSession(await _tokenProvider.TryGetAccessToken());
                 await _localStorageService.RemoveItemAsync(TokenType.AccessToken);

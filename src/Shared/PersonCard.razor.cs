@@ -26,14 +26,33 @@ public class PersonCard : ComponentBase
             card.AddAttribute(7, "Class", "mt-1 py-0 px-2");
             card.AddAttribute(8, "CardHeaderContent", (RenderFragment)(header =>
             {
+                header.OpenComponent<MudText>(9);
+                header.AddAttribute(10, "Typo", Typo.body1);
+                header.AddAttribute(11, "ChildContent", (RenderFragment)(text => text.AddContent(12, FullName)));
+                header.CloseComponent();
+                header.OpenComponent<MudText>(13);
+                header.AddAttribute(14, "Typo", Typo.body2);
+                header.AddAttribute(15, "ChildContent", (RenderFragment)(text => text.AddContent(16, JobTitle)));
+                header.CloseComponent();
                 if (!string.IsNullOrWhiteSpace(Email))
                 {
-                    header.OpenComponent<MudText>(9);
-                    header.AddAttribute(10, "Typo", Typo.body2);
-                    header.AddAttribute(11, "Class", "my-3 mx-2");
-                    header.AddAttribute(12, "ChildContent", (RenderFragment)(text => text.AddContent(13, Email)));
+                    header.OpenComponent<MudText>(17);
+                    header.AddAttribute(18, "Typo", Typo.body2);
+                    header.AddAttribute(19, "Class", "my-3 mx-2");
+                    header.AddAttribute(20, "ChildContent", (RenderFragment)(text => text.AddContent(21, Email)));
                     header.CloseComponent();
                 }
+            }));
+            card.AddAttribute(22, "CardHeaderAvatar", (RenderFragment)(avatar =>
+            {
+                avatar.OpenComponent<MudAvatar>(23);
+                avatar.AddAttribute(24, "ChildContent", (RenderFragment)(image =>
+                {
+                    image.OpenComponent<MudImage>(25);
+                    image.AddAttribute(26, "Src", AvatarUri);
+                    image.CloseComponent();
+                }));
+                avatar.CloseComponent();
             }));
             card.CloseComponent();
         }));

@@ -66,7 +66,7 @@ public class AccountTests : PortalTestContext
 
         Navigation.NavigateTo(link);
         confirm = Render<ConfirmEmail>();
-        confirm.WaitForAssertion(() => Assert.Contains("Confirmation link has been Expired", Snackbars));
+        confirm.WaitForAssertion(() => Assert.Contains("This confirmation link is not valid or has already been used.", Snackbars));
 
         SignInAs("newco@portal.test");
         var state = Services.GetRequiredService<AuthenticationStateProvider>().GetAuthenticationStateAsync().Result;
@@ -209,5 +209,32 @@ public class AccountTests : PortalTestContext
         Assert.True(rules.Validate(new CurrentUserForEdit { Name = "Ada", Surname = "Obi" }).IsValid);
         Assert.Equal(new[] { "Surname", "JobTitle", "PhoneNumber" },
             rules.Validate(new CurrentUserForEdit { Name = "Ada", JobTitle = new string('x', 65), PhoneNumber = new string('1', 21) }).Errors.Select(e => e.PropertyName));
+    }
+
+    [Fact]
+    public void A_code_sent_to_an_invalid_number_shows_the_api_message_in_the_dialog()
+    {
+        var page = Render<Register>();
+        var inputs = page.FindAll("form input");
+        inputs[0].Change("Shortco Ltd"); inputs[1].Change("shortco@portal.test"); inputs[2].Change("Passw0rd!");
+        page.FindAll("form input")[4].Change("12");
+        Button(page.FindAll("form button"), "Register");
+
+        Dialogs.WaitForAssertion(() => Assert.Contains("A valid mobile number is required.", Dialogs.Markup));
+    }
+
+    [Fact]
+    public void Deleting_the_country_text_clears_the_choice_and_tells_the_parent()
+    {
+        var cleared = false;
+        var selector = Render<CountrySelector>(p => p
+            .Add(c => c.isSelected, new CountryDto { Id = 1, Name = "Nigeria" })
+            .Add(c => c.ResetCountry, () => cleared = true));
+        selector.WaitForAssertion(() => Assert.Equal("Nigeria", selector.Find("input").GetAttribute("value")));
+
+        selector.Find("input").Input("");
+
+        selector.WaitForAssertion(() => Assert.True(cleared));
+        Assert.Null(selector.Instance.selected);
     }
 }

@@ -74,6 +74,15 @@ public class PublicPagesTests : PortalTestContext
     }
 
     [Fact]
+    public void The_applications_donut_names_each_status()
+    {
+        var chart = Render<Shared.ChartSamples.BasicDonutChart>(p => p.Add(c => c.Insights, new Application.Shared.Dashboard.AdminDashboardDto { PendingCompanies = 2, CertifiedCompanies = 1 }));
+
+        Assert.Contains("Pending", chart.Markup);
+        Assert.Contains("Certified", chart.Markup);
+    }
+
+    [Fact]
     public void Terms_and_privacy_policy_show_their_text()
     {
         Assert.Contains("Terms", Render<Terms>().Markup);

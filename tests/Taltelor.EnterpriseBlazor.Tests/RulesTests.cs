@@ -2,6 +2,7 @@
  * The rules the public jobs rest on: the contact form's validator and the HTTP layer's error paths.
  */
 using Taltelor.Application.Shared.Home;
+using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Services;
 
@@ -37,6 +38,12 @@ public class RulesTests : IClassFixture<ApiFactory>
 
         message.CompanyEmail = "not an address.ng";
         Assert.DoesNotContain("Invalid email. Email must be .ng", await validator.ValidateValue(message, nameof(ContactUs.CompanyEmail)));
+    }
+
+    [Fact]
+    public void A_status_value_with_no_member_has_no_display_name()
+    {
+        Assert.Null(((CompanyStatus)0).GetDisplayName());
     }
 
     [Fact]

@@ -121,6 +121,43 @@ public class SignInTests : PortalTestContext
     }
 
     [Fact]
+    public async Task Redirect_to_logout_ends_a_signed_in_session_and_leaves_an_anonymous_one_alone()
+    {
+        var auth = Services.GetRequiredService<IAuthenticationService>();
+        await auth.RedirectToLogout();
+        Assert.Empty(JSInterop.Invocations["localStorage.removeItem"]);
+
+        var token = SignIn("company@portal.test");
+        await auth.RedirectToLogout();
+
+        Assert.Contains(JSInterop.Invocations["sessionStorage.removeItem"], i => (string)i.Arguments[0] == TokenType.AccessToken);
+        Assert.Contains(token, Api.Store.EndedSessions);
+        Assert.Null(Services.GetRequiredService<HttpClient>().DefaultRequestHeaders.Authorization);
+    }
+
+    [Fact]
+    public void A_customer_user_lands_on_the_customer_dashboard()
+    {
+        var payload = JsonSerializer.SerializeToUtf8Bytes(new Dictionary<string, object> { [ClaimTypes.Role] = "Customer_user", ["exp"] = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
+        var token = "e30." + Convert.ToBase64String(payload).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".sig";
+        JSInterop.Setup<string>("sessionStorage.getItem", TokenType.AccessToken).SetResult(JsonSerializer.Serialize(token));
+
+        Render<Pages.Index>();
+
+        Assert.Equal("/cs/dashboard", new Uri(Navigation.Uri).AbsolutePath);
+    }
+
+    [Fact]
+    public void The_user_card_shows_the_name_job_title_and_avatar()
+    {
+        var card = Render<PersonCard>(p => p.Add(c => c.FullName, "Ada Obi").Add(c => c.JobTitle, "Director").Add(c => c.AvatarUri, "/images/ada.png"));
+
+        Assert.Contains("Ada Obi", card.Markup);
+        Assert.Contains("Director", card.Markup);
+        Assert.Contains("/images/ada.png", card.Markup);
+    }
+
+    [Fact]
     public void An_anonymous_visit_to_a_protected_page_goes_to_login()
     {
         Navigation.NavigateTo("/search-certificate");

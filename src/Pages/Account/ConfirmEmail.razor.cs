@@ -50,7 +50,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Account
              else
              {
                  var exceptionResult = responseWrapper.Response as ExceptionResult;
-                 Snackbar.Add("Confirmation link has been Expired", Severity.Error);
+                 Snackbar.Add(exceptionResult?.Message ?? "Confirmation link has been Expired", Severity.Error);
                  NavigationManager.NavigateTo("/account/resendEmailConfirmation");
              }
         }

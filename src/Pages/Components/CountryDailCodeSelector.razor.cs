@@ -21,7 +21,7 @@ public class CountryDailCodeSelector : ComponentBase
     [Inject] private ICommonClient commonClient { get; set; }
     #region Components
     [Parameter]
-    public string SelectorLabel { get; set; }
+    public string SelectorLabel { get; set; } = "Country Code";
     [Parameter]
     public string PlaceHolder { get; set; }
     [Parameter]
@@ -46,7 +46,7 @@ public class CountryDailCodeSelector : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudAutocomplete<CountryDto>>(0);
-        builder.AddAttribute(1, "Label", "Country Code");
+        builder.AddAttribute(1, "Label", SelectorLabel);
         builder.AddAttribute(2, "Placeholder", PlaceHolder);
         builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<CountryDto>(this, new Func<CountryDto, Task>(Changed)));
         builder.AddAttribute(4, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CountryDto>>>((v, _) => CountrySearch(v)));
@@ -124,13 +124,15 @@ public class CountryDailCodeSelector : ComponentBase
 
     public async Task Changed(CountryDto value)
     {
-        // Null values are ignored here, so clearing reaches the parent only through ClearLocation
-        // and ResetCountry, never as UpdateValue with null.
+        // A null value (the text deleted) clears like the clear button, so clearing reaches the
+        // parent only through ClearLocation and ResetCountry, never as UpdateValue with null.
         if (value != null)
         {
             selected = value;
             await UpdateValue.InvokeAsync(value);
         }
+        else
+            await ClearLocation();
 
     }
     private async Task ClearLocation()

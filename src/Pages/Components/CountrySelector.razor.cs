@@ -89,7 +89,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
             Console.WriteLine("\n\n\n\n\n");
             if (string.IsNullOrEmpty(value))
                 return countries;
-            var filteredPlaces = countries.Where(x => x.Name.StartsWith(value, StringComparison.InvariantCultureIgnoreCase));
+            var filteredPlaces = (countries ?? new List<CountryDto>()).Where(x => x.Name.StartsWith(value, StringComparison.InvariantCultureIgnoreCase));
             return filteredPlaces;
         }
         public async Task Changed(CountryDto value)
@@ -99,7 +99,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                 selected = value;
                 await UpdateValue.InvokeAsync(value);
             }
-            await Task.CompletedTask;
+            else
+                await ClearLocation();
         }
         public async Task ClearLocation()
         {

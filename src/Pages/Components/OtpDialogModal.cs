@@ -101,6 +101,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                 }));
                 dialogBuilder.AddComponentReferenceCapture(53, value => form = (MudForm)value);
                 dialogBuilder.CloseComponent();
+                dialogBuilder.OpenComponent<ServerSideValidator>(54);
+                dialogBuilder.AddComponentReferenceCapture(55, value => ServerSideValidator = (ServerSideValidator)value);
+                dialogBuilder.CloseComponent();
             }));
             builder.CloseComponent();
         }
@@ -162,9 +165,14 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                         Snackbar.Add("Invalid Code", Severity.Error);
                     }
                 }
+                else
+                {
+                    loadingCountdown = false;
+                    ServerSideValidator.Validate(response.Response as ExceptionResult);
+                }
             }
         }
-        private async Task SendOtp()
+        private async Task<bool> SendOtp()
         {
             var response = await AccountsClient.ResendMobileConfirmation(new ResendMobileConfirmationCommand
                 {
@@ -179,11 +187,14 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
                 loadingCountdown = false;
                 TimeCheck = DateTime.UtcNow;
                 StateHasChanged();
+                return true;
             }
             else
             {
                 var exceptionResult = (response.Response as ExceptionResult);
+                loadingCountdown = false;
                 ServerSideValidator.Validate(exceptionResult);
+                return false;
             }
         }
         private async Task ResendOtp()
@@ -193,8 +204,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
             {
                 loadingCountdown = true;
                 StateHasChanged();
-                await SendOtp();
-                Snackbar.Add("Code has been sent", Severity.Success);
+                if (await SendOtp())
+                    Snackbar.Add("Code has been sent", Severity.Success);
             }
             else
             {

@@ -122,7 +122,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FPI
                     // null result gives "Not Exist". In the not-found case IsExpired is left null.
                     if (CertificateDto != null && CertificateDto.IsExpired == false)
                     {
-                        responseHelper.Icon = "@Icons.Material.Filled.Check";
+                        responseHelper.Icon = Icons.Material.Filled.Check;
                         responseHelper.IsExpired = CertificateDto.IsExpired;
 
                         responseHelper.Heading = CertificateDto.CompanyName;
@@ -134,7 +134,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FPI
                     }
                     else if (CertificateDto != null && CertificateDto.IsExpired == true)
                     {
-                        responseHelper.Icon = "@Icons.Material.Filled.Warning";
+                        responseHelper.Icon = Icons.Material.Filled.Warning;
                         responseHelper.IsExpired = CertificateDto.IsExpired;
 
                         responseHelper.Heading = CertificateDto.CompanyName;
@@ -144,7 +144,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.FPI
                     }
                     else
                     {
-                        responseHelper.Icon = "@Icons.Material.Filled.Clear";
+                        responseHelper.Icon = Icons.Material.Filled.Clear;
                         responseHelper.IsExpired = null;
                         responseHelper.Title = "Not Exist";
                     }

@@ -75,6 +75,7 @@ public class BasicDonutChart : ComponentBase
             builder.AddAttribute(8, "Height", "260px");
             builder.AddAttribute(9, "SelectedIndexChanged", EventCallback.Factory.Create<int>(this, onAreaSelected));
             builder.AddAttribute(10, "InputData", Data);
+            builder.AddAttribute(11, "InputLabels", Labels);
             builder.CloseComponent();
         }
         else
