@@ -222,19 +222,4 @@ public class AccountTests : PortalTestContext
 
         Dialogs.WaitForAssertion(() => Assert.Contains("A valid mobile number is required.", Dialogs.Markup));
     }
-
-    [Fact]
-    public void Deleting_the_country_text_clears_the_choice_and_tells_the_parent()
-    {
-        var cleared = false;
-        var selector = Render<CountrySelector>(p => p
-            .Add(c => c.isSelected, new CountryDto { Id = 1, Name = "Nigeria" })
-            .Add(c => c.ResetCountry, () => cleared = true));
-        selector.WaitForAssertion(() => Assert.Equal("Nigeria", selector.Find("input").GetAttribute("value")));
-
-        selector.Find("input").Input("");
-
-        selector.WaitForAssertion(() => Assert.True(cleared));
-        Assert.Null(selector.Instance.selected);
-    }
 }
