@@ -66,7 +66,7 @@ public class AccountTests : PortalTestContext
 
         Navigation.NavigateTo(link);
         confirm = Render<ConfirmEmail>();
-        confirm.WaitForAssertion(() => Assert.Contains("Confirmation link has been Expired", Snackbars));
+        confirm.WaitForAssertion(() => Assert.Contains("This confirmation link is not valid or has already been used.", Snackbars));
 
         SignInAs("newco@portal.test");
         var state = Services.GetRequiredService<AuthenticationStateProvider>().GetAuthenticationStateAsync().Result;
@@ -216,5 +216,17 @@ public class AccountTests : PortalTestContext
         Assert.True(rules.Validate(new CurrentUserForEdit { Name = "Ada", Surname = "Obi" }).IsValid);
         Assert.Equal(new[] { "Surname", "JobTitle", "PhoneNumber" },
             rules.Validate(new CurrentUserForEdit { Name = "Ada", JobTitle = new string('x', 65), PhoneNumber = new string('1', 21) }).Errors.Select(e => e.PropertyName));
+    }
+
+    [Fact]
+    public void A_code_sent_to_an_invalid_number_shows_the_api_message_in_the_dialog()
+    {
+        var page = Render<Register>();
+        var inputs = page.FindAll("form input");
+        inputs[0].Change("Shortco Ltd"); inputs[1].Change("shortco@portal.test"); inputs[2].Change("Passw0rd!");
+        page.FindAll("form input")[4].Change("12");
+        Button(page.FindAll("form button"), "Register");
+
+        Dialogs.WaitForAssertion(() => Assert.Contains("A valid mobile number is required.", Dialogs.Markup));
     }
 }
