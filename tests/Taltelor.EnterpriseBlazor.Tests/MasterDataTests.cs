@@ -1,6 +1,6 @@
 /*
  * Master data and announcements, signed in as Admin: countries, states, designations, areas of
- * specialization, field values and announcements through their pages and dialogs.
+ * specialization, field values, remarks and announcements through their pages and dialogs.
  */
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
@@ -11,6 +11,7 @@ using Taltelor.EnterpriseBlazor.Pages.FieldValue;
 using Taltelor.EnterpriseBlazor.Pages.POC.Announcements;
 using Taltelor.EnterpriseBlazor.Pages.POC.Countries;
 using Taltelor.EnterpriseBlazor.Pages.POC.Designation;
+using Taltelor.EnterpriseBlazor.Pages.POC.Remarks.Component;
 using Taltelor.EnterpriseBlazor.Pages.POC.State;
 using Taltelor.EnterpriseBlazor.Pages.POC.TechnicalSkill;
 using Taltelor.EnterpriseBlazor.Services;
@@ -34,6 +35,9 @@ public class MasterDataTests : PortalTestContext
     {
         page.WaitForAssertion(() => Button(page.FindAll("tr").First(r => r.TextContent.Contains(name)), "Edit"));
         Dialogs.WaitForAssertion(() => Assert.Equal(name, Dialogs.Find("form input").GetAttribute("value")));
+        Dialogs.Find("form input").Change("");
+        Dialogs.Find("form").Submit();
+        Dialogs.WaitForAssertion(() => Assert.Contains("Name is required.", Dialogs.Find(".mud-dialog").TextContent));
         Dialogs.Find("form input").Change(renamed);
         Dialogs.Find("form").Submit();
         page.WaitForAssertion(() => Assert.True(renamedIn()));
@@ -66,11 +70,15 @@ public class MasterDataTests : PortalTestContext
     }
 
     [Fact]
-    public void A_country_is_edited_and_its_breadcrumb_leads_back_to_the_list()
+    public void A_country_is_edited_after_a_refused_name_shows_beside_its_field_and_its_breadcrumb_leads_back_to_the_list()
     {
         var country = Api.Store.Countries.Single(c => c.Name == "Kenya");
         var page = Render<EditCountry>(p => p.Add(e => e.CountryId, country.Id));
         page.WaitForAssertion(() => Assert.Equal("Kenya", page.Find("form input").GetAttribute("value")));
+        page.Find("form input").Change("Ghana");
+        page.Find("form").Submit();
+        Dialogs.WaitForAssertion(() => Button(Dialogs.Find(".mud-dialog"), "Yes"));
+        page.WaitForAssertion(() => Assert.Contains("A country named Ghana already exists.", page.Find(".mud-input-error").TextContent));
         page.Find("form input").Change("Kenya Republic");
         page.Find("form").Submit();
         Dialogs.WaitForAssertion(() => Button(Dialogs.Find(".mud-dialog"), "Yes"));
@@ -80,7 +88,7 @@ public class MasterDataTests : PortalTestContext
     }
 
     [Fact]
-    public void A_state_of_a_country_is_added_edited_and_deleted()
+    public void A_state_of_a_country_is_added_edited_after_a_refusal_and_deleted()
     {
         var ghana = Api.Store.Countries.Single(c => c.Name == "Ghana");
         var page = Render<StateIndex>();
@@ -95,7 +103,7 @@ public class MasterDataTests : PortalTestContext
     }
 
     [Fact]
-    public void A_designation_is_added_edited_and_deleted()
+    public void A_designation_is_added_edited_after_a_refusal_and_deleted()
     {
         var page = Render<DesignationsIndex>();
         AddThroughToolbar(page, "Quartermaster");
@@ -105,7 +113,7 @@ public class MasterDataTests : PortalTestContext
     }
 
     [Fact]
-    public void An_area_of_specialization_is_added_edited_and_deleted()
+    public void An_area_of_specialization_is_added_edited_after_a_refusal_and_deleted()
     {
         var page = Render<TechnicalSkillIndex>();
         AddThroughToolbar(page, "Subsea Welding");
@@ -115,7 +123,7 @@ public class MasterDataTests : PortalTestContext
     }
 
     [Fact]
-    public void A_value_of_set_2_gets_a_business_type_parent_and_is_edited_and_deleted()
+    public void A_value_of_set_2_gets_a_business_type_parent_and_is_edited_after_a_refusal_and_deleted()
     {
         var works = Api.Store.FieldValues.Single(v => v.FieldSetId == 1 && v.Name == "Works");
         var page = Render<FieldSetIndex>();
@@ -131,6 +139,20 @@ public class MasterDataTests : PortalTestContext
 
         page.WaitForAssertion(() => page.Find("input[placeholder=Search]").Change("drone"));
         EditAndDelete(page, "Drone Survey", "Drone Surveying", () => Api.Store.FieldValues.Any(v => v.Name == "Drone Surveying"), () => Api.Store.FieldValues.All(v => !v.Name.StartsWith("Drone")));
+    }
+
+    [Fact]
+    public async Task A_remark_the_server_refuses_stays_in_its_dialog_with_the_error_until_it_is_written()
+    {
+        var company = Api.Store.Companies.First();
+        await Dialogs.InvokeAsync(() => Services.GetRequiredService<IDialogService>().ShowAsync<CreateRemarkDialog>("Remark", new DialogParameters { { "companyId", company.Id } }));
+        Dialogs.WaitForAssertion(() => Dialogs.Find("form").Submit());
+        Dialogs.WaitForAssertion(() => Assert.Contains("Write the remark.", Dialogs.Find(".mud-input-error").TextContent));
+
+        Dialogs.Find("form input").Change("Attach the tax clearance.");
+        Dialogs.Find("form").Submit();
+        Dialogs.WaitForAssertion(() => Assert.Empty(Dialogs.FindAll(".mud-dialog")));
+        Assert.Contains(Api.Store.Remarks, r => r.CompanyId == company.Id && r.Message == "Attach the tax clearance.");
     }
 
     [Fact]

@@ -89,7 +89,6 @@ public partial class CreateFieldValues : ComponentBase
             EditContextServerSideValidator?.Validate(exceptionResult);
             ServerSideValidator.Validate(exceptionResult);
             SubmitButtonDisabled = false;
-            MudDialog.Cancel();
         }
     }
     private ServerSideValidator ServerSideValidator { get; set; }

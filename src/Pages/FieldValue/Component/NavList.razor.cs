@@ -41,6 +41,9 @@ public class NavList : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
+        builder.OpenComponent<ServerSideValidator>(12);
+        builder.AddComponentReferenceCapture(13, value => ServerSideValidator = (ServerSideValidator)value);
+        builder.CloseComponent();
         builder.OpenComponent<MudList<string>>(0);
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(list =>
         {

@@ -87,7 +87,6 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Designation.Component
                 this.EditContextServerSideValidator?.Validate(result);
                 this.ServerSideValidator.Validate(result);
                 this.SubmitButtonDisabled = false;
-                this.MudDialog.Cancel();
             }
         }
 

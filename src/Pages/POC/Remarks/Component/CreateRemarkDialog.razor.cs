@@ -75,7 +75,6 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Remarks.Component
                 EditContextServerSideValidator.Validate(errorResult);
                 ServerSideValidator.Validate(errorResult);
                 SubmitButtonDisabled = false;
-                MudDialog.Cancel();
             }
         }
 
@@ -91,6 +90,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Remarks.Component
             builder.AddAttribute(5, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
             {
                 formBuilder.OpenComponent<DataAnnotationsValidator>(6);
+                formBuilder.CloseComponent();
+                formBuilder.OpenComponent<EditContextServerSideValidator>(49);
+                formBuilder.AddComponentReferenceCapture(50, value => EditContextServerSideValidator = (EditContextServerSideValidator)value);
                 formBuilder.CloseComponent();
 
                 formBuilder.OpenComponent<MudCard>(7);

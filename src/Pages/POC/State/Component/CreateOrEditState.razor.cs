@@ -78,7 +78,6 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.State.Component
                 EditContextServerSideValidator.Validate(response);
                 ServerSideValidator.Validate(response);
                 SubmitButtonDisabled = false;
-                MudDialog.Cancel();
             }
 
         }
