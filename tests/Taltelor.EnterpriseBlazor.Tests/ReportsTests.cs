@@ -58,6 +58,39 @@ public class ReportsTests : PortalTestContext
     }
 
     [Fact]
+    public void The_roles_list_shows_the_roles_past_its_first_window_when_scrolled_down()
+    {
+        var added = Enumerable.Range(1, 120).Select(i => new Taltelor.Api.Data.Role($"Inspector {i}", false, false)).ToList();
+        Api.Store.Roles.AddRange(added);
+        try
+        {
+            var page = Render<RolesVirtualization>();
+            page.WaitForAssertion(() => Assert.Contains("Super-Admin", page.Find("tbody").TextContent));
+            // What the browser reports when the spacer after the first window's rows scrolls into view.
+            var spacers = JSInterop.Invocations["Blazor._internal.Virtualize.init"].Last().Arguments[0];
+            var callbacks = spacers.GetType().GetProperty("Value").GetValue(spacers);
+            page.InvokeAsync(() => callbacks.GetType().GetMethod("OnSpacerAfterVisible").Invoke(callbacks, new object[] { 0f, 5300f, 100f }));
+
+            page.WaitForAssertion(() => Assert.Equal("Inspector 120", page.FindAll("tbody td").Last().TextContent));
+            Assert.DoesNotContain("Super-Admin", page.Find("tbody").TextContent);
+        }
+        finally
+        {
+            Api.Store.Roles.RemoveAll(added.Contains);
+        }
+    }
+
+    [Fact]
+    public void The_roles_list_shows_why_the_roles_cannot_be_read()
+    {
+        SignInAs("validator@portal.test");
+        var page = Render<RolesVirtualization>();
+
+        page.WaitForAssertion(() => Assert.Contains("Forbidden", page.Find(".mud-alert").TextContent));
+        Assert.Empty(page.FindAll("tbody tr"));
+    }
+
+    [Fact]
     public void The_localization_page_reads_a_key_through_the_service()
     {
         var page = Render<Resources>();

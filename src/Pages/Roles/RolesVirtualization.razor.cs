@@ -31,8 +31,13 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
 
         private Virtualize<RoleItem> RolesList { get; set; }
 
+        private Shared.ServerSideValidator ServerSideValidator { get; set; }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<Shared.ServerSideValidator>(24);
+            builder.AddComponentReferenceCapture(25, value => ServerSideValidator = (Shared.ServerSideValidator)value);
+            builder.CloseComponent();
             builder.OpenComponent<MudSimpleTable>(0);
             builder.AddAttribute(1, "Style", "max-height: 50px");
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(table =>
@@ -82,19 +87,22 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
             var httpResponse = await RolesClient.GetRoles(new GetRolesQuery
             {
                 SearchText = Search,
-                PageNumber = request.StartIndex+1,
-                RowsPerPage = roleNum == 0 ? request.Count : roleNum
+                PageNumber = 1,
+                RowsPerPage = request.StartIndex + (roleNum == 0 ? request.Count : roleNum)
             });
 
             if (httpResponse.Success)
             {
                 var successResult = httpResponse.Response as Models.SuccessResult<RolesResponse>;
-                RoleItems = successResult.Result.Roles.Items.ToList();
+                RoleItems = successResult.Result.Roles.Items.Skip(request.StartIndex).ToList();
                 TotalSize = successResult.Result.Roles.TotalRows;
             }
             else
             {
                 var errorResult = httpResponse.Response as Models.ExceptionResult;
+                ServerSideValidator.Validate(errorResult);
+                RoleItems = new List<RoleItem>();
+                TotalSize = 0;
             }
 
             return new ItemsProviderResult<RoleItem>(RoleItems, TotalSize);
