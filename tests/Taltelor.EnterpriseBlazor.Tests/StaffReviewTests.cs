@@ -41,6 +41,7 @@ public class StaffReviewTests : PortalTestContext
 
     [Theory]
     [InlineData("admin@portal.test", "awaiting", "Confirmed,Awaiting,Pending,Rejected,Approved,Certified")]
+    [InlineData("superadmin@portal.test", "awaiting", "Confirmed,Awaiting,Pending,Rejected,Approved,Certified")]
     [InlineData("approver@portal.test", "confirmed", "Confirmed,Approved,Rejected,Certified")]
     [InlineData("validator@portal.test", "approved", "Approved,Certified")]
     public void The_dashboard_shows_the_role_s_chart_series_and_work_queue(string email, string queue, string series)
@@ -52,6 +53,42 @@ public class StaffReviewTests : PortalTestContext
         page.WaitForAssertion(() => Assert.Equal(series, string.Join(",", page.FindComponent<RadzenColumnSeries<DataItem>>().Instance.Data.Select(d => d.Quarter))));
         Assert.Contains(page.FindComponent<RadzenPieSeries<DataItem>>().Instance.Data, d => d.Quarter == "Offshore");
         Assert.Equal(queue, page.FindComponent<CompaniesForCertificate>().Instance.AppStatus);
+    }
+
+    [Fact]
+    public void The_dashboard_waits_for_the_sign_in_state_before_its_queue()
+    {
+        SignIn("validator@portal.test");
+        var state = new TaskCompletionSource<AuthenticationState>();
+
+        var page = Render<AdminDashboard>(p => p.AddCascadingValue(state.Task));
+        page.InvokeAsync(async () => state.SetResult(await Services.GetRequiredService<AuthenticationStateProvider>().GetAuthenticationStateAsync()));
+
+        page.WaitForAssertion(() => Assert.Equal("approved", page.FindComponent<CompaniesForCertificate>().Instance.AppStatus));
+    }
+
+    [Fact]
+    public void A_queue_that_fails_to_load_shows_the_error()
+    {
+        var page = Page<CompaniesForCertificate>(p => p.Add(x => x.AppStatus, "approved"));
+
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".mud-alert")));
+        Assert.Empty(page.FindAll(".mud-skeleton"));
+    }
+
+    [Fact]
+    public void The_dashboard_lists_find_a_company_by_its_name()
+    {
+        SignIn("admin@portal.test");
+        (Api.Store.Companies[5].ContactPerson, Api.Store.Companies[5].CEOName) = ("Ada Obi", "Ife Obi");
+
+        foreach (var page in new[] { Page<Companies>(), Page<CompaniesForCertificate>(p => p.Add(x => x.AppStatus, "all")) })
+        {
+            page.WaitForAssertion(() => Assert.Contains("Granite Construction Ltd", page.Markup));
+            page.Find(".mud-table-toolbar input").Change("Falcon Offshore");
+            page.WaitForAssertion(() => Assert.DoesNotContain("Granite Construction Ltd", page.Markup));
+            Assert.Contains("Falcon Offshore Services Ltd", page.Markup);
+        }
     }
 
     [Fact]
@@ -85,6 +122,7 @@ public class StaffReviewTests : PortalTestContext
     [InlineData("approver@portal.test", "awaiting", "/account/login")]
     [InlineData("validator@portal.test", "rejected", "/account/login")]
     [InlineData("company@portal.test", "confirmed", "/account/login")]
+    [InlineData("admin@portal.test", "all", "/account/login")]
     [InlineData("approver@portal.test", "rejected", "/")]
     [InlineData("validator@portal.test", "certified", "/")]
     public void A_role_the_status_policy_refuses_is_sent_away(string email, string status, string path)
@@ -94,6 +132,18 @@ public class StaffReviewTests : PortalTestContext
         var page = Page<CompaniesList>(p => p.Add(x => x.Status, status));
 
         page.WaitForAssertion(() => Assert.Equal(path, Path));
+    }
+
+    [Fact]
+    public void The_in_progress_list_shows_its_applications()
+    {
+        SignIn("validator@portal.test");
+        Api.Store.Companies[4].ActiveStatus = 5;
+
+        var page = Page<CompaniesList>(p => p.Add(x => x.Status, "InProgress"));
+
+        page.WaitForAssertion(() => Assert.Contains("Evergreen Agro Ltd", page.Markup));
+        Assert.Equal("/", Path);
     }
 
     [Fact]

@@ -31,7 +31,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
 
         [CascadingParameter]
         private Task<AuthenticationState> authenticationState { get; set; }
-        private AuthenticationState authState { get; set; }
+        private AuthenticationState authState { get; set; } = new(new System.Security.Claims.ClaimsPrincipal());
 
         public AdminDashboardDto Insights = new();
         private bool isLoading = false;
@@ -108,7 +108,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                 var result = response.Response as SuccessResult<AdminDashboardDto>;
                 Insights = result.Result;
 
-                if (authState.User.IsInRole("Admin"))
+                if (authState.User.IsInRole("Admin") || authState.User.IsInRole("Super-Admin"))
                 {
                     AppStatus = new DataItem[]
                     {
@@ -170,6 +170,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
         private async void FilterCompanyByDropdown(DateRange dateRange)
         {
             _dateRange = dateRange;
+            StartDate = dateRange?.Start;
+            EndDate = dateRange?.End;
             await GetDashboardInsights();
             StateHasChanged();
         }
@@ -180,6 +182,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
         private async Task ClearFilters()
         {
             _dateRange = null;
+            StartDate = null;
+            EndDate = null;
             StateHasChanged();
             await GetDashboardInsights();
         }
@@ -219,6 +223,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<ServerSideValidator>(53);
+            builder.AddComponentReferenceCapture(54, value => ServerSideValidator = (ServerSideValidator)value);
+            builder.CloseComponent();
+
             builder.OpenComponent<MudPaper>(0);
             builder.AddAttribute(1, "Class", "mb-2");
             builder.AddAttribute(2, "Elevation", 0);

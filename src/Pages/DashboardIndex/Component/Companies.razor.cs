@@ -69,6 +69,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
         {
             if (string.IsNullOrWhiteSpace(searchString))
                 return true;
+            if (item.CompanyName?.Contains(searchString, System.StringComparison.OrdinalIgnoreCase) == true)
+                return true;
             if (item.Email?.Contains(searchString, System.StringComparison.OrdinalIgnoreCase) == true)
                 return true;
             if (item.RCNo?.Contains(searchString, System.StringComparison.OrdinalIgnoreCase) == true)

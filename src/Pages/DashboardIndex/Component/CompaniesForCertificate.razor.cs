@@ -72,6 +72,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
         {
             if (string.IsNullOrWhiteSpace(searchString))
                 return true;
+            if (item.CompanyName?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true)
+                return true;
             if (item.Email?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true)
                 return true;
             if (item.RCNo?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true)
@@ -97,6 +99,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<ServerSideValidator>(20);
+            builder.AddComponentReferenceCapture(21, value => ServerSideValidator = (ServerSideValidator)value);
+            builder.CloseComponent();
+
             if (loading)
             {
                 builder.OpenComponent<MudGrid>(0);

@@ -43,6 +43,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 "approved" => "ApprovedPolicy",
                 "rejected" => "RejectedPolicy",
                 "certified" => "CertifiedPolicy",
+                "inprogress" => "ApprovedPolicy",
                 _ => "Unsupported",
             };
         }
@@ -74,7 +75,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
 
             var policyName = GetPolicyForStatus(Status);
             if (policyName == "Unsupported")
+            {
                 NavigationManager.NavigateTo("/account/login", false, false);
+                return;
+            }
 
             var authState = await authenticationStateTask;
             var user = authState.User;
@@ -84,6 +88,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             if (!authResult.Succeeded)
             {
                 NavigationManager.NavigateTo("/account/login", false, false);
+                return;
             }
             if (Status == "InProgress") Status = "IN PROGRESS";
             Status = Status == "" ? "all" : Status;
