@@ -31,7 +31,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
         private ServerSideValidator ServerSideValidator { get; set; }
         private Models.PagedList<AppNotificationDto> GetAllResponse { get; set; }
         public bool MarkAllAsRead { get; set; }
-        protected override async void OnInitialized()
+        protected override async Task OnInitializedAsync()
         {
             BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>
             {
@@ -83,12 +83,13 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
             if (responseWrapper.Success)
             {
                 var successResult = responseWrapper.Response as Models.SuccessResult<string>;
-                await Table.ReloadServerData();
+                if (Table != null)
+                    await Table.ReloadServerData();
             }
             else
             {
                 var exceptionResult = responseWrapper.Response as Models.ExceptionResult;
-                ServerSideValidator.Validate(exceptionResult);
+                ServerSideValidator?.Validate(exceptionResult);
             }
         }
 

@@ -106,6 +106,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             if (!result.Canceled)
             {
                 SubmitButtonDisabled = true;
+                StateHasChanged();
                 var resultCompany = await AdminClient.ConfirmCompanyByAdmin(7, companyId);
                 if (resultCompany.Success)
                 {
@@ -124,7 +125,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
 
         private void ViewCertificates(int companyId, string companyName)
         {
-            NavigationManager.NavigateTo($"/admin/{companyName}/certificates/{companyId}", false);
+            NavigationManager.NavigateTo($"/admin/{Uri.EscapeDataString(companyName)}/certificates/{companyId}", false);
         }
         //this menthod using for two status 2 is reject and 4 is approve
         private async Task UpdateActiveStatus(int activeStatus, int companyId)
@@ -144,6 +145,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 if (!result.Canceled)
                 {
                     SubmitButtonDisabled = true;
+                    StateHasChanged();
                     activeStatus = 3;
                     var resultCompany = await AdminClient.UpdateActiveStatus(activeStatus, companyId, result.Data.ToString());
                     if (resultCompany.Success)
@@ -174,6 +176,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 if (!result.Canceled)
                 {
                     SubmitButtonDisabled = true;
+                    StateHasChanged();
                     var resultCompany = await AdminClient.UpdateActiveStatus(activeStatus, companyId, "");
 
                     if (resultCompany.Success)
@@ -456,6 +459,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                         item.AddAttribute(210, "Class", "ml-auto");
                         item.AddAttribute(211, "Color", Color.Success);
                         item.AddAttribute(212, "ChildContent", (RenderFragment)(button => button.AddContent(213, "Confirm")));
+                        item.AddAttribute(213, "Disabled", SubmitButtonDisabled);
                         item.CloseComponent();
                     }));
                     grid.CloseComponent();
@@ -497,6 +501,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                         item.AddAttribute(234, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => UpdateActiveStatus(4, CompanyViewDto.CompanyDto.Id)));
                         item.AddAttribute(235, "Class", "ml-auto");
                         item.AddAttribute(236, "ChildContent", (RenderFragment)(button => button.AddContent(237, "Approve")));
+                        item.AddAttribute(238, "Disabled", SubmitButtonDisabled);
                         item.CloseComponent();
                     }));
                     grid.CloseComponent();
@@ -513,6 +518,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                         item.AddAttribute(248, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => UpdateActiveStatus(2, CompanyViewDto.CompanyDto.Id)));
                         item.AddAttribute(249, "Class", "ml-auto");
                         item.AddAttribute(250, "ChildContent", (RenderFragment)(button => button.AddContent(251, "Reject")));
+                        item.AddAttribute(252, "Disabled", SubmitButtonDisabled);
                         item.CloseComponent();
                     }));
                     grid.CloseComponent();

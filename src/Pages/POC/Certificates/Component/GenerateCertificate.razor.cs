@@ -79,7 +79,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Certificates.Component
         public string Signature { get; set; }
         public bool _loading { get; set; } = false;
 
-        protected override async void OnInitialized()
+        protected override async Task OnInitializedAsync()
         {
    
             BreadcrumbService.SetBreadcrumbItems(new List<BreadcrumbItem>
@@ -148,6 +148,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Certificates.Component
             {
                 var request = response.Response as ExceptionResult;
                 ServerSideValidator.Validate(request!);
+                _loading = false;
             }
         }
 
@@ -174,16 +175,18 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Certificates.Component
                         
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
 
-                    Snackbar.Add("Certificate  Hub is not active.", Severity.Warning);
+                    Snackbar.Add("Unable to send to the Certificate hub due to an error: " + e.Message, Severity.Error);
+                    SubmitButtonDisabled = false;
                 }
                 
             }
             else
             {
                 Snackbar.Add("Certificate Hub is not active.", Severity.Warning);
+                SubmitButtonDisabled = false;
             }
         }
 

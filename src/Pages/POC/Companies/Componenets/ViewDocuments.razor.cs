@@ -112,7 +112,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
             SubmitButtonDisabled = true;
             // Each text part falls back to an empty string, so all four fields are always present
             // even when a value is null.
-            MultipartFormDataContent userFormData = new()
+            using MultipartFormDataContent userFormData = new()
             {
                 { new StringContent(fileData.Name ?? string.Empty), "Name" },
                 { new StringContent(fileData.Size ?? string.Empty), "Size" },
