@@ -183,7 +183,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             return false;
         }
 
-        public async void onStateChange(string state)
+        public async Task onStateChange(string state)
         {
             if (state != null)
             {
@@ -192,7 +192,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             }
         }
 
-        public async void onClearFilter()
+        public async Task onClearFilter()
         {
             this.State = null;
             await GetAll();
