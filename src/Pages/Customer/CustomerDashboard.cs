@@ -64,7 +64,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
         }
 
 
-        string FormatAsUSD(object value)
+        string FormatAsPercent(object value)
         {
             return ((double)value).ToString("P0");
         }
@@ -164,9 +164,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
             builder.CloseComponent();
             builder.AddMarkupContent(37, "\r\n                        ");
             builder.OpenComponent<RadzenValueAxis>(38);
-            builder.AddAttribute(39, "Formatter", new Func<object, string>(FormatAsUSD));
-            builder.AddAttribute(40, "Max", (object)1);
-            builder.AddAttribute(41, "Min", (object)0);
+            builder.AddAttribute(39, "Formatter", new Func<object, string>(FormatAsPercent));
+            builder.AddAttribute(40, "Max", 1);
+            builder.AddAttribute(41, "Min", 0);
             builder.AddAttribute(42, "ChildContent", (RenderFragment)(axis =>
             {
                 axis.OpenComponent<RadzenGridLines>(43);
@@ -220,9 +220,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
                     chart.CloseComponent();
                     chart.AddMarkupContent(81, "\r\n                        ");
                     chart.OpenComponent<RadzenValueAxis>(82);
-                    chart.AddAttribute(83, "Formatter", new Func<object, string>(FormatAsUSD));
-                    chart.AddAttribute(84, "Max", (object)1);
-                    chart.AddAttribute(85, "Min", (object)0);
+                    chart.AddAttribute(83, "Formatter", new Func<object, string>(FormatAsPercent));
+                    chart.AddAttribute(84, "Max", 1);
+                    chart.AddAttribute(85, "Min", 0);
                     chart.AddAttribute(86, "ChildContent", (RenderFragment)(axis =>
                     {
                         axis.OpenComponent<RadzenGridLines>(87);

@@ -227,7 +227,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
                     {
                         actions.OpenComponent<MudBadge>(61);
                         actions.AddAttribute(62, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, GetAllRemarsksByCompany));
-                        actions.AddAttribute(63, "Content", (object)CompanyViewDto.RemarksCount);
+                        actions.AddAttribute(63, "Content", CompanyViewDto.RemarksCount);
                         actions.AddAttribute(64, "Color", Color.Error);
                         actions.AddAttribute(65, "Overlap", true);
                         actions.AddAttribute(66, "Class", "cursor-pointer mx-4 my-4");
