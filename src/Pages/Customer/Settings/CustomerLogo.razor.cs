@@ -62,8 +62,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
 
             if (response.Success)
             {
-                var response2 = response.Response as SuccessResult<UserAvatarForEdit>;
-                UserAvatarForEditVm = response2.Result;
+                var successResult = response.Response as SuccessResult<UserAvatarForEdit>;
+                UserAvatarForEditVm = successResult.Result;
 
                 if (!string.IsNullOrWhiteSpace(UserAvatarForEditVm.AvatarUri))
                     UserAvatarForEditVm.IsAvatarAdded = true;
@@ -119,7 +119,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
 
             if (response.Success)
             {
-                var response2 = response.Response as SuccessResult<string>;
+                var successResult = response.Response as SuccessResult<string>;
                 SubmitButtonDisabled = false;
                 userFormData.Dispose();
                 AvatarContent = null;

@@ -36,8 +36,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Settings
             HttpResponseWrapper<object> response = await ManageClient.GetUser();
             if (response.Success)
             {
-                var response2 = response.Response as SuccessResult<CurrentUserForEdit>;
-                UserForEdit = response2.Result;
+                var successResult = response.Response as SuccessResult<CurrentUserForEdit>;
+                UserForEdit = successResult.Result;
             }
             else
             {

@@ -72,7 +72,7 @@ public partial class JobHistory
 
     private int selectedRowNumber = -1;
 
-    public StreamContent OnFileSelected;
+    public StreamContent LetterContent;
 
     private JobsHistoryFluentValidator jobsValidator = new JobsHistoryFluentValidator();
 
@@ -250,12 +250,12 @@ public partial class JobHistory
 
     private void LetterSelected(StreamContent content)
     {
-        OnFileSelected = content;
+        LetterContent = content;
     }
 
     private void LetterUnSelected(StreamContent content)
     {
-        OnFileSelected = null;
+        LetterContent = null;
     }
 
     private async Task AddJobDetailForNewCompany(FileUploadMetaData fileData)
@@ -330,7 +330,7 @@ public partial class JobHistory
 
     private async Task AddJobHistoryDetail()
     {
-        if (tabs.ActivePanelIndex == 0 && OnFileSelected != null)
+        if (tabs.ActivePanelIndex == 0 && LetterContent != null)
         {
             await form.Validate();
 
@@ -342,8 +342,8 @@ public partial class JobHistory
                     { new StringContent(CreateJobHistoryDto.IsActive.ToString()), "IsActive" } 
                 };
 
-                if (OnFileSelected != null)
-                    userFormData.Add(OnFileSelected, Resource.Avatar, OnFileSelected.Headers.GetValues("FileName").LastOrDefault() ?? string.Empty);
+                if (LetterContent != null)
+                    userFormData.Add(LetterContent, Resource.Avatar, LetterContent.Headers.GetValues("FileName").LastOrDefault() ?? string.Empty);
 
                 userFormData.Add(new StringContent(CreateJobHistoryDto.Id.ToString() ?? string.Empty), "Id");
                 userFormData.Add(new StringContent(CreateJobHistoryDto.JobAmount.ToString() ?? string.Empty), "JobAmount");
@@ -363,7 +363,7 @@ public partial class JobHistory
                     
                     SubmitButtonDisabled = false;
                     userFormData.Dispose();
-                    OnFileSelected = null;
+                    LetterContent = null;
                     addRowButtonText = "Save";
                 }
                 else
@@ -430,10 +430,10 @@ public partial class JobHistory
             }
             else
             {
-                var result1 = deleteJobResponse.Response as ExceptionResult;
+                var exceptionResult = deleteJobResponse.Response as ExceptionResult;
 
-                EditContextServerSideValidator?.Validate(result1);
-                ServerSideValidator.Validate(result1);
+                EditContextServerSideValidator?.Validate(exceptionResult);
+                ServerSideValidator.Validate(exceptionResult);
                 SubmitButtonDisabled = false;
             }
             
@@ -468,11 +468,11 @@ public partial class JobHistory
 
         if (form.IsValid)
         {
-            if (tabs.ActivePanelIndex == 0 && OnFileSelected is null)
+            if (tabs.ActivePanelIndex == 0 && LetterContent is null)
             {
                 Snackbar.Add("Upload CAC certificate", Severity.Warning);
             }
-            else if (tabs.ActivePanelIndex == 0 && OnFileSelected != null)
+            else if (tabs.ActivePanelIndex == 0 && LetterContent != null)
             {
                 SubmitButtonDisabled = true;
                 
@@ -480,8 +480,8 @@ public partial class JobHistory
                     { new StringContent(CreateJobHistoryDto.IsActive.ToString()), "IsActive" } 
                 };
 
-                if (OnFileSelected != null)
-                    userFormData.Add(OnFileSelected, Resource.Avatar, OnFileSelected.Headers.GetValues("FileName").LastOrDefault() ?? string.Empty);
+                if (LetterContent != null)
+                    userFormData.Add(LetterContent, Resource.Avatar, LetterContent.Headers.GetValues("FileName").LastOrDefault() ?? string.Empty);
 
                 userFormData.Add(new StringContent(CreateJobHistoryDto.JobAmount.ToString() ?? string.Empty), "JobAmount");
                 userFormData.Add(new StringContent(CreateJobHistoryDto.JobTitle ?? string.Empty), "JobTitle");
@@ -500,7 +500,7 @@ public partial class JobHistory
 
                     SubmitButtonDisabled = false;
                     userFormData.Dispose();
-                    OnFileSelected = null;
+                    LetterContent = null;
                     addRowButtonText = "Save";
 
                     await ReturnCurrentOpen.InvokeAsync(6);

@@ -159,7 +159,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm.Components
             var response = await CompanyClient.UpdateCompanyFormStatus(formStatusData);
             if (response.Success)
             {
-                NavigationManager.NavigateTo("/cs/application/create", forceLoad: false, false);
+                NavigationManager.NavigateTo("/cs/application/create");
             }
         }
 
