@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Taltelor.FrontendResources;
 using Taltelor.Application.Shared.Company;
+using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
@@ -206,7 +207,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
                             text.CloseComponent();
                             text.CloseElement();
 
-                            if (CompanyViewDto.CompanyDto.ActiveStatus == 3)
+                            if (CompanyViewDto.CompanyDto.ActiveStatus == (int)CompanyStatus.Rejected)
                             {
                                 text.OpenComponent<MudButton>(52);
                                 text.AddAttribute(53, "Variant", Variant.Filled);
@@ -246,7 +247,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.ApplicationForm
                         }));
                         actions.CloseComponent();
 
-                        if (CompanyViewDto.CompanyDto.ActiveStatus == 2)
+                        if (CompanyViewDto.CompanyDto.ActiveStatus == (int)CompanyStatus.Pending)
                         {
                             actions.OpenComponent<MudButton>(75);
                             actions.AddAttribute(76, "Variant", Variant.Outlined);

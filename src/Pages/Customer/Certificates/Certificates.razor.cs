@@ -10,6 +10,7 @@ using MudBlazor;
 using Taltelor.Application.Shared.Certificate;
 using Taltelor.Application.Shared.Common;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
+using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Models;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;
@@ -211,7 +212,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer.Certificates
                 cell.OpenComponent<MudLink>(83);
                 cell.AddAttribute(84, "Href", context.FileUri);
                 cell.AddAttribute(85, "Target", "_blank");
-                cell.AddAttribute(86, "Disabled", !(context.Status == 3));
+                cell.AddAttribute(86, "Disabled", !(context.Status == (int)CertificateStatus.Active));
                 cell.AddAttribute(87, "ChildContent", (RenderFragment)(link => link.AddContent(88, Resource.Download)));
                 cell.CloseComponent();
             }));
