@@ -148,7 +148,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                     ServiceCategory[i] = new DataItem
                     {
                         Quarter = Insights.ServicesCategories[i].ServiceCatgory,
-                        Revenue = (double)Insights.ServicesCategories[i].ServiceCount
+                        Revenue = Insights.ServicesCategories[i].ServiceCount
                     };
                 }
 
@@ -188,7 +188,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
             await GetDashboardInsights();
         }
 
-        string FormatAsUSD(object value)
+        string FormatAsNumber(object value)
         {
             return ((double)value).ToString("");
         }
@@ -386,7 +386,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
             chart.CloseComponent();
 
             chart.OpenComponent<RadzenValueAxis>(8);
-            chart.AddAttribute(9, "Formatter", new Func<object, string>(FormatAsUSD));
+            chart.AddAttribute(9, "Formatter", new Func<object, string>(FormatAsNumber));
             chart.AddAttribute(10, "ChildContent", (RenderFragment)(axis => RenderAxisContent(axis, "Applications Details")));
             chart.CloseComponent();
         }
@@ -402,7 +402,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
             chart.CloseComponent();
 
             chart.OpenComponent<RadzenValueAxis>(6);
-            chart.AddAttribute(7, "Formatter", new Func<object, string>(FormatAsUSD));
+            chart.AddAttribute(7, "Formatter", new Func<object, string>(FormatAsNumber));
             chart.AddAttribute(8, "ChildContent", (RenderFragment)(axis => RenderAxisContent(axis, "Certificates Details")));
             chart.CloseComponent();
 

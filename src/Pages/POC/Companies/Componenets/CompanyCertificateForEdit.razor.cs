@@ -68,7 +68,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
         {
             builder.OpenComponent<MudTable<CertificateDto>>(0);
             builder.AddAttribute(1, "Elevation", 0);
-            builder.AddAttribute(2, "Items", (IEnumerable<CertificateDto>)CertificateList);
+            builder.AddAttribute(2, "Items", CertificateList);
             builder.AddAttribute(3, "Filter", new Func<CertificateDto, bool>(FilterAttachments));
             builder.AddAttribute(4, "Dense", true);
             builder.AddAttribute(5, "HeaderContent", (RenderFragment)(header =>

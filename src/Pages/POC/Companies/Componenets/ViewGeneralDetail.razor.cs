@@ -47,10 +47,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
             AddHorizontalDivider(grid, 5);
 
             AddField(grid, 6, "Service Category",
-                detail.ServiceCatgory.ToLower() == "others" ? (object?)detail.Other : detail.ServiceCatgory, 3);
+                detail.ServiceCatgory.ToLower() == "others" ? detail.Other : detail.ServiceCatgory, 3);
             AddVerticalDivider(grid, 7);
             AddField(grid, 8, "Type of Business",
-                detail.BusinessType.ToLower() == "others" ? (object?)detail.OtherService : detail.BusinessType, 3);
+                detail.BusinessType.ToLower() == "others" ? detail.OtherService : detail.BusinessType, 3);
             AddVerticalDivider(grid, 9);
             AddField(grid, 10, "Annual Revenue Turnover (NGN)", detail.AnnualRevenue, 3);
             AddHorizontalDivider(grid, 11);

@@ -85,7 +85,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies.Componenets
         private static void RenderRow(RenderTreeBuilder builder, ShareHolderDto shareHolder)
         {
             AddCell(builder, 0, "FullName", cell => cell.AddContent(0, shareHolder.FullName));
-            AddCell(builder, 1, "SharePercentage", cell => cell.AddContent(0, (object)shareHolder.SharePercentage));
+            AddCell(builder, 1, "SharePercentage", cell => cell.AddContent(0, shareHolder.SharePercentage));
             AddCell(builder, 2, "", cell =>
             {
                 cell.AddContent(0, "Street Address : ");
