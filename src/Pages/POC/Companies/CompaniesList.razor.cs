@@ -119,8 +119,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             loading = true;
             Query.AppStatus = Status;
             Query.State = State;
-            var authress = await authenticationStateTask;
-            var user = authress.User;
+            var authenticationState = await authenticationStateTask;
+            var user = authenticationState.User;
             if (user.IsInRole("Approver"))
             {
                 var response = await AdminClient.GetAllCompaniesByUser(Query);

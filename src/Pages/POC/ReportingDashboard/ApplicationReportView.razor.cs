@@ -99,12 +99,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.ReportingDashboard
                 var res = await DashboardClient.ImmediateExportCompaniesToPdf(Query);
                 if (res.Success)
                 {
-                    var result = res.Response;
-
-                    if (result is SuccessResult<ExportApplicantsResponse> result1)
+                    if (res.Response is SuccessResult<ExportApplicantsResponse> result)
                     {
                         Snackbar.Add("File printed successfully", Severity.Success);
-                        await Js.InvokeVoidAsync("triggerFileDownload", result1.Result.FileName, result1.Result.FileUrl);
+                        await Js.InvokeVoidAsync("triggerFileDownload", result.Result.FileName, result.Result.FileUrl);
                     }
                 }
                 else
