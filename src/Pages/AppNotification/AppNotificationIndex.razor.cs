@@ -1,4 +1,5 @@
 using Taltelor.Application.Shared.AppNotification;
+using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Services;
 using Taltelor.EnterpriseBlazor.Shared;
@@ -235,7 +236,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
             {
                 cell.OpenComponent<MudCheckBox<int>>(0);
                 cell.AddAttribute(1, "Value", item.State);
-                cell.AddAttribute(2, "Disabled", item.State == 1);
+                cell.AddAttribute(2, "Disabled", item.State == (int)NotificationState.Read);
                 cell.AddAttribute(3, "Color", Color.Primary);
                 cell.CloseComponent();
             }));
@@ -251,7 +252,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.AppNotification
             builder.AddAttribute(7, "ChildContent", (RenderFragment)(cell =>
             {
                 cell.OpenComponent<DateTimePreview>(0);
-                cell.AddAttribute(1, "Date", (DateTime?)item.CreateOn);
+                cell.AddAttribute(1, "Date", item.CreateOn);
                 cell.CloseComponent();
             }));
             builder.CloseComponent();

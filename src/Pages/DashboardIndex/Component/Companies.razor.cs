@@ -1,5 +1,6 @@
 using Taltelor.Application.Shared.Common;
 using Taltelor.Application.Shared.Company;
+using Taltelor.EnterpriseBlazor.Enums;
 using Taltelor.EnterpriseBlazor.Helpers;
 using Taltelor.EnterpriseBlazor.Interfaces.Consumers;
 using Taltelor.EnterpriseBlazor.Models;
@@ -133,7 +134,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex.Component
         private async Task UpdateActiveStatus(int activeStatus, int companyId)
         {
             var _status = "";
-            if (activeStatus == 3)
+            if (activeStatus == (int)CompanyStatus.Rejected)
             {
                 _status = "reject";
             }

@@ -45,7 +45,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
         #endregion
 
         #region Properties     
-        public string? authState { get; set; }
+        public string? avatarUri { get; set; }
         private CompanyViewDto CompanyViewDto { get; set; } = new();
         private ServerSideValidator ServerSideValidator { get; set; }
         private EditContextServerSideValidator EditContextServerSideValidator { get; set; }
@@ -70,9 +70,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             authStateForRole = await AuthenticationState;
 
             var authState = await AuthenticationState;
-            this.authState = authState.User.Claims.FirstOrDefault(c => c.Type == "AvatarUri").Value;
-            var authState1 = await AuthenticationState;
-            currentUserId = authState1.User.Claims.FirstOrDefault(c => c.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").Value;
+            avatarUri = authState.User.Claims.FirstOrDefault(c => c.Type == "AvatarUri").Value;
+            currentUserId = (await AuthenticationState).User.Claims.FirstOrDefault(c => c.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").Value;
         }
 
         #endregion
@@ -107,7 +106,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             {
                 SubmitButtonDisabled = true;
                 StateHasChanged();
-                var resultCompany = await AdminClient.ConfirmCompanyByAdmin(7, companyId);
+                var resultCompany = await AdminClient.ConfirmCompanyByAdmin((int)CompanyStatus.Confirmed, companyId);
                 if (resultCompany.Success)
                 {
                     var data = resultCompany.Response as SuccessResult<string>;
@@ -146,7 +145,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 {
                     SubmitButtonDisabled = true;
                     StateHasChanged();
-                    activeStatus = 3;
+                    activeStatus = (int)CompanyStatus.Rejected;
                     var resultCompany = await AdminClient.UpdateActiveStatus(activeStatus, companyId, result.Data.ToString());
                     if (resultCompany.Success)
                     {
@@ -163,7 +162,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                     }
                 }
             }
-            if (activeStatus == 4)
+            if (activeStatus == (int)CompanyStatus.Approved)
             {
                 CompanyStatus _status = (CompanyStatus)activeStatus;
                 var parameters = new DialogParameters();
@@ -438,7 +437,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
             }));
             builder.CloseComponent();
 
-            if (authStateForRole.User.IsInRole("Admin") && CompanyViewDto.CompanyDto.ActiveStatus == 1)
+            if (authStateForRole.User.IsInRole("Admin") && CompanyViewDto.CompanyDto.ActiveStatus == (int)CompanyStatus.Awaiting)
             {
                 builder.OpenComponent<MudGrid>(196);
                 builder.AddAttribute(197, "Class", "mt-0 mb-4");
@@ -481,7 +480,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 builder.CloseComponent();
             }
 
-            if ((authStateForRole.User.IsInRole("Approver") || authStateForRole.User.IsInRole("Admin")) && CompanyViewDto.CompanyDto.ActiveStatus == 7)
+            if ((authStateForRole.User.IsInRole("Approver") || authStateForRole.User.IsInRole("Admin")) && CompanyViewDto.CompanyDto.ActiveStatus == (int)CompanyStatus.Confirmed)
             {
                 builder.OpenComponent<MudGrid>(221);
                 builder.AddAttribute(222, "Class", "mt-0 mb-4");
@@ -498,7 +497,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                         item.AddAttribute(231, "Variant", Variant.Filled);
                         item.AddAttribute(232, "Color", Color.Success);
                         item.AddAttribute(233, "Style", "width:150px");
-                        item.AddAttribute(234, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => UpdateActiveStatus(4, CompanyViewDto.CompanyDto.Id)));
+                        item.AddAttribute(234, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => UpdateActiveStatus((int)CompanyStatus.Approved, CompanyViewDto.CompanyDto.Id)));
                         item.AddAttribute(235, "Class", "ml-auto");
                         item.AddAttribute(236, "ChildContent", (RenderFragment)(button => button.AddContent(237, "Approve")));
                         item.AddAttribute(238, "Disabled", SubmitButtonDisabled);
@@ -540,7 +539,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 builder.CloseComponent();
             }
 
-            if (authStateForRole.User.IsInRole("Validator") && CompanyViewDto.CompanyDto.ActiveStatus == 4)
+            if (authStateForRole.User.IsInRole("Validator") && CompanyViewDto.CompanyDto.ActiveStatus == (int)CompanyStatus.Approved)
             {
                 builder.OpenComponent<MudGrid>(259);
                 builder.AddAttribute(260, "Class", "mt-0 mb-4");
