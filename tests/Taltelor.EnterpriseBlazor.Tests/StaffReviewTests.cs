@@ -72,8 +72,11 @@ public class StaffReviewTests : PortalTestContext
     {
         var page = Page<CompaniesForCertificate>(p => p.Add(x => x.AppStatus, "approved"));
 
-        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".mud-alert")));
-        Assert.Empty(page.FindAll(".mud-skeleton"));
+        page.WaitForAssertion(() =>
+        {
+            Assert.NotEmpty(page.FindAll(".mud-alert"));
+            Assert.Empty(page.FindAll(".mud-skeleton"));
+        });
     }
 
     [Fact]
