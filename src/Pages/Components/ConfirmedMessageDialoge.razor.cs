@@ -42,7 +42,7 @@ public class ConfirmedMessageDialoge : ComponentBase
             content.AddAttribute(16, "Variant", Variant.Filled);
             // Creating the callback with this as receiver makes Blazor re-render this component
             // after the click. The MouseEventArgs are discarded because Submit takes no arguments.
-            content.AddAttribute(17, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Submit)));
+            content.AddAttribute(17, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Submit));
             content.AddAttribute(18, "Class", "px-3");
             content.AddAttribute(19, "ChildContent", (RenderFragment)(text => text.AddContent(20, "Ok")));
             content.CloseComponent();

@@ -48,7 +48,7 @@ public class CountryDailCodeSelector : ComponentBase
         builder.OpenComponent<MudAutocomplete<CountryDto>>(0);
         builder.AddAttribute(1, "Label", SelectorLabel);
         builder.AddAttribute(2, "Placeholder", PlaceHolder);
-        builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<CountryDto>(this, new Func<CountryDto, Task>(Changed)));
+        builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<CountryDto>(this, Changed));
         builder.AddAttribute(4, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CountryDto>>>((v, _) => CountrySearch(v)));
         // This decides the text shown in the input once an item is picked. A null value shows
         // empty text, for example after clearing.
@@ -57,7 +57,7 @@ public class CountryDailCodeSelector : ComponentBase
         builder.AddAttribute(7, "Variant", Variant.Text);
         builder.AddAttribute(8, "ResetValueOnEmptyText", true);
         builder.AddAttribute(9, "Clearable", true);
-        builder.AddAttribute(10, "OnClearButtonClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ClearLocation)));
+        builder.AddAttribute(10, "OnClearButtonClick", EventCallback.Factory.Create<MouseEventArgs>(this, ClearLocation));
         builder.AddAttribute(11, "ErrorText", ErrorText);
         builder.AddAttribute(12, "MaxItems", (int?)null);
         builder.AddAttribute(13, "For", ValidationFor);

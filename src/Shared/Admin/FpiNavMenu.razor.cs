@@ -40,7 +40,7 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                 // MudHidden hides its content at the given breakpoint, so with SmAndUp the
                 // shortcut chips show only on extra-small screens.
                 builder2.OpenComponent<MudBlazor.MudHidden>(3);
-                builder2.AddAttribute(4, "Breakpoint", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Breakpoint>(global::MudBlazor.Breakpoint.SmAndUp));
+                builder2.AddAttribute(4, "Breakpoint", global::MudBlazor.Breakpoint.SmAndUp);
                 builder2.AddAttribute(5, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder3) =>
                 {
                     builder3.OpenComponent<MudBlazor.MudGrid>(6);
@@ -49,15 +49,15 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                         builder4.OpenComponent<MudBlazor.MudItem>(8);
                         // On MudBlazor's 12-column grid an xs of 6 gives each of the two items
                         // half the row, so the login and register chips sit side by side.
-                        builder4.AddAttribute(9, "xs", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(6));
+                        builder4.AddAttribute(9, "xs", 6);
                         builder4.AddAttribute(10, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder5) =>
                         {
                             builder5.OpenComponent<MudBlazor.MudChip<string>>(11);
                             // Giving the chip a Link makes a click navigate to the sign-in route;
                             // its label is read from the resource class rather than written here.
                             builder5.AddAttribute(12, "Href", "/account/login");
-                            builder5.AddAttribute(13, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.Login));
-                            builder5.AddAttribute(14, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Info));
+                            builder5.AddAttribute(13, "Icon", global::MudBlazor.Icons.Material.Filled.Login);
+                            builder5.AddAttribute(14, "Color", global::MudBlazor.Color.Info);
                             builder5.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder6) =>
                             {
                                 builder6.AddContent(16, global::Taltelor.FrontendResources.Resource.Login);
@@ -70,15 +70,15 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                         // Inserts only whitespace text between the two grid items.
                         builder4.AddMarkupContent(17, "\r\n                ");
                         builder4.OpenComponent<MudBlazor.MudItem>(18);
-                        builder4.AddAttribute(19, "xs", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(6));
+                        builder4.AddAttribute(19, "xs", 6);
                         builder4.AddAttribute(20, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder5) =>
                         {
                             builder5.OpenComponent<MudBlazor.MudChip<string>>(21);
                             // Same pattern as the login chip, pointing at the registration route
                             // with the success colour.
                             builder5.AddAttribute(22, "Href", "/account/register");
-                            builder5.AddAttribute(23, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.PersonAdd));
-                            builder5.AddAttribute(24, "Color", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Success));
+                            builder5.AddAttribute(23, "Icon", global::MudBlazor.Icons.Material.Filled.PersonAdd);
+                            builder5.AddAttribute(24, "Color", global::MudBlazor.Color.Success);
                             builder5.AddAttribute(25, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder6) =>
                             {
                                 builder6.AddContent(26, global::Taltelor.FrontendResources.Resource.Register);
@@ -109,8 +109,8 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                     // Unlike the chips, these link labels are literal strings, so they do not
                     // change with the resource class.
                     builder3.AddAttribute(33, "Href", "/fpi/apiKeys");
-                    builder3.AddAttribute(34, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.Key));
-                    builder3.AddAttribute(35, "IconColor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
+                    builder3.AddAttribute(34, "Icon", global::MudBlazor.Icons.Material.Filled.Key);
+                    builder3.AddAttribute(35, "IconColor", global::MudBlazor.Color.Primary);
                     builder3.AddAttribute(36, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder4) =>
                     {
                         builder4.AddContent(37, "Api Keys");
@@ -122,8 +122,8 @@ namespace Taltelor.EnterpriseBlazor.Shared.Admin
                     // The certificate verification page is reached through this link, labelled
                     // "Search" with an image-search icon.
                     builder3.AddAttribute(40, "Href", "/search-certificate");
-                    builder3.AddAttribute(41, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(global::MudBlazor.Icons.Material.Filled.ImageSearch));
-                    builder3.AddAttribute(42, "IconColor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
+                    builder3.AddAttribute(41, "Icon", global::MudBlazor.Icons.Material.Filled.ImageSearch);
+                    builder3.AddAttribute(42, "IconColor", global::MudBlazor.Color.Primary);
                     builder3.AddAttribute(43, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder4) =>
                     {
                         builder4.AddContent(44, "Search");

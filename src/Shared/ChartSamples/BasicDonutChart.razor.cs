@@ -107,12 +107,12 @@ public class BasicDonutChart : ComponentBase
 
     protected override void OnParametersSet()
     {
-        Data[0] = (double)Insights.AwaitingCompanies;
-        Data[1] = (double)Insights.PendingCompanies;
-        Data[2] = (double)Insights.InProgressCompanies;
-        Data[3] = (double)Insights.ApprovedCompanies;
-        Data[4] = (double)Insights.RejectedCompanies;
-        Data[5] = (double)Insights.CertifiedCompanies;
+        Data[0] = Insights.AwaitingCompanies;
+        Data[1] = Insights.PendingCompanies;
+        Data[2] = Insights.InProgressCompanies;
+        Data[3] = Insights.ApprovedCompanies;
+        Data[4] = Insights.RejectedCompanies;
+        Data[5] = Insights.CertifiedCompanies;
 
         balance = string.Format("{1} {0}", Labels[0], Data[0].ToString("0"));
 
