@@ -253,7 +253,7 @@ public class NavMenu : ComponentBase
         };
 
         // Use a HashSet to avoid duplicates
-        var uniqueLinkKeys = new HashSet<(string DisplayText, string Icon, string Href)>();
+        var uniqueLinks = new HashSet<(string Href, string Icon, string DisplayText)>();
 
         foreach (var role in userRoles)
         {
@@ -263,13 +263,13 @@ public class NavMenu : ComponentBase
                 {
                     if (linkDetails.TryGetValue(linkKey, out var linkDetail))
                     {
-                        uniqueLinkKeys.Add(linkDetail);
+                        uniqueLinks.Add(linkDetail);
                     }
                 }
             }
         }
 
-        return uniqueLinkKeys.ToList();
+        return uniqueLinks.ToList();
     }
 
 }

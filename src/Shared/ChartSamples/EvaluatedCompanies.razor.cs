@@ -100,10 +100,10 @@ public class EvaluatedCompanies : ComponentBase
 
     public async Task GetHomeInsight()
     {
-        var validate = await HomeClient.GetHomeInsight();
-        if (validate.Success)
+        var result = await HomeClient.GetHomeInsight();
+        if (result.Success)
         {
-            var success = validate.Response as SuccessResult<HomeInsightDto>;
+            var success = result.Response as SuccessResult<HomeInsightDto>;
             HomeInsightDto = success!.Result;
             CompaniesList = success.Result.CompaniesList.Take(15).ToList();
         }
