@@ -15,7 +15,7 @@ namespace Taltelor.EnterpriseBlazor.Extensions
             return charsToRemove.Aggregate(str, (current, c) => current.Replace(c.ToString(), string.Empty));
         }
 
-        public static string ReplaceSpaceAndSpecialCharsWithDashes(this string str)
+        public static string RemoveSpaceAndSpecialChars(this string str)
         {
             // Drops every run of characters other than ASCII letters, digits, underscore and dot,
             // so "my file-1.pdf" becomes "myfile1.pdf".

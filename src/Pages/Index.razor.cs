@@ -68,7 +68,7 @@ public partial class Index
     /// Sends CertificateNo to the certificate check; a success opens the result dialog and a
     /// failure goes to the server-side validator.
     /// </summary>
-    private async Task ProcessSomething()
+    private async Task SearchCertificate()
     {
         _processing = true;
         var certResult = await FpiClient.VerifyCertificate(CertificateNo);
@@ -174,7 +174,7 @@ public partial class Index
             // CascadeMode.Stop ends the chain at the first failure, so the two-second MustAsync
             // check runs only for a non-empty address that passes the email format check.
             // WithMessage applies only to that MustAsync rule.
-            RuleFor(x => x.CompanyEmail).Cascade(CascadeMode.Stop).NotEmpty().EmailAddress(FluentValidation.Validators.EmailValidationMode.AspNetCoreCompatible).MustAsync(async (value, cancellationToken) => await IsUniqueAsync(value))
+            RuleFor(x => x.CompanyEmail).Cascade(CascadeMode.Stop).NotEmpty().EmailAddress(FluentValidation.Validators.EmailValidationMode.AspNetCoreCompatible).MustAsync(async (value, cancellationToken) => await EndsWithNgAsync(value))
            .WithMessage("Invalid email. Email must be .ng");
 
             RuleFor(x => x.Message)
@@ -182,7 +182,7 @@ public partial class Index
                 .Length(min: 1, max: 1024);
 
         }
-        private async Task<bool> IsUniqueAsync(string email)
+        private async Task<bool> EndsWithNgAsync(string email)
         {
             await Task.Delay(2000);
 

@@ -16,6 +16,7 @@ namespace Taltelor.EnterpriseBlazor.Shared
     using Microsoft.AspNetCore.Components.Rendering;
     using MudBlazor;
     using Taltelor.Application.Shared.Certificate;
+    using Taltelor.EnterpriseBlazor.Enums;
 
     public class CertificateModal : ComponentBase
     {
@@ -151,7 +152,7 @@ namespace Taltelor.EnterpriseBlazor.Shared
                 // The chip branches need a CompanyDto as well as a matching Status. For example,
                 // Status 3 with a null CompanyDto falls through to the "No Certificate" text, as
                 // does any status other than 3 or 5.
-                if (Data.CompanyDto != null && Data.Status == 3)
+                if (Data.CompanyDto != null && Data.Status == (int)CertificateStatus.Active)
                 {
                     builder.OpenComponent<MudChip<string>>(34);
                     builder.AddAttribute(35, "Variant", Variant.Filled);
@@ -165,7 +166,7 @@ namespace Taltelor.EnterpriseBlazor.Shared
                     builder.AddAttribute(40, "ChildContent", (RenderFragment)(chip => chip.AddContent(41, "Active")));
                     builder.CloseComponent();
                 }
-                else if (Data.CompanyDto != null && Data.Status == 5)
+                else if (Data.CompanyDto != null && Data.Status == (int)CertificateStatus.Expired)
                 {
                     // Same chip settings as the Active case but with the error colour and no icon;
                     // its sequence numbers are distinct from the Active chip's so the diff treats

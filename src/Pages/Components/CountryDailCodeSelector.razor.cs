@@ -33,11 +33,11 @@ public class CountryDailCodeSelector : ComponentBase
     [Parameter]
     public EventCallback ResetCountry { get; set; }
     [Parameter]
-    public CountryDto isSelected { get; set; }
+    public CountryDto SelectedCountry { get; set; }
     #endregion
     /// <summary>
-    /// isSelected is only the parent's initial choice. selected is the value bound to the
-    /// autocomplete: it is copied from isSelected in GetCountries and afterwards changed only by
+    /// SelectedCountry is only the parent's initial choice. selected is the value bound to the
+    /// autocomplete: it is copied from SelectedCountry in GetCountries and afterwards changed only by
     /// Changed and ClearLocation.
     /// </summary>
     public CountryDto selected { get; set; }
@@ -99,7 +99,7 @@ public class CountryDailCodeSelector : ComponentBase
             countries = res.Result.OrderBy(x => x.NumaricIsoCode).ToList();
             // The seed value is copied only after a successful fetch, so a failed load leaves the
             // input empty even if the parent passed a country.
-            selected = isSelected;
+            selected = SelectedCountry;
         }
     }
     private async Task<IEnumerable<CountryDto>?> CountrySearch(string value)

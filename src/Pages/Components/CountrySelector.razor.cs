@@ -26,7 +26,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
         [Parameter]
         public EventCallback ResetCountry { get; set; }
         [Parameter]
-        public CountryDto isSelected { get; set; }
+        public CountryDto SelectedCountry { get; set; }
         [Inject]
         private ICommonClient commonClient { get; set; }
         [Parameter]
@@ -79,7 +79,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Components
             {
                 var countryList = (result.Response as SuccessResult<List<CountryDto>>);
                 countries = countryList.Result;
-                selected = isSelected;
+                selected = SelectedCountry;
             }
 
         }

@@ -85,7 +85,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.State.Component
         {
             CreateOrEditStateDto.StateCountry = country;
             CreateOrEditStateDto.CountryId = country.Id;
-            stateCountry.isSelected = country;
+            stateCountry.SelectedCountry = country;
             await Task.Delay(1000);
         }
         public async Task onResetStateCountry()
