@@ -50,7 +50,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Roles
                 table.AddAttribute(8, "IconSize", Size.Small);
                 table.AddAttribute(9, "Class", "mt-0");
                 table.AddAttribute(10, "Value", Search);
-                table.AddAttribute(11, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => Search = value)));
+                table.AddAttribute(11, "ValueChanged", EventCallback.Factory.Create<string>(this, value => Search = value));
                 table.AddAttribute(22, "Immediate", true);
                 table.CloseComponent();
                 table.AddMarkupContent(12, "\r\n    ");

@@ -124,7 +124,7 @@ public class UserRolesForAdd : ComponentBase
             toolbar.AddAttribute(23, "Color", Color.Primary);
             toolbar.AddAttribute(24, "Size", Size.Small);
             toolbar.AddAttribute(25, "StartIcon", Icons.Material.Filled.Add);
-            toolbar.AddAttribute(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ShowRolesLookupDialog)));
+            toolbar.AddAttribute(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ShowRolesLookupDialog));
             toolbar.CloseComponent();
         }));
         builder.AddAttribute(27, "HeaderContent", (RenderFragment)(header =>
@@ -171,7 +171,7 @@ public class UserRolesForAdd : ComponentBase
                 cell.AddAttribute(64, "Size", Size.Small);
                 cell.AddAttribute(65, "Color", Color.Error);
                 // The lambda captures this row's context, so each button removes its own role.
-                cell.AddAttribute(66, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(() => RemoveRole(context))));
+                cell.AddAttribute(66, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => RemoveRole(context)));
                 cell.AddAttribute(67, "ChildContent", (RenderFragment)(button => button.AddContent(68, Resource.Remove)));
                 cell.CloseComponent();
             }));

@@ -199,7 +199,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Announcements
                                         // Shows the creation date in bold through DateTimePreview;
                                         // the property name CretaedOn is used exactly as the DTO
                                         // defines it.
-                                        text.AddAttribute(48, "Date", (DateTime?)item.CretaedOn);
+                                        text.AddAttribute(48, "Date", item.CretaedOn);
                                         text.CloseComponent();
                                         text.CloseElement();
                                     }));

@@ -182,7 +182,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
                 cell.AddAttribute(3, "Alt", "Flag");
                 cell.AddAttribute(4, "Elevation", 0);
                 cell.AddAttribute(5, "Class", "");
-                cell.AddAttribute(6, "Width", (int?)60);
+                cell.AddAttribute(6, "Width", 60);
                 cell.CloseComponent();
             }));
             builder.CloseComponent();

@@ -91,8 +91,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
                 var httpResponse = await CountryClient.UpdateCountry(UpdateCountryCommand);
                 if (httpResponse.Success)
                 {
-                    var result2 = httpResponse.Response as SuccessResult<string>;
-                    Snackbar.Add(result2.Result, Severity.Success);
+                    var successResult = httpResponse.Response as SuccessResult<string>;
+                    Snackbar.Add(successResult.Result, Severity.Success);
                     NavigationManager.NavigateTo("/admin/countries");
                 }
                 else
@@ -119,7 +119,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Countries
 
             builder.OpenComponent<EditForm>(8);
             builder.AddAttribute(9, "Model", CountryForEditVm);
-            builder.AddAttribute(10, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(SubmitForm)));
+            builder.AddAttribute(10, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SubmitForm));
             builder.AddAttribute(11, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
             {
                 formBuilder.OpenComponent<EditContextServerSideValidator>(20);

@@ -187,7 +187,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.FluentValidation
             builder.AddAttribute(8, "Elevation", 12);
             builder.AddAttribute(9, "ShowWeekNumbers", true);
             builder.AddAttribute(11, "OpenTo", OpenTo.Month);
-            builder.AddAttribute(12, "MaxDate", (DateTime?)DateTime.Now.AddYears(-18));
+            builder.AddAttribute(12, "MaxDate", DateTime.Now.AddYears(-18));
             builder.AddAttribute(13, "Date", CreateApplicantCommand.DateOfBirth);
             builder.AddAttribute(14, "DateChanged", EventCallback.Factory.Create<DateTime?>(this, value => CreateApplicantCommand.DateOfBirth = value));
             builder.CloseComponent();

@@ -51,19 +51,19 @@ public partial class StateIndex : ComponentBase
         Query.RowsPerPage = state.PageSize;
         Query.SortBy = state.SortDirection == SortDirection.None ? string.Empty : $"{state.SortLabel} {state.SortDirection}";
         HttpResponseWrapper<object> responseWrapper = await this.StateClient.GetAll(Query);
-        var books = new TableData<StateDto>();
+        var tableData = new TableData<StateDto>();
         if (responseWrapper.Success)
         {
             var successResult = responseWrapper.Response as SuccessResult<PagedList<StateDto>>;
             GetAllResponse = successResult.Result;
-            books = new TableData<StateDto>() { TotalItems = GetAllResponse.TotalRows, Items = GetAllResponse.Items };
+            tableData = new TableData<StateDto>() { TotalItems = GetAllResponse.TotalRows, Items = GetAllResponse.Items };
         }
         else
         {
             var failedResponse = responseWrapper.Response as ExceptionResult;
             ServerSideValidator.Validate(failedResponse);
         }
-        return books;
+        return tableData;
     }
 
     private void Filter(string searchString)

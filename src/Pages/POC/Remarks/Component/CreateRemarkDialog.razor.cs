@@ -85,7 +85,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Remarks.Component
             builder.CloseComponent();
 
             builder.OpenComponent<EditForm>(2);
-            builder.AddAttribute(3, "Model", (object)CreateorEditRemarkDto);
+            builder.AddAttribute(3, "Model", CreateorEditRemarkDto);
             builder.AddAttribute(4, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SubmitForm));
             builder.AddAttribute(5, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
             {
