@@ -194,10 +194,10 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
                 }
             }
         }
-        public int isSelcted { get; set; } = 1;
-        private void CrruntRefrance(int pram)
+        public int selectedSection { get; set; } = 1;
+        private void SelectSection(int section)
         {
-            isSelcted = pram;
+            selectedSection = section;
         }
 
         #endregion
@@ -577,7 +577,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
         private void RenderTabListItem(RenderTreeBuilder builder, int tab, string title)
         {
             builder.OpenComponent<MudListItem<object>>(0);
-            builder.AddAttribute(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CrruntRefrance(tab)));
+            builder.AddAttribute(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SelectSection(tab)));
             builder.AddAttribute(2, "Value", tab);
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(listItem => listItem.AddContent(4, title)));
             builder.CloseComponent();
@@ -585,44 +585,44 @@ namespace Taltelor.EnterpriseBlazor.Pages.POC.Companies
 
         private void RenderSelectedSection(RenderTreeBuilder builder)
         {
-            if (isSelcted == 1)
+            if (selectedSection == 1)
             {
                 builder.OpenComponent<ViewGeneralDetail>(288);
                 builder.AddAttribute(289, "CompanyDetail", CompanyViewDto.CompanyDto);
                 builder.CloseComponent();
             }
-            else if (isSelcted == 2)
+            else if (selectedSection == 2)
             {
                 builder.OpenComponent<ViewShareholders>(290);
                 builder.AddAttribute(291, "ShareHoldersDetail", CompanyViewDto.ShareHolders);
                 builder.CloseComponent();
             }
-            else if (isSelcted == 3)
+            else if (selectedSection == 3)
             {
                 builder.OpenComponent<ViewTeams>(292);
                 builder.AddAttribute(293, "TeamsDetail", CompanyViewDto.Teams);
                 builder.CloseComponent();
             }
-            else if (isSelcted == 4)
+            else if (selectedSection == 4)
             {
                 builder.OpenComponent<ViewJobHistory>(294);
                 builder.AddAttribute(295, "JobsHistoryDetail", CompanyViewDto.JobHistories);
                 builder.AddAttribute(296, "CompanyDetail", CompanyViewDto.CompanyDto);
                 builder.CloseComponent();
             }
-            else if (isSelcted == 5)
+            else if (selectedSection == 5)
             {
                 builder.OpenComponent<ViewAttachments>(297);
                 builder.AddAttribute(298, "CompanyId", CompanyViewDto.CompanyDto.Id);
                 builder.CloseComponent();
             }
-            else if (isSelcted == 6)
+            else if (selectedSection == 6)
             {
                 builder.OpenComponent<RemarksList>(299);
                 builder.AddAttribute(300, "CompanyId", CompanyViewDto.CompanyDto.Id);
                 builder.CloseComponent();
             }
-            else if (isSelcted == 7)
+            else if (selectedSection == 7)
             {
                 builder.OpenComponent<AuditTrail>(301);
                 builder.AddAttribute(302, "CompanyId", CompanyViewDto.CompanyDto.Id);
