@@ -34,7 +34,7 @@ public class CompanyTests : PortalTestContext
 
         var page = Render<CustomerDashboard>();
 
-        page.WaitForAssertion(() => Assert.Equal(Enumerable.Repeat(1.0, 5), page.FindComponent<RadzenBarSeries<DataItem>>().Instance.Data.Select(d => d.Revenue)));
+        page.WaitForAssertion(() => Assert.Equal(Enumerable.Repeat(1.0, 5), page.FindComponent<RadzenBarSeries<DataItem>>().Instance.Data.Select(d => d.Value)));
         page.WaitForAssertion(() => Assert.EndsWith("OBM-2026-0001.txt", page.FindAll("a").Single(a => a.TextContent.Contains("Download")).GetAttribute("href")));
         page.WaitForAssertion(() => Assert.Contains("New document requirements", page.Markup));
     }

@@ -50,8 +50,8 @@ public class StaffReviewTests : PortalTestContext
 
         var page = Page<AdminDashboard>();
 
-        page.WaitForAssertion(() => Assert.Equal(series, string.Join(",", page.FindComponent<RadzenColumnSeries<DataItem>>().Instance.Data.Select(d => d.Quarter))));
-        Assert.Contains(page.FindComponent<RadzenPieSeries<DataItem>>().Instance.Data, d => d.Quarter == "Offshore");
+        page.WaitForAssertion(() => Assert.Equal(series, string.Join(",", page.FindComponent<RadzenColumnSeries<DataItem>>().Instance.Data.Select(d => d.Category))));
+        Assert.Contains(page.FindComponent<RadzenPieSeries<DataItem>>().Instance.Data, d => d.Category == "Offshore");
         Assert.Equal(queue, page.FindComponent<CompaniesForCertificate>().Instance.AppStatus);
     }
 

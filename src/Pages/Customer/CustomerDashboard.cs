@@ -23,7 +23,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
         IEnumerable<ColorScheme> colorSchemes = Enum.GetValues(typeof(ColorScheme)).Cast<ColorScheme>();
         ColorScheme colorScheme = ColorScheme.Monochrome;
 
-        DataItem[] revenue = Array.Empty<DataItem>();
+        DataItem[] completion = Array.Empty<DataItem>();
         DataItem[] Components = Array.Empty<DataItem>();
         private DateTime startDate;
         private DateTime endDate;
@@ -42,22 +42,22 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
             {
                 var result = response.Response as SuccessResult<CustomerDashboardDto>;
                 Insights = result.Result;
-                revenue = new DataItem[]
+                completion = new DataItem[]
                 {
-                    new DataItem { Quarter = "General Info", Revenue = Insights.GeneralInformation },
-                    new DataItem { Quarter = "Shareholders", Revenue = Insights.ShareHolders },
-                    new DataItem { Quarter = "Management", Revenue = Insights.Teams },
-                    new DataItem { Quarter = "Job History", Revenue = Insights.JobHistories },
-                    new DataItem { Quarter = "Documents", Revenue = Insights.Attachments },
+                    new DataItem { Category = "General Info", Value = Insights.GeneralInformation },
+                    new DataItem { Category = "Shareholders", Value = Insights.ShareHolders },
+                    new DataItem { Category = "Management", Value = Insights.Teams },
+                    new DataItem { Category = "Job History", Value = Insights.JobHistories },
+                    new DataItem { Category = "Documents", Value = Insights.Attachments },
                 };
 
                 Components = new DataItem[]
                   {
-                    new DataItem { Quarter = "General Info", Revenue = Insights.ComponentGeneralInformation },
-                    new DataItem { Quarter = "Shareholders", Revenue = Insights.ComponentShareHolders },
-                    new DataItem { Quarter = "Management", Revenue = Insights.ComponentTeams },
-                    new DataItem { Quarter = "Job History", Revenue = Insights.ComponentJobHistories },
-                    new DataItem { Quarter = "Documents", Revenue = Insights.ComponentAttachments },
+                    new DataItem { Category = "General Info", Value = Insights.ComponentGeneralInformation },
+                    new DataItem { Category = "Shareholders", Value = Insights.ComponentShareHolders },
+                    new DataItem { Category = "Management", Value = Insights.ComponentTeams },
+                    new DataItem { Category = "Job History", Value = Insights.ComponentJobHistories },
+                    new DataItem { Category = "Documents", Value = Insights.ComponentAttachments },
                   };
             }
             isLoading = true;
@@ -150,11 +150,11 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
         private void BuildStatusChart(RenderTreeBuilder builder)
         {
             builder.OpenComponent<RadzenBarSeries<DataItem>>(28);
-            builder.AddAttribute(29, "Data", revenue);
-            builder.AddAttribute(30, "CategoryProperty", "Quarter");
+            builder.AddAttribute(29, "Data", completion);
+            builder.AddAttribute(30, "CategoryProperty", "Category");
             builder.AddAttribute(31, "Title", "Completed");
             builder.AddAttribute(32, "LineType", LineType.Dashed);
-            builder.AddAttribute(33, "ValueProperty", "Revenue");
+            builder.AddAttribute(33, "ValueProperty", "Value");
             builder.AddAttribute(34, "ChildContent", (RenderFragment)(series =>
             {
                 series.OpenComponent<RadzenSeriesDataLabels>(35);
@@ -209,8 +209,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
                     chart.OpenComponent<RadzenPieSeries<DataItem>>(73);
                     chart.AddAttribute(74, "Data", Components);
                     chart.AddAttribute(75, "Title", "Revenue");
-                    chart.AddAttribute(76, "CategoryProperty", "Quarter");
-                    chart.AddAttribute(77, "ValueProperty", "Revenue");
+                    chart.AddAttribute(76, "CategoryProperty", "Category");
+                    chart.AddAttribute(77, "ValueProperty", "Value");
                     chart.AddAttribute(78, "ChildContent", (RenderFragment)(series =>
                     {
                         series.OpenComponent<RadzenSeriesDataLabels>(79);
@@ -245,7 +245,7 @@ namespace Taltelor.EnterpriseBlazor.Pages.Customer
 
     public class DataItem
     {
-        public string Quarter { get; set; }
-        public double Revenue { get; set; }
+        public string Category { get; set; }
+        public double Value { get; set; }
     }
 }

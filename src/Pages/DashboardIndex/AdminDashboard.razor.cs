@@ -112,30 +112,30 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                 {
                     AppStatus = new DataItem[]
                     {
-                        new DataItem{Quarter = "Confirmed", Revenue = Insights.ConfirmedCompanies},
-                        new DataItem{Quarter = "Awaiting", Revenue = Insights.AwaitingCompanies},
-                        new DataItem{Quarter = "Pending", Revenue = Insights.PendingCompanies},
-                        new DataItem{Quarter = "Rejected", Revenue = Insights.RejectedCompanies},
-                        new DataItem{Quarter = "Approved", Revenue = Insights.ApprovedCompanies},
-                        new DataItem{Quarter = "Certified", Revenue = Insights.CertifiedCompanies},
+                        new DataItem{Category = "Confirmed", Value = Insights.ConfirmedCompanies},
+                        new DataItem{Category = "Awaiting", Value = Insights.AwaitingCompanies},
+                        new DataItem{Category = "Pending", Value = Insights.PendingCompanies},
+                        new DataItem{Category = "Rejected", Value = Insights.RejectedCompanies},
+                        new DataItem{Category = "Approved", Value = Insights.ApprovedCompanies},
+                        new DataItem{Category = "Certified", Value = Insights.CertifiedCompanies},
                     };
                 }
                 if (authState.User.IsInRole("Approver"))
                 {
                     AppStatus = new DataItem[]
                     {
-                        new DataItem{Quarter = "Confirmed", Revenue = Insights.ConfirmedCompanies},
-                        new DataItem{Quarter = "Approved", Revenue = Insights.ApprovedCompanies},
-                        new DataItem{Quarter = "Rejected", Revenue = Insights.RejectedCompanies},
-                        new DataItem{Quarter = "Certified", Revenue = Insights.CertifiedCompanies},
+                        new DataItem{Category = "Confirmed", Value = Insights.ConfirmedCompanies},
+                        new DataItem{Category = "Approved", Value = Insights.ApprovedCompanies},
+                        new DataItem{Category = "Rejected", Value = Insights.RejectedCompanies},
+                        new DataItem{Category = "Certified", Value = Insights.CertifiedCompanies},
                     };
                 }
                 if (authState.User.IsInRole("Validator"))
                 {
                     AppStatus = new DataItem[]
                     {
-                        new DataItem{Quarter = "Approved", Revenue = Insights.ApprovedCompanies},
-                        new DataItem{Quarter = "Certified", Revenue = Insights.CertifiedCompanies},
+                        new DataItem{Category = "Approved", Value = Insights.ApprovedCompanies},
+                        new DataItem{Category = "Certified", Value = Insights.CertifiedCompanies},
                     };
                 }
 
@@ -147,8 +147,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
                 {
                     ServiceCategory[i] = new DataItem
                     {
-                        Quarter = Insights.ServicesCategories[i].ServiceCatgory,
-                        Revenue = Insights.ServicesCategories[i].ServiceCount
+                        Category = Insights.ServicesCategories[i].ServiceCatgory,
+                        Value = Insights.ServicesCategories[i].ServiceCount
                     };
                 }
 
@@ -375,9 +375,9 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
         {
             chart.OpenComponent<RadzenColumnSeries<DataItem>>(0);
             chart.AddAttribute(1, "Data", AppStatus);
-            chart.AddAttribute(2, "CategoryProperty", "Quarter");
+            chart.AddAttribute(2, "CategoryProperty", "Category");
             chart.AddAttribute(3, "Title", "Total");
-            chart.AddAttribute(4, "ValueProperty", "Revenue");
+            chart.AddAttribute(4, "ValueProperty", "Value");
             chart.AddAttribute(5, "ChildContent", (RenderFragment)RenderDataLabels);
             chart.CloseComponent();
 
@@ -396,8 +396,8 @@ namespace Taltelor.EnterpriseBlazor.Pages.DashboardIndex
             chart.OpenComponent<RadzenPieSeries<DataItem>>(0);
             chart.AddAttribute(1, "Data", ServiceCategory);
             chart.AddAttribute(2, "Title", "Total");
-            chart.AddAttribute(3, "CategoryProperty", "Quarter");
-            chart.AddAttribute(4, "ValueProperty", "Revenue");
+            chart.AddAttribute(3, "CategoryProperty", "Category");
+            chart.AddAttribute(4, "ValueProperty", "Value");
             chart.AddAttribute(5, "ChildContent", (RenderFragment)RenderDataLabels);
             chart.CloseComponent();
 
